@@ -1,0 +1,6 @@
+using Prism.Mvvm;
+
+namespace TelriZa.ViewModels
+{
+  public enum FooterMode { SeeMore, SeeAll,Hide }
+}

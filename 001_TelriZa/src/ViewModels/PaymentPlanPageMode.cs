@@ -1,0 +1,4 @@
+namespace TelriZa.ViewModels
+{
+  public enum PaymentPlanPageMode { New, AdjustPlan , AdjustThisMonthPlan , Reschedule }
+}

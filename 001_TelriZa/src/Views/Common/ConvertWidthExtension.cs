@@ -1,0 +1,20 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TelriZa.Views.Common
+{
+    public class ConvertWidthExtension : IMarkupExtension
+    {
+        public ConvertWidthExtension()
+        {
+        }
+
+        //Width to convert
+        public double Width { get; set; }
+        public object ProvideValue(IServiceProvider serviceProvider)
+        {
+            return (Width * Startup.Instance.DeviceWidthScaleFactor);
+        }
+    }
+}

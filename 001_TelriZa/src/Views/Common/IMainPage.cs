@@ -1,0 +1,8 @@
+namespace TelriZa.Views.Common
+{
+  public interface IMainPage
+  {
+    void ShowProgress();
+    void HideProgress();
+  }
+}

@@ -1,0 +1,11 @@
+using TelriZa.Services;
+using TelriZa.ViewModels.Dashboard;
+using Prism.Navigation;
+using Xamarin.Forms;
+
+namespace TelriZa.Views
+{
+	public partial class PaymentDetailsPage : ContentPage
+	{
+	}
+}

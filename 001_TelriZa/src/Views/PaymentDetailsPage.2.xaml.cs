@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TelriZa.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PaymentDetailsPage : ContentPage
+    {
+        public PaymentDetailsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
