@@ -26,9 +26,9 @@ namespace TelriZa.Library.Services
         /// Get the resident Dashboard details
         /// </summary>
         /// <returns>Dashboard details</returns>
-        public async Task<GetDashboardDetailsResponse> GetDashboardDetailsAsync()
+        public async Task<GetDashboardDetailsResponse> GetDashboardDetailsAsync(long residentId)
         {
-            string uri = client.BaseAddress.ToString() + "/v6/residents/{0}/dashboard";
+            string uri = string.Format(client.BaseAddress.ToString() + "/v6/residents/{0}/dashboard", residentId);
 
             BaseAPIResponse response = await SendRequest(new BaseAPIRequest()
             {

@@ -72,7 +72,7 @@ namespace TelriZa.Library.Services
         /// <summary>
         /// method to get the dashboard details for login using email
         /// </summary>
-        Task<GetDashboardDetailsResponse> GetDashboardDetailsAsync();
+        Task<GetDashboardDetailsResponse> GetDashboardDetailsAsync(long residentId);
 
         /// <summary>
         /// method definition to get the payment details

@@ -5,7 +5,6 @@ using TelriZa.Library.Common;
 using TelriZa.Library.DTO;
 using NLog;
 using Newtonsoft.Json;
-using TelriZa.Library.Exceptions;
 
 namespace TelriZa.Library.Services
 {
@@ -98,7 +97,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetCardResponse> GetCardAsync(long residentId, long cardid)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/cards";
+			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/cards/{{1}}";
 			requestUrl = string.Format(requestUrl, residentId, cardid);
 
 

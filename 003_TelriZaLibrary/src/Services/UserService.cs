@@ -6,7 +6,6 @@ using TelriZa.Library.Common;
 using TelriZa.Library.DTO;
 using NLog;
 using Newtonsoft.Json;
-using TelriZa.Library.Exceptions;
 
 namespace TelriZa.Library.Services
 {
