@@ -32,6 +32,9 @@ namespace TelriZa.Stubs.Api
 
 		public int Port { get; private set; }
 
+		/// <summary>The messages "mailed" to an address (verification codes), oldest first.</summary>
+		public string[] MailTo(string email) => Backend.MailTo(email);
+
 		/// <summary>http://127.0.0.1:port/api, the address the library's APISettings point at.</summary>
 		public string BaseUrl => $"http://127.0.0.1:{Port}/api";
 

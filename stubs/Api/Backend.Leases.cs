@@ -183,7 +183,7 @@ namespace TelriZa.Stubs.Api
 						{
 							planId = d.Id.ToString(), planName = d.Name, planDescription = Describe(d, mine ? cur : Defaults(d, alternatingStart)),
 							frequency = d.PerMonth == 1 ? "monthly" : d.PerMonth == 2 ? "twice a month" : "weekly",
-							amountPerPayment = (long)Math.Round(l.Rent / d.PerMonth), plan = d.Key,
+							amountPerPayment = (long)Math.Round(l.Rent / d.PerMonth, MidpointRounding.AwayFromZero), plan = d.Key,
 							date1 = Date1Options(d), date2 = d.Id == 31 ? Range(15, 28) : Enumerable.Empty<int>(),
 							defaultDate1 = mine ? cur.Date1 : Defaults(d, alternatingStart).Date1,
 							defaultDate2 = mine ? cur.Date2 : Defaults(d, alternatingStart).Date2,
