@@ -511,13 +511,16 @@ namespace TelriZa.Stubs.Api
 			});
 		}
 
+		/// <summary>A failed or late payment, or an upcoming one the resident wants to pay late.</summary>
 		Payment Unsettled(Account a, long id) =>
-			payments.FirstOrDefault(p => p.ResidentId == a.Id && (p.Id == id || p.ArrearsId == id) && (p.Status == FAILED || p.Status == LATE_PAYMENT));
+			payments.FirstOrDefault(p => p.ResidentId == a.Id && (p.Id == id || p.ArrearsId == id) && p.Status != PAID);
 
+		/// <summary>The days it can be paid on: business days up to the days to act after it was due.</summary>
 		static IEnumerable<DateTime> PayDays(Payment p)
 		{
-			DateTime last = new[] { p.Date.AddDays(DaysToAct), Today.AddDays(3) }.Max();
-			for (DateTime d = Today.AddDays(1); d <= last; d = d.AddDays(1))
+			DateTime first = new[] { Today, p.Status == DRAFT ? p.Date : Today }.Max().AddDays(1);
+			DateTime last = p.Status == DRAFT ? p.OriginalDate.AddDays(DaysToAct) : new[] { p.OriginalDate.AddDays(DaysToAct), first.AddDays(3) }.Max();
+			for (DateTime d = first; d <= last; d = d.AddDays(1))
 				if (BusinessDay(d) == d)
 					yield return d;
 		}
@@ -526,14 +529,14 @@ namespace TelriZa.Stubs.Api
 		{
 			Payment p = Unsettled(a, id);
 			if (p == null)
-				return Reply.Fail(404, "No failed or late payment with this id");
+				return Reply.Fail(404, "No open payment with this id");
 			Lease l = leases[p.LeaseId];
 			return Reply.Ok(new
 			{
 				paymentItemDetails = new
 				{
 					paymentId = p.Id, unitDisplayName = UnitName(l), unitPrimaryDisplayName = communityName,
-					dueDate = p.Date, originalPaymentDate = p.OriginalDate, totalAmount = p.Rent + p.Fee, lateFee = p.LateFee,
+					dueDate = p.Date, originalPaymentDate = p.OriginalDate, totalAmount = p.Rent + p.Fee, lateFee = p.Status == FAILED ? 0 : LateFee,
 					availableDates = PayDays(p), bankAccountId = p.BankId, cardId = p.CardId, globalPaymentId = p.Global,
 					bankAccountNickName = MethodName(a, p.BankId, p.CardId, p.Global)
 				}
@@ -544,7 +547,7 @@ namespace TelriZa.Stubs.Api
 		{
 			Payment p = Unsettled(a, Reply.Long(body, "paymentId"));
 			if (p == null)
-				return Reply.Fail(404, "No failed or late payment with this id");
+				return Reply.Fail(404, "No open payment with this id");
 			DateTime? day = Reply.Date(body, "paymentDate");
 			if (day == null || !PayDays(p).Contains(day.Value))
 				return Reply.Fail(400, "Choose one of the offered payment dates");
@@ -552,6 +555,8 @@ namespace TelriZa.Stubs.Api
 			string error = ReadMethod(a, body, c);
 			if (error != null)
 				return Reply.Fail(400, error);
+			if (p.Status != FAILED)
+				p.LateFee = LateFee;
 			p.Date = day.Value;
 			(p.BankId, p.CardId, p.Global) = (c.BankId, c.CardId, c.Global);
 			p.Status = DRAFT;
