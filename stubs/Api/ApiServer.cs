@@ -12,6 +12,7 @@
 // The settings can also come from the environment: TELRIZA_API_UPDATE_CODE, TELRIZA_API_PAYMENT_OUTCOME.
 // The card form confirms a card with POST /api/v5/stripe/confirmcard (see Backend.ConfirmCard).
 using System.Globalization;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -55,7 +56,8 @@ namespace TelriZa.Stubs.Api
 			await using ApiServer api = await StartAsync(int.Parse(Arg("--port") ?? "5080"), settings);
 			Console.WriteLine($"backend stand-in listening on {api.BaseUrl} (Ctrl+C stops it)");
 			var stop = new TaskCompletionSource();
-			Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.TrySetResult(); };
+			using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, c => { c.Cancel = true; stop.TrySetResult(); });
+			using var terminate = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => { c.Cancel = true; stop.TrySetResult(); });
 			await stop.Task;
 		}
 
@@ -70,6 +72,7 @@ namespace TelriZa.Stubs.Api
 			var backend = new Backend(settings, Path.Combine(AppContext.BaseDirectory, "seed.json"));
 			var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
 			builder.Logging.ClearProviders();
+			builder.Services.AddSingleton<IHostLifetime, HostLifetime>();
 			builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
 			WebApplication app = builder.Build();
 			var server = new ApiServer(app, backend);
@@ -178,6 +181,14 @@ namespace TelriZa.Stubs.Api
 
 		IResult Own(HttpContext c, long residentId, Func<Account, JsonNode, IResult> handler) =>
 			Call(c, (a, body) => a.Id == residentId ? handler(a, body) : Reply.Fail(403, "The path names another resident"));
+	}
+
+	/// <summary>Leaves the signals (Ctrl+C, SIGTERM) of the process to whoever hosts the stand-in.</summary>
+	sealed class HostLifetime : IHostLifetime
+	{
+		public Task WaitForStartAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+
+		public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
 	}
 
 	/// <summary>Envelopes and reading of request JSON.</summary>
