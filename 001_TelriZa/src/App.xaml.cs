@@ -1,9 +1,6 @@
 using System;
 using TelriZa.Common;
 using TelriZa.Views;
-using TelriZa.Views.Detail;
-using TelriZa.Views.Menu;
-using TelriZa.Views.Popups.Card;
 using Microsoft.Identity.Client;
 using Xamarin.Essentials;
 using Xamarin.Forms;

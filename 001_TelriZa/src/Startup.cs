@@ -443,10 +443,12 @@ namespace TelriZa
             Container.RegisterSingleton<ILocalStorageService, LocalStorageService>();
             Container.RegisterSingleton<Mediator>();
 
+            var apiUrl = new Uri(Environment.GetEnvironmentVariable("TELRIZA_API_URL") ?? "https://coreapi.rentco.example");
             var config = new APISettings()
             {
-                Scheme = "https",
-                Host = "coreapi.rentco.example",
+                Scheme = apiUrl.Scheme,
+                Host = apiUrl.Host,
+                PortNo = apiUrl.IsDefaultPort ? null : apiUrl.Port.ToString(),
                 ReturnUri = "app.rentco.example",
                 GetToken = GetToken,
             };
@@ -470,7 +472,6 @@ namespace TelriZa
             Container.RegisterType<IUIUserService, UIUserService>();
             Container.RegisterType<IUIContractService, UIContractService>();
             Container.RegisterType<IUIBankService, UIBankService>();
-            Container.RegisterSingleton<IUIPaymentGatewayService, UPaymentGatewayService>();
         }
 
         void RegisterViews()

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 
 using TelriZa.Library.Services;
 using TelriZa.Models;
-using TelriZa.Services.API;
 
 namespace TelriZa.Services
 {

@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 
 using TelriZa.Library.DTO;
 using TelriZa.Models;
-using TelriZa.Models.CustomerIdentity;
-using TelriZa.Services.API;
 
 namespace TelriZa.Services
 {

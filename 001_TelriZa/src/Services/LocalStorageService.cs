@@ -1,8 +1,5 @@
 using TelriZa.Authentication;
-using TelriZa.CognitoModels;
-using TelriZa.CommonRequestResponse;
 using TelriZa.Models;
-using TelriZa.Services.Interfaces;
 using TelriZa.Views.Common;
 using Newtonsoft.Json;
 using System;

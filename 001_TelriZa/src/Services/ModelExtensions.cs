@@ -177,7 +177,7 @@ namespace TelriZa.Services
             return PaymentMethodType.Card;
         }
 
-        public static long GetGlobalPaymentId(PaymentMethodType paymentMethodType)
+        public static long GetGlobalPaymentId(this PaymentMethodType paymentMethodType)
 		{
             return (paymentMethodType == PaymentMethodType.CheckFreePay) ? 1 : 0;
 		}

@@ -278,7 +278,7 @@ namespace TelriZa.ViewModels
             }
             else
             {
-                _ = await DisplayService.ShowError(result.GetErrorMessage());
+                await DisplayService.ShowError(result.GetErrorMessage());
             }
             DisplayService.HideProgress();
         }

@@ -39,7 +39,7 @@ namespace TelriZa.ViewModels
         {
             AddBankAccountPage addBankAccountPage = Startup.Instance.Container.Resolve<AddBankAccountPage>();
             NavigationPage.SetHasNavigationBar(addBankAccountPage, false);
-            _ = await Mediator.Instance.RootNavigation.PushAsync(addBankAccountPage);
+            await Mediator.Instance.RootNavigation.PushAsync(addBankAccountPage);
         }
 
         private async void ExecuteAddCardClicked(object e)
@@ -62,20 +62,20 @@ namespace TelriZa.ViewModels
                             string name = Mediator.Instance.User.FirstName + " " + Mediator.Instance.User.LastName;
                             viewModel?.Initialize(name, clientSecret, stripePublicKey);
                             NavigationPage.SetHasNavigationBar(page, false);
-                            _ = await Mediator.Instance.RootNavigation.PushAsync(page);
+                            await Mediator.Instance.RootNavigation.PushAsync(page);
 
                         }
                         else
-                            _ = await DisplayService.ShowError(getClientSecretResponse.Message);
+                            await DisplayService.ShowError(getClientSecretResponse.Message);
                     }
                     else
-                        _ = await DisplayService.ShowError(getClientSecretResponse.Message);
+                        await DisplayService.ShowError(getClientSecretResponse.Message);
                 }
                 else
-                    _ = await DisplayService.ShowError(response.Message);
+                    await DisplayService.ShowError(response.Message);
             }
             else
-                _ = await DisplayService.ShowError(response.Message);
+                await DisplayService.ShowError(response.Message);
 
             DisplayService.HideProgress();
         }

@@ -49,7 +49,7 @@ namespace TelriZa.ViewModels
             else
             {
                 result = false;
-                _ = await DisplayService.ShowError(responseBankAccount.Message);
+                await DisplayService.ShowError(responseBankAccount.Message);
             }
             return result;
         }
@@ -73,7 +73,7 @@ namespace TelriZa.ViewModels
                         }
                         else
                         {
-                            _ = await DisplayService.ShowError(bankAccountDeleteResponse.Message);
+                            await DisplayService.ShowError(bankAccountDeleteResponse.Message);
                         }
                     }
                 }
@@ -83,12 +83,12 @@ namespace TelriZa.ViewModels
                     var viewModel = removeAccountPage.BindingContext as ViewModelBase;
                     _ = await viewModel.InitializeAsync(Account);
                     NavigationPage.SetHasNavigationBar(removeAccountPage, false);
-                    _ = await Mediator.Instance.RootNavigation.PushAsync(removeAccountPage);
+                    await Mediator.Instance.RootNavigation.PushAsync(removeAccountPage);
                 }
             }
             else
             {
-                _ = await DisplayService.ShowError(response.Message);
+                await DisplayService.ShowError(response.Message);
             }
             DisplayService.HideProgress();
         }

@@ -5,7 +5,6 @@ using TelriZa.Models;
 using TelriZa.Services;
 using TelriZa.Views;
 using TelriZa.Views.Common;
-using Prism.Navigation;
 using Unity;
 using Xamarin.Forms;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using TelriZa.Extensions;
 using TelriZa.Library.DTO;
 using TelriZa.Models;
 using TelriZa.Resources;
@@ -12,7 +11,6 @@ using TelriZa.Views;
 using TelriZa.Views.Common;
 using TelriZa.Views.Settings;
 using NLog;
-using Prism.Navigation;
 using Unity;
 using Xamarin.Forms;
 

@@ -1,5 +1,3 @@
-using Prism.Mvvm;
-
 namespace TelriZa.ViewModels
 {
   public enum FooterMode { SeeMore, SeeAll,Hide }

@@ -4,7 +4,6 @@ using TelriZa.Models;
 using TelriZa.Resources;
 using TelriZa.Views;
 using TelriZa.Views.Common;
-using Prism.Navigation;
 using Unity;
 using Xamarin.Forms;
 

@@ -87,7 +87,7 @@ namespace TelriZa.ViewModels
                     
                     else
                     {
-                        _ = await DisplayService.ShowError(response.Message);
+                        await DisplayService.ShowError(response.Message);
                         result = false;
                     }
                 }
@@ -111,7 +111,7 @@ namespace TelriZa.ViewModels
             if (result)
             {
                 NavigationPage.SetHasNavigationBar(paymentDetailsPage, false);
-                _ = await Mediator.Instance.RootNavigation.PushAsync(paymentDetailsPage);
+                await Mediator.Instance.RootNavigation.PushAsync(paymentDetailsPage);
             }
         }
         #endregion

@@ -61,7 +61,7 @@ namespace TelriZa.ViewModels
                 else
                 {
                     result = false;
-                    _ = await DisplayService.ShowError(cardResponse.Message);
+                    await DisplayService.ShowError(cardResponse.Message);
                 }
             }
             else
@@ -74,7 +74,7 @@ namespace TelriZa.ViewModels
                 else
                 {
                     result = false;
-                    _ = await DisplayService.ShowError(responseBankAccount.Message);
+                    await DisplayService.ShowError(responseBankAccount.Message);
                 }
             }
             return result;
@@ -101,7 +101,7 @@ namespace TelriZa.ViewModels
                         }
                         else
                         {
-                            _ = await DisplayService.ShowError(cardDeleteResponse.Message);
+                            await DisplayService.ShowError(cardDeleteResponse.Message);
                         }
                     }
                 }
@@ -111,12 +111,12 @@ namespace TelriZa.ViewModels
                     var viewModel = removeAccountPage.BindingContext as ViewModelBase;
                     _ = await viewModel.InitializeAsync("Card", Card);
                     NavigationPage.SetHasNavigationBar(removeAccountPage, false);
-                    _ = await Mediator.Instance.RootNavigation.PushAsync(removeAccountPage);
+                    await Mediator.Instance.RootNavigation.PushAsync(removeAccountPage);
                 }
             }
             else
             {
-                _ = await DisplayService.ShowError(response.Message);
+                await DisplayService.ShowError(response.Message);
             }
             DisplayService.HideProgress();
         }
@@ -140,7 +140,7 @@ namespace TelriZa.ViewModels
                         }
                         else
                         {
-                            _ = await DisplayService.ShowError(bankAccountDeleteResponse.Message);
+                            await DisplayService.ShowError(bankAccountDeleteResponse.Message);
                         }
                     }
                 }
@@ -150,12 +150,12 @@ namespace TelriZa.ViewModels
                     var viewModel = removeAccountPage.BindingContext as ViewModelBase;
                     _ = await viewModel.InitializeAsync("Account", Account);
                     NavigationPage.SetHasNavigationBar(removeAccountPage, false);
-                    _ = await Mediator.Instance.RootNavigation.PushAsync(removeAccountPage);
+                    await Mediator.Instance.RootNavigation.PushAsync(removeAccountPage);
                 }
             }
             else
             {
-                _ = await DisplayService.ShowError(response.Message);
+                await DisplayService.ShowError(response.Message);
             }
             DisplayService.HideProgress();
         }

@@ -1,5 +1,4 @@
 using TelriZa.Library.DTO;
-using TelriZa.Library.Enums;
 using TelriZa.Models;
 using TelriZa.Resources;
 using TelriZa.Services;
@@ -211,7 +210,7 @@ namespace TelriZa.ViewModels
             this.leaseInformation = (LeaseInformation)parameters[3];
             existingOption = new UserPaymentOption();
 
-            if (this.PaymentPlanPageMode == PaymentPlanPageMode.ChoosePlan)
+            if (this.PaymentPlanPageMode == PaymentPlanPageMode.New)
             {
                 isInitialized = await this.InitializeNewPlan();
             }
@@ -502,8 +501,8 @@ namespace TelriZa.ViewModels
 
         private async void ExecuteCancel(object e)
         {
-            if ((this.PaymentPlanPageMode == PaymentPlanPageMode.ChoosePlan && this.PaymentMethodVM.CanExecuteSubmit) ||
-                (this.PaymentPlanPageMode != PaymentPlanPageMode.ChoosePlan && this.CanExecuteSave))
+            if ((this.PaymentPlanPageMode == PaymentPlanPageMode.New && this.PaymentMethodVM.CanExecuteSubmit) ||
+                (this.PaymentPlanPageMode != PaymentPlanPageMode.New && this.CanExecuteSave))
             {
                 var title = StringResources.DISCARD_PLAN_ACT_SHEET_TITLE;
                 var op = StringResources.DISCARD_PLAN_OP;

@@ -2,6 +2,7 @@ using TelriZa.Services;
 using TelriZa.Views;
 using TelriZa.Views.Common;
 using System;
+using System.Windows.Input;
 using System.Net.Mail;
 using System.Text.RegularExpressions;
 using Xamarin.Essentials;

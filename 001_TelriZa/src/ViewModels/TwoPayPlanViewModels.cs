@@ -74,4 +74,50 @@ namespace TelriZa.ViewModels
         }
     }
 
+    public class TwoPayTwoDatePlanViewModel : DateBasedPlanViewModel
+    {
+        public TwoPayTwoDatePlanViewModel(int[] date1Dates, int defaultDate1, double amount, int[] date2Dates, int defaultDate2)
+            : base(date1Dates, defaultDate1, amount)
+        {
+            Step2Title = string.Format(StringResources.STEP2_PAYMENT_PLAN_DATE, StringResources.STEP3);
+            Step3Title = string.Format(StringResources.STEP3_PAYMENT_PLAN, StringResources.STEP4);
+            this.TimeDescription = StringResources.TIME_DESCRIPTION_TWO_DATE;
+            this.IsDate2Visible = true;
+            this.Date2Dates = date2Dates;
+            this.UpdateDate2(defaultDate2);
+        }
+
+        protected int[] Date2Dates { get; set; }
+
+        protected void UpdateDate2(int date)
+        {
+            this.Date2 = date;
+            this.Date2Superscript = Common.Utility.GetDateSupersript(this.Date2);
+            this.Date2Title = this.Date2.ToString()
+                + this.Date2Superscript
+                + " " + StringResources.OF_EVERY_MONTH;
+            this.UpdateDateFontSize();
+            this.OnDateSelected();
+        }
+
+        protected override async void ExecuteDate2Clicked(object e)
+        {
+            var dateSelectionPage = new DateSelectionPage();
+            dateSelectionPage.Dates = this.Date2Dates;
+            dateSelectionPage.SelectedDate = this.Date2;
+            dateSelectionPage.Title = Date1SelectionPageTitle;
+            dateSelectionPage.DateSelected += OnDate2Selected;
+
+            NavigationPage.SetHasNavigationBar(dateSelectionPage, false);
+
+            await this.Navigation.PushAsync(dateSelectionPage);
+        }
+
+        private async void OnDate2Selected(object sender, int e)
+        {
+            this.UpdateDate2(e);
+            await this.Navigation.PopAsync();
+        }
+    }
+
 }

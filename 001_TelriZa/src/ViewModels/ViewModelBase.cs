@@ -3,6 +3,7 @@ using TelriZa.Services;
 using System.Threading.Tasks;
 using Unity;
 using Xamarin.Forms;
+using DependencyAttribute = Unity.DependencyAttribute;
 
 namespace TelriZa.ViewModels
 {
@@ -53,6 +54,9 @@ namespace TelriZa.ViewModels
 
 
         public INavigation Navigation { get; set; }
+
+        private bool isBusy;
+        public bool IsBusy { get => isBusy; set => SetProperty(ref isBusy, value); }
 
     }
 }

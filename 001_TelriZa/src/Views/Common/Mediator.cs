@@ -4,6 +4,7 @@ using TelriZa.Services;
 using TelriZa.ViewModels;
 using Unity;
 using Xamarin.Forms;
+using DependencyAttribute = Unity.DependencyAttribute;
 
 namespace TelriZa.Views.Common
 {
@@ -69,7 +70,7 @@ namespace TelriZa.Views.Common
                 await navigation.PushAsync(page);
             }
         }
-        public async Task ShowPaymentPlanPage(INavigation navigation, PaymentPlanPageMode paymentPlanPageMode, long id, TelriZa.Models.PaymentDetails paymentDetails, TelriZa.Models.LeaseInformation leaseInformation)
+        public async Task ShowPaymentPlanPage(INavigation navigation, PaymentPlanPageMode paymentPlanPageMode, long id, TelriZa.Models.PaymentDetails paymentDetails = null, TelriZa.Models.LeaseInformation leaseInformation = null)
         {
             PaymentPlanPage page = Startup.Instance.Container.Resolve<PaymentPlanPage>();
             if (await (page.BindingContext as ViewModelBase).InitializeAsync(paymentPlanPageMode, id, paymentDetails, leaseInformation))
