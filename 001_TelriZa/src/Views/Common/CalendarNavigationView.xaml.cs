@@ -12,7 +12,7 @@ namespace TelriZa.Views.Common
             BindableProperty.Create(
                 nameof(Title),
                 typeof(string),
-                typeof(PlanNavigationView),
+                typeof(CalendarNavigationView),
                 defaultValue: default(string),
                 defaultBindingMode: BindingMode.OneWay);
 

@@ -8,7 +8,7 @@ namespace TelriZa.Views.Common {
     public partial class CalendarPlanNavigationView : ContentView {
 
         public static readonly BindableProperty TitleProperty =
-            BindableProperty.Create(nameof(Title), typeof(string), typeof(PlanNavigationView), default(string));
+            BindableProperty.Create(nameof(Title), typeof(string), typeof(CalendarPlanNavigationView), default(string));
 
         public event EventHandler<EventArgs> BackClicked;
 

@@ -4,6 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace TelriZa.Views.Common
 {
+    [ContentProperty(nameof(Height))]
     public class ConvertHeightExtension : IMarkupExtension
     {
         public ConvertHeightExtension()

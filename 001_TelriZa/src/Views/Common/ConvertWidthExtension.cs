@@ -4,6 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace TelriZa.Views.Common
 {
+    [ContentProperty(nameof(Width))]
     public class ConvertWidthExtension : IMarkupExtension
     {
         public ConvertWidthExtension()

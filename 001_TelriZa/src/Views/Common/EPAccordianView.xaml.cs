@@ -9,6 +9,7 @@ using TelriZa.Resources;
 namespace TelriZa.Views.Common
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
+    [ContentProperty(nameof(AccordionContentView))]
     public partial class EPAccordianView : ContentView
     {
 

@@ -7,11 +7,11 @@ namespace TelriZa.Views.Common
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NavigationView2 : ContentView
     {
-        public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(NavigationView), null, BindingMode.TwoWay);
+        public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(NavigationView2), null, BindingMode.TwoWay);
         /// <summary>
         /// Defaults to true, so pages show the back arrow unless they set this false.
         /// </summary>
-        public static readonly BindableProperty HasBackButtonProperty = BindableProperty.Create(nameof(HasBackButton), typeof(bool), typeof(NavigationView), true, BindingMode.TwoWay);
+        public static readonly BindableProperty HasBackButtonProperty = BindableProperty.Create(nameof(HasBackButton), typeof(bool), typeof(NavigationView2), true, BindingMode.TwoWay);
         public event EventHandler<EventArgs> BackClicked;
 
         public NavigationView2()
