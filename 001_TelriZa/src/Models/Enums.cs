@@ -13,12 +13,12 @@ namespace TelriZa.Models
     /// <summary>
     /// How a payment is made; the values are the server's paymentMethodType codes.
     /// </summary>
-    public enum PaymentMethodType { BankAccount = 1, Card = 2, CheckFreePay = 3 }
+    public enum PaymentMethodType { BankAccount, Card, CheckFreePay }
 
     /// <summary>
     /// The state of a payment; the values are the server's paymentStatus codes.
     /// </summary>
-    public enum PaymentStatus { DRAFT = 1, PENDING = 2, SUCCESS = 3, FAILED = 4, LATE_PAYMENT = 5 }
+    public enum PaymentStatus { DRAFT, PAID, FAILED, LATE_PAYMENT }
 
     public enum NotificationStatus { Welcome, Due, Submitted, Paused, FirstTimeLate, Late, PendingConfirmation, Failed }
 
