@@ -3,11 +3,15 @@ using TelriZa.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using TelriZa.Views.Common;
+using Xamarin.Forms.Xaml;
+using Unity;
 
 namespace TelriZa.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LatePaymentPage : ContentPage
     {
+        [InjectionConstructor]
         public LatePaymentPage(LatePaymentPageViewModel viewModel)
         {
             InitializeComponent();
@@ -18,8 +22,8 @@ namespace TelriZa.Views
 
         protected override void OnAppearing()
         {
-            NavigationPage.SetHasNavigationBar(this, false);
-            var _backgorundColor = (Color)Application.Current.Resources["Midnight"];
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
+            var _backgorundColor = (Color)Xamarin.Forms.Application.Current.Resources["Midnight"];
             DependencyService.Get<IStatusBarService>().SetStatusBarDarkColor(_backgorundColor);
             if(Device.RuntimePlatform == Device.iOS && On<Xamarin.Forms.PlatformConfiguration.iOS>().UsingSafeArea())
             {

@@ -1,30 +1,19 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TelriZa.Library.Services.Exceptions;
 using TelriZa.ViewModels;
-using TelriZa.Bootstrap;
-using TelriZa.Library.Services.Client;
 using TelriZa.Resources;
 using NLog;
-using Prism.Commands;
-using TelriZa.Library.Services.Models.Responses;
 using XF = Xamarin.Forms;
-using TelriZa.Utility;
-using TelriZa.Utility.Analytics;
 using TelriZa.Views.Common;
 using TelriZa.Views.Converters;
 using TelriZa.Views.Effects;
-using TelriZa.Navigation;
 
 namespace TelriZa.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LeaseHistoryPage : ContentPage
     {
-        public LeaseHistoryPage()
-        {
-            InitializeComponent();
-        }
+        private LeaseHistoryPage PageLeaseHistory;
+        private Frame ListViewContainer;
 
         private void InitializeComponent()
         {
@@ -40,20 +29,10 @@ namespace TelriZa.Views
             Resources.Add("LeaseToOptionTileModeConverter", new LeaseToOptionTileModeConverter());
             Resources.Add("LeasesToVisibilityConverter", leasesToVisibilityConverter);
 
-            var incompleteLeaseDataTemplate = new DataTemplate();
-            ((Xamarin.Forms.Internals.IDataTemplate)incompleteLeaseDataTemplate).LoadTemplate = new IncompleteLeaseTemplateLoader
-            {
-                parentValues = new object[] { incompleteLeaseDataTemplate, this },
-                root = this
-            }.LoadDataTemplate;
+            var incompleteLeaseDataTemplate = CreateLeaseItemTemplate();
             Resources.Add("IncompleteLeaseDataTemplate", incompleteLeaseDataTemplate);
 
-            var currentLeaseDataTemplate = new DataTemplate();
-            ((Xamarin.Forms.Internals.IDataTemplate)currentLeaseDataTemplate).LoadTemplate = new CurrentLeaseTemplateLoader
-            {
-                parentValues = new object[] { currentLeaseDataTemplate, this },
-                root = this
-            }.LoadDataTemplate;
+            var currentLeaseDataTemplate = CreateLeaseTemplate();
             Resources.Add("CurrentLeaseDataTemplate", currentLeaseDataTemplate);
 
             var rootGrid = new Grid();
@@ -183,16 +162,7 @@ namespace TelriZa.Views
             itemTappedBehavior.SetValue(EventToCommandBehavior.EventNameProperty, "ItemTapped");
             itemTappedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("PreviousLeaseCommand"));
             previousLeasesList.Behaviors.Add(itemTappedBehavior);
-            var previousLeaseDataTemplate = new DataTemplate();
-            ((Xamarin.Forms.Internals.IDataTemplate)previousLeaseDataTemplate).LoadTemplate = new PreviousLeaseTemplateLoader
-            {
-                parentValues = new object[]
-                {
-                    previousLeaseDataTemplate, previousLeasesList, listViewContainer, previousSection, contentStack,
-                    scrollView, contentGrid, mainGrid, rootGrid, this
-                },
-                root = this
-            }.LoadDataTemplate;
+            var previousLeaseDataTemplate = LoadDataTemplate();
             previousLeasesList.ItemTemplate = previousLeaseDataTemplate;
             listViewContainer.Content = previousLeasesList;
             previousSection.Children.Add(listViewContainer);

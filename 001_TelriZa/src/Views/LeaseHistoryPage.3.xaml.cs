@@ -41,15 +41,5 @@ namespace TelriZa.Views
                 return grid;
             });
         }
-
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out object value))
-            {
-                return value;
-            }
-
-            return Application.Current?.Resources?[key];
-        }
     }
 }

@@ -1,10 +1,8 @@
-using TelriZa.Effects;
 using TelriZa.Resources;
 using TelriZa.ViewModels.Lease;
 using TelriZa.Views.Common;
 using TelriZa.Views.Converters;
 using TelriZa.Views.Effects;
-using PropertyChanged;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System.Diagnostics.CodeAnalysis;
@@ -16,7 +14,6 @@ namespace TelriZa.Views
     /// <summary>
     /// Страница истории аренды.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LeaseHistoryPage : ContentPage
     {
         /// <summary>

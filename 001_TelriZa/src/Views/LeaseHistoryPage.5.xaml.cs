@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TelriZa.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LeaseHistoryPage : ContentPage
     {
         DataTemplate LoadDataTemplate()
@@ -20,7 +19,7 @@ namespace TelriZa.Views
                     VerticalOptions = LayoutOptions.Center,
                     Margin = (Thickness)((IMarkupExtension)new ConvertThicknessExtension { Left = 10 }).ProvideValue(null)
                 };
-                label.SetBinding(Label.TextProperty, new Binding { Converter = (IValueConverter)App.Current.Resources["LeaseToHeaderConverter"] });
+                label.SetBinding(Label.TextProperty, new Binding { Converter = (IValueConverter)FindStaticResource("LeaseToHeaderConverter") });
                 grid.Children.Add(label);
 
                 var arrow = new Image
@@ -41,10 +40,10 @@ namespace TelriZa.Views
                 seperator.SetDynamicResource(VisualElement.StyleProperty, "SeperatorStyle");
                 seperator.SetBinding(VisualElement.IsVisibleProperty, new MultiBinding
                 {
-                    Converter = (IMultiValueConverter)App.Current.Resources["LastItemToVisibilityConverter"],
+                    Converter = (IMultiValueConverter)FindStaticResource("LastItemToVisibilityConverter"),
                     Bindings = {
                         new Binding(),
-                        new Binding { Source = this.FindByName<Element>("PageLeaseHistory"), Path = "BindingContext.PreviousLeases" }
+                        new Binding { Source = this, Path = "BindingContext.PreviousLeases" }
                        }
                 });
                 grid.Children.Add(seperator);

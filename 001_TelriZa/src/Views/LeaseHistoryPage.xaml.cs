@@ -2,11 +2,13 @@ using TelriZa.Services;
 using TelriZa.ViewModels.Lease;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Unity;
 
 namespace TelriZa.Views
 {
 	public partial class LeaseHistoryPage : ContentPage
 	{
+		[InjectionConstructor]
 		public LeaseHistoryPage(LeaseHistoryPageViewModel viewModel)
 		{
 			InitializeComponent();
@@ -17,7 +19,7 @@ namespace TelriZa.Views
 
 		protected override void OnAppearing()
 		{
-			NavigationPage.SetHasNavigationBar(this, false);
+			Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 			Color clrPageBg = (Color)Xamarin.Forms.Application.Current.Resources["Rhino"];
 			DependencyService.Get<IStatusBarService>().SetStatusBarLightColor(clrPageBg);
 			base.OnAppearing();

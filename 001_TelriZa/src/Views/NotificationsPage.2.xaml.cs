@@ -12,7 +12,8 @@ namespace TelriZa.Views
 {
     public partial class NotificationsPage : ContentPage
     {
-        [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
+        private NotificationsPage PageNotifications;
+
         private void InitializeComponent()
         {
             var nameScope = NameScope.GetNameScope(this) ?? new NameScope();

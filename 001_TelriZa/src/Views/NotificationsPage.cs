@@ -9,8 +9,11 @@ namespace TelriZa.Views
 {
     public partial class NotificationsPage : ContentPage
     {
-        private sealed partial class NotificationItemTemplate
+        private sealed partial class NotificationDataTemplateLoader
         {
+            internal object[] parentValues;
+            internal NotificationsPage root;
+
             internal object LoadDataTemplate()
             {
                 object pageNotifications = FindReference("PageNotifications");
@@ -245,7 +248,7 @@ namespace TelriZa.Views
                 swipeView.Content = contentLayout;
                 cardFrame.Content = swipeView;
                 rowStack.Children.Add(cardFrame);
-                rowLayout.Children.Add(rowStack);
+                ((Layout<View>)rowLayout).Children.Add(rowStack);
                 root.Children.Add(rowLayout);
                 return root;
             }

@@ -5,18 +5,19 @@ using TelriZa.Services;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Page = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 using Xamarin.Forms.PlatformConfiguration;
+using Unity;
 
 namespace TelriZa.Views
 {
     /// <summary>
     /// Page that enables user to access the notifications.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NotificationsPage : ContentPage
     {
         /// <summary>
         /// Creates a new instance of <see cref="NotificationsPage"/>.
         /// </summary>
+        [InjectionConstructor]
         public NotificationsPage(NotificationsPageViewModel viewModel)
         {
             InitializeComponent();
@@ -29,9 +30,9 @@ namespace TelriZa.Views
 
         protected override void OnAppearing()
         {
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
-            Color statusBarColor = (Color)Application.Current.Resources["Midnight"];
+            Color statusBarColor = (Color)Xamarin.Forms.Application.Current.Resources["Midnight"];
             DependencyService.Get<IStatusBarService>().SetStatusBarLightColor(statusBarColor);
 
             base.OnAppearing();

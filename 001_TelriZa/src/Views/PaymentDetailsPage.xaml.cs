@@ -5,15 +5,19 @@ using TelriZa.ViewModels;
 using System.Threading.Tasks;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Xamarin.Forms.Xaml;
+using Unity;
 #endregion
 
 namespace TelriZa.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentDetailsPage : ContentPage
     {
         bool isOpen;
         PaymentDetailsPageViewModel viewModel;
 
+        [InjectionConstructor]
         public PaymentDetailsPage(PaymentDetailsPageViewModel viewModel)
         {
             InitializeComponent();

@@ -6,14 +6,8 @@ using TelriZa.Views.Common;
 
 namespace TelriZa.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentPlanPage : ContentPage
     {
-        public PaymentPlanPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreatePlanTileTemplate()
         {
             return new DataTemplate(() =>

@@ -7,6 +7,7 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using Application = Xamarin.Forms.Application;
 using NavigationPage = Xamarin.Forms.NavigationPage;
+using Unity;
 
 namespace TelriZa.Views
 {
@@ -17,9 +18,12 @@ namespace TelriZa.Views
         public const double TILE_MARGIN = 32.00;
 
         PaymentPlanPageViewModel viewModel;
+        [InjectionConstructor]
         public PaymentPlanPage(PaymentPlanPageViewModel viewModel)
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(PlansLayout, CreatePlanTileTemplate());
+            BindableLayout.SetItemTemplate(SubPlansLayout, new DataTemplate(LoadDataTemplate));
 
             On<iOS>().SetUseSafeArea(true);
 

@@ -2,7 +2,6 @@ using System;
 using TelriZa.Services;
 using TelriZa.Resources;
 using Xamarin.Forms;
-using Prism.Navigation;
 using Unity;
 
 namespace TelriZa.Views

@@ -9,7 +9,6 @@ using TelriZa.Library.Common;
 using TelriZa.Views.Common;
 using System.Collections.ObjectModel;
 using TelriZa.Common;
-using Prism.Common;
 using TelriZa.Views.AccountSetup;
 using TelriZa.Views.Settings;
 using TelriZa.Views.Converters;

@@ -1,5 +1,4 @@
 using TelriZa.Resources;
-using Prism.Navigation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
