@@ -2,6 +2,7 @@ using TelriZa.Services;
 using TelriZa.Views.Common;
 using System;
 using Unity;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

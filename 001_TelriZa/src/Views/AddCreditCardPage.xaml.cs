@@ -4,6 +4,7 @@ using TelriZa.Services;
 using TelriZa.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 
 namespace TelriZa.Views

@@ -5,6 +5,7 @@ using TelriZa.ViewModels;
 using TelriZa.Views.Common;
 
 using Unity;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

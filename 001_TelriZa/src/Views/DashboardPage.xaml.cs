@@ -2,13 +2,43 @@ using System;
 using TelriZa.Models;
 using TelriZa.Resources;
 using Newtonsoft.Json;
+using TelriZa.Services;
+using TelriZa.ViewModels;
+using TelriZa.Views.Common;
+using Unity;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace TelriZa.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : ContentPage
     {
+        [InjectionConstructor]
+        public DashboardPage(DashboardPageViewModel viewModel)
+        {
+            InitializeComponent();
+            On<iOS>().SetUseSafeArea(true);
+            BindableLayout.SetItemTemplate(FailedPaymentsLayout, new DataTemplate(LoadDataTemplate));
+
+            viewModel.Navigation = Navigation;
+            BindingContext = viewModel;
+            // The plan, late-payment and payment-method flows refresh the dashboard through the Mediator.
+            Mediator.Instance.DashboardPage = this;
+        }
+
+        protected override void OnAppearing()
+        {
+            NavigationPage.SetHasNavigationBar(this, false);
+            Color darkColor = (Color)Application.Current.Resources["Midnight"];
+            DependencyService.Get<IStatusBarService>().SetStatusBarDarkColor(darkColor);
+            base.OnAppearing();
+        }
+
         private object LoadDataTemplate()
         {
             var itemSpacing = Common.ViewMeasurements.RELATIVE_HEIGHT_SPACING;

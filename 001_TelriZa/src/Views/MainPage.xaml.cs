@@ -5,10 +5,12 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using Unity;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 namespace TelriZa.Views
 {

@@ -14,6 +14,8 @@ using Unity;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 using Xamarin.Forms.Xaml;
 
 namespace TelriZa.Views

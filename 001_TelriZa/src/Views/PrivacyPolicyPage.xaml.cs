@@ -3,6 +3,7 @@ using TelriZa.Services;
 using TelriZa.Resources;
 using Xamarin.Forms;
 using Unity;
+using DependencyAttribute = Unity.DependencyAttribute;
 
 namespace TelriZa.Views
 {

@@ -3,6 +3,7 @@ using TelriZa.Services;
 using TelriZa.Views.Common;
 using System;
 using Unity;
+using DependencyAttribute = Unity.DependencyAttribute;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 

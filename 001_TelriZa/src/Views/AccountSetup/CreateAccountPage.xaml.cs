@@ -4,6 +4,8 @@ using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 using TelriZa.ViewModels.AccountSetup;
 using TelriZa.Services;
 using TelriZa.Library.DTO;

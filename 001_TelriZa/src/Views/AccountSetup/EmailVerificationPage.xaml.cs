@@ -2,6 +2,8 @@ using TelriZa.Services;
 using TelriZa.ViewModels.AccountSetup;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 using Xamarin.Forms.Xaml;
 
 namespace TelriZa.Views.AccountSetup

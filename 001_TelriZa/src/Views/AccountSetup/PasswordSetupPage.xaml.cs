@@ -6,7 +6,7 @@ using Xamarin.Forms.Xaml;
 using TelriZa.ViewModels.AccountSetup;
 using TelriZa.Services;
 using Unity;
-using TelriZa.Helpers;
+using DependencyAttribute = Unity.DependencyAttribute;
 using TelriZa.Authentication;
 
 namespace TelriZa.Views.AccountSetup

@@ -8,6 +8,8 @@ using TelriZa.Services;
 using Unity;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 using Xamarin.Forms.Xaml;
 namespace TelriZa.Views.Common
 {

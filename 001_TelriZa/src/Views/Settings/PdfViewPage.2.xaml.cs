@@ -7,9 +7,11 @@ using TelriZa.Views.Common;
 
 namespace TelriZa.Views.Settings
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PdfViewPage : ContentPage
     {
+        private PdfViewPage PdfView;
+        private Image xfImage;
+
         protected override void OnAppearing()
         {
             NavigationPage.SetHasNavigationBar(this, false);

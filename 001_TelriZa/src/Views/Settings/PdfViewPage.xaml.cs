@@ -1,6 +1,5 @@
-using TelriZa.Helpers.Log;
-using TelriZa.LocalizedResource;
 using TelriZa.ViewModels.Pdf;
+using Unity;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
@@ -9,31 +8,37 @@ using Xamarin.Forms.Xaml;
 namespace TelriZa.Views.Settings
 {
     /// <summary>
-    /// 締結報告書PDFプレビュー用 ContentPage
+    /// Shows the invoice of a cash payment.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PdfViewPage : ContentPage
     {
-        #region コンストラクタ
+        #region Constructor
         /// <summary>
-        /// コンストラクタ。
+        /// Builds the page and starts loading the invoice.
         /// </summary>
-        /// <param name="viewModel">ビューモデル</param>
+        /// <param name="viewModel">The page's view model.</param>
+        [InjectionConstructor]
         public PdfViewPage(PdfViewPageViewModel viewModel)
         {
             InitializeComponent();
 
-            // Pageレベルで設定
             On<iOS>().SetUseSafeArea(true);
             BindingContext = viewModel;
 
-            //呼び出し元のNavigationストアを使用する
-            //閉じる処理を行う為
+            // The view model pops this page through the caller's navigation stack.
             viewModel.Navigation = Navigation;
-            //非同期処理ではなく、ContentPageのコンストラクター内にViewModelの呼び出し処理を行う
-            //締結報告書 の生成
+            // Nothing else initializes the view model: the page loads the invoice itself.
             PdfGeneration(viewModel);
         }
         #endregion
+
+        private async void PdfGeneration(PdfViewPageViewModel viewModel)
+        {
+            // The view model turns the invoice it loads into InvoiceImage.
+            xfImage.SetBinding(Image.SourceProperty, "InvoiceImage");
+            viewModel.IsBusy = true;
+            await viewModel.InitializeAsync();
+            viewModel.IsBusy = false;
+        }
     }
 }

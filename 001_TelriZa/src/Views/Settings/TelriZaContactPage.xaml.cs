@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TelriZa.Views.Settings
 {
-    [XamlFilePath("Views\\Settings\\TelriZaContactPage.xaml")]
     public partial class TelriZaContactPage
     {
         public TelriZaContactPage()
