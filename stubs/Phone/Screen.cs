@@ -1,0 +1,313 @@
+// Stand-in for the phone's display and touch screen (the Android renderers of Xamarin.Forms): shows
+// the visible page as text and finds what a user's tap or typing reaches.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace TelriZa.Stubs.Phone
+{
+    /// <summary>One thing on the screen: what it shows, the words that find it, what a tap on it does.</summary>
+    public class ScreenItem
+    {
+        public ScreenItem Parent;
+        public object Target;
+        public string Line;
+        public int Depth;
+        public bool Printed = true;
+        public readonly List<string> Keys = new List<string>();
+        public Action Tap;
+        public bool Enabled = true;
+
+        public IEnumerable<ScreenItem> SelfAndAncestors()
+        {
+            for (var item = this; item != null; item = item.Parent)
+                yield return item;
+        }
+    }
+
+    /// <summary>Walks the visible page (or popup) and lists its items in reading order.</summary>
+    public class Screen
+    {
+        // Views the phone made from item templates, kept while their item stays.
+        static readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews =
+            new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+
+        readonly Dictionary<Element, string> names = new Dictionary<Element, string>();
+        readonly List<ScreenItem> items = new List<ScreenItem>();
+
+        public IReadOnlyList<ScreenItem> Items => items;
+
+        public Screen(Page page)
+        {
+            AddPage(page, null, 0);
+        }
+
+        public string Render()
+        {
+            var text = new StringBuilder();
+            foreach (var item in items.Where(i => i.Printed && !string.IsNullOrWhiteSpace(i.Line)))
+            {
+                var tappable = item.SelfAndAncestors().Any(i => i.Tap != null);
+                text.Append(new string(' ', 2 * item.Depth)).Append(tappable ? "> " : "").AppendLine(item.Line);
+            }
+            return text.ToString();
+        }
+
+        /// <summary>Items whose words are the given text, else contain it.</summary>
+        public IEnumerable<ScreenItem> Find(string text)
+        {
+            text = text.Trim();
+            var exact = items.Where(i => i.Keys.Any(k => string.Equals(k, text, StringComparison.OrdinalIgnoreCase))).ToList();
+            return exact.Count > 0 ? exact
+                : items.Where(i => i.Keys.Any(k => k.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+        }
+
+        public IEnumerable<ScreenItem> Below(ScreenItem parent) =>
+            items.Where(i => i != parent && i.SelfAndAncestors().Contains(parent));
+
+        ScreenItem Add(ScreenItem parent, object target, string line, int depth, Action tap = null, params string[] keys)
+        {
+            var item = new ScreenItem { Parent = parent, Target = target, Line = line, Depth = depth, Tap = tap };
+            item.Printed = parent == null || parent.Printed;
+            foreach (var key in keys)
+                if (!string.IsNullOrWhiteSpace(key))
+                    item.Keys.Add(key.Trim());
+            items.Add(item);
+            return item;
+        }
+
+        void AddPage(Page page, ScreenItem parent, int depth)
+        {
+            if (page == null)
+                return;
+            Learn(page);
+            switch (page)
+            {
+                case NavigationPage navigation:
+                    var current = navigation.CurrentPage;
+                    var bar = current != null && NavigationPage.GetHasNavigationBar(current);
+                    var nav = Add(parent, navigation, bar && navigation.StackDepth > 1 ? "[<- back]" : null, depth, null);
+                    AddToolbar(navigation, nav, depth);
+                    AddPage(current, nav, depth);
+                    return;
+                case TabbedPage tabbed:
+                    var tabs = Add(parent, tabbed, "tabs: " + string.Join(" | ",
+                        tabbed.Children.Select(c => c == tabbed.CurrentPage ? $"*{c.Title}*" : c.Title)), depth);
+                    foreach (var child in tabbed.Children)
+                    {
+                        var tab = Add(tabs, child, null, depth, () => tabbed.CurrentPage = child, child.Title);
+                        tab.Printed = false;
+                    }
+                    AddPage(tabbed.CurrentPage, parent, depth);
+                    return;
+                case FlyoutPage flyout:
+                    AddPage(flyout.IsPresented ? flyout.Flyout : flyout.Detail, parent, depth);
+                    return;
+            }
+            var head = Add(parent, page, $"== {page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title)} ==",
+                depth, null, page.Title, page.GetType().Name);
+            AddToolbar(page, head, depth);
+            if (page is ContentPage content)
+                AddView(content.Content, head, depth);
+        }
+
+        void AddToolbar(Page page, ScreenItem parent, int depth)
+        {
+            foreach (var tool in page.ToolbarItems)
+                Add(parent, tool, $"[toolbar] {tool.Text}", depth, () => ((IMenuItemController)tool).Activate(),
+                    tool.Text, tool.AutomationId, Name(tool)).Enabled = tool.IsEnabled;
+        }
+
+        void AddView(Element element, ScreenItem parent, int depth)
+        {
+            if (element == null || element is VisualElement visual && !visual.IsVisible)
+                return;
+            Learn(element);
+            var name = Name(element);
+            ScreenItem item;
+            switch (element)
+            {
+                case Label label:
+                    var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+                    item = Add(parent, label, text, depth, Tapper(label), text, name, label.AutomationId);
+                    if (label.FormattedText != null)
+                        foreach (var span in label.FormattedText.Spans)
+                        {
+                            var gestures = span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+                            if (gestures.Count > 0)
+                                Add(item, span, null, depth, () => gestures.ForEach(g => g.SendTapped(label)), span.Text).Printed = false;
+                        }
+                    break;
+                case InputView input:
+                    var placeholder = (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder;
+                    var value = input.Text;
+                    if (input is Entry entry && entry.IsPassword && !string.IsNullOrEmpty(value))
+                        value = new string('*', value.Length);
+                    item = Add(parent, input, $"[entry {name ?? input.AutomationId ?? placeholder}] {(string.IsNullOrEmpty(value) ? $"({placeholder})" : value)}",
+                        depth, Tapper(input), name, input.AutomationId, placeholder);
+                    break;
+                case Button button:
+                    item = Add(parent, button, $"[button{(button.IsEnabled ? "" : ", disabled")}] {button.Text ?? name}", depth,
+                        () => button.SendClicked(), button.Text, name, button.AutomationId);
+                    break;
+                case ImageButton imageButton:
+                    var buttonImage = Source(imageButton.Source);
+                    item = Add(parent, imageButton, $"[button{(imageButton.IsEnabled ? "" : ", disabled")}] {name ?? imageButton.AutomationId ?? buttonImage}",
+                        depth, () => imageButton.SendClicked(), name, imageButton.AutomationId, buttonImage);
+                    break;
+                case Switch toggle:
+                    item = Add(parent, toggle, $"[switch {(toggle.IsToggled ? "on" : "off")}] {name ?? toggle.AutomationId}", depth,
+                        () => toggle.IsToggled = !toggle.IsToggled, name, toggle.AutomationId, "switch");
+                    break;
+                case CheckBox check:
+                    item = Add(parent, check, $"[checkbox {(check.IsChecked ? "x" : " ")}] {name ?? check.AutomationId}", depth,
+                        () => check.IsChecked = !check.IsChecked, name, check.AutomationId, "checkbox");
+                    break;
+                case WebView web:
+                    item = Add(parent, web, $"[web] {WebAddress(web)}", depth, Tapper(web), name, web.AutomationId);
+                    break;
+                case ActivityIndicator busy:
+                    item = Add(parent, busy, busy.IsRunning ? "[busy]" : null, depth, null, name);
+                    break;
+                case Image image:
+                    var tap = Tapper(image);
+                    var file = Source(image.Source);
+                    item = Add(parent, image, tap != null ? $"[image] {name ?? image.AutomationId ?? file}" : null, depth, tap,
+                        name, image.AutomationId, file);
+                    break;
+                case ListView list:
+                    item = Add(parent, list, null, depth, Tapper(list), name, list.AutomationId);
+                    AddRows(list, item, depth);
+                    return;
+                case ItemsView itemsView:
+                    item = Add(parent, itemsView, null, depth, Tapper(itemsView), name, itemsView.AutomationId);
+                    AddItems(itemsView, item, depth);
+                    return;
+                default:
+                    item = Add(parent, element, null, depth, Tapper(element as View), name, (element as VisualElement)?.AutomationId);
+                    break;
+            }
+            item.Enabled = !(element is VisualElement v) || v.IsEnabled;
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                AddView(child, item, depth);
+        }
+
+        void AddRows(ListView list, ScreenItem parent, int depth)
+        {
+            var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            if (list.IsGroupingEnabled)
+            {
+                for (var g = 0; g < rows.Count; g++)
+                {
+                    var group = rows.GetGroup(g);
+                    Add(parent, group, rows[g] is TextCell header ? header.Text : null, depth + 1);
+                    for (var i = 0; i < group.Count; i++)
+                        AddRow(list, parent, depth + 1, group[i], g, i);
+                }
+            }
+            else
+            {
+                for (var i = 0; i < rows.Count; i++)
+                    AddRow(list, parent, depth + 1, rows[i], 0, i);
+            }
+        }
+
+        void AddRow(ListView list, ScreenItem parent, int depth, Cell cell, int group, int index)
+        {
+            var row = Add(parent, cell, null, depth,
+                () => list.NotifyRowTapped(group, index, cell), (cell as TextCell)?.Text, (cell as TextCell)?.Detail);
+            if (cell is ViewCell viewCell)
+                AddView(viewCell.View, row, depth);
+            else if (cell is TextCell textCell)
+                Add(row, textCell, textCell.Text + (string.IsNullOrEmpty(textCell.Detail) ? "" : " | " + textCell.Detail), depth);
+            else if (cell is SwitchCell switchCell)
+                Add(row, switchCell, $"[switch {(switchCell.On ? "on" : "off")}] {switchCell.Text}", depth,
+                    () => switchCell.On = !switchCell.On, switchCell.Text);
+            OneLine(row);
+        }
+
+        void AddItems(ItemsView itemsView, ScreenItem parent, int depth)
+        {
+            var source = itemsView.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            var template = itemsView.ItemTemplate;
+            var cache = itemViews.GetOrCreateValue(itemsView);
+            foreach (var gone in cache.Keys.Except(source).ToList())
+                cache.Remove(gone);
+            foreach (var data in source)
+            {
+                if (!cache.TryGetValue(data, out var view))
+                {
+                    var chosen = template is DataTemplateSelector selector ? selector.SelectTemplate(data, itemsView) : template;
+                    view = chosen?.CreateContent() as View ?? new Label { Text = data?.ToString() };
+                    view.BindingContext = data;
+                    view.Parent = itemsView;
+                    cache[data] = view;
+                }
+                var selectable = itemsView as SelectableItemsView;
+                Action select = null;
+                if (selectable != null && selectable.SelectionMode == SelectionMode.Single)
+                    select = () => selectable.SelectedItem = data;
+                else if (selectable != null && selectable.SelectionMode == SelectionMode.Multiple)
+                    select = () =>
+                    {
+                        if (!selectable.SelectedItems.Remove(data))
+                            selectable.SelectedItems.Add(data);
+                    };
+                else if (itemsView is CarouselView carousel)
+                    select = () => carousel.CurrentItem = data;
+                var row = Add(parent, data, null, depth + 1, select);
+                AddView(view, row, depth + 1);
+                OneLine(row);
+            }
+        }
+
+        /// <summary>A list row shows as one line: "- its texts | ...".</summary>
+        void OneLine(ScreenItem row)
+        {
+            var below = Below(row).ToList();
+            var texts = below.Where(i => !string.IsNullOrWhiteSpace(i.Line)).Select(i => i.Line.Trim()).ToList();
+            row.Line = "- " + string.Join(" | ", texts);
+            if (row.Target is SelectableItemsView)
+                return;
+            var selected = (row.Parent?.Target as SelectableItemsView)?.SelectedItem;
+            if (selected != null && Equals(selected, row.Target))
+                row.Line += " (selected)";
+            foreach (var item in below)
+                item.Printed = false;
+        }
+
+        static Action Tapper(View view)
+        {
+            var taps = view?.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+            if (taps == null || taps.Count == 0)
+                return null;
+            return () => taps.ForEach(t => t.SendTapped(view));
+        }
+
+        /// <summary>Learns the x:Name fields of the app's pages and views.</summary>
+        void Learn(Element element)
+        {
+            for (var type = element.GetType(); type != null && type.Assembly != typeof(Element).Assembly; type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (typeof(Element).IsAssignableFrom(field.FieldType) && field.GetValue(element) is Element named
+                        && named != element && !names.ContainsKey(named) && !field.Name.Contains("<"))
+                        names[named] = field.Name;
+        }
+
+        string Name(Element element) => element != null && names.TryGetValue(element, out var name) ? name : null;
+
+        static string Source(ImageSource source) =>
+            (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString();
+
+        public static string WebAddress(WebView web) =>
+            Phone.WebAddresses.TryGetValue(web, out var address) ? address
+            : web.Source is UrlWebViewSource url ? url.Url
+            : web.Source is HtmlWebViewSource ? "(page)" : "(empty)";
+    }
+}
