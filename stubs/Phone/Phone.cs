@@ -25,6 +25,8 @@ namespace TelriZa.Stubs.Phone
         readonly List<object> dialogs = new List<object>();
         readonly HashSet<Page> shown = new HashSet<Page>();
         readonly TaskCompletionSource<bool> quit = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+        readonly ConditionalWeakTable<VisualElement, Phone> focusable = new ConditionalWeakTable<VisualElement, Phone>();
+        VisualElement focused;
         string[] card;
 
         /// <summary>Starts the phone's platform. The data folder holds what the device keeps between runs.</summary>
@@ -241,21 +243,47 @@ namespace TelriZa.Stubs.Phone
             for (var n = 1; n < words.Count; n++)
             {
                 var field = string.Join(" ", words.Take(n));
-                var text = string.Join(" ", words.Skip(n));
-                var target = screen.Find(field)
-                    .Select(i => i.Target is InputView ? i : screen.Below(i).FirstOrDefault(b => b.Target is InputView))
-                    .FirstOrDefault(i => i != null);
-                if (target == null)
+                var input = screen.Find(field).Select(screen.InputFor).FirstOrDefault(i => i != null);
+                if (input == null)
                     continue;
-                var input = (InputView)target.Target;
                 if (!input.IsEnabled || input.IsReadOnly)
                     return $"[phone] '{field}' takes no typing";
-                input.SetValue(VisualElement.IsFocusedPropertyKey, true);
-                input.Text = text;
-                input.SetValue(VisualElement.IsFocusedPropertyKey, false);
+                foreach (var item in screen.Items)
+                    if (item.Target is VisualElement element && focusable.TryAdd(element, this))
+                        element.FocusChangeRequested += (s, e) =>
+                        {
+                            if (e.Focus)
+                                Focus(element);
+                            else if (focused == element)
+                                Focus(null);
+                            e.Result = true;
+                        };
+                Focus(input);
+                if (!string.IsNullOrEmpty(input.Text))
+                    input.Text = "";
+                // Key by key, as the keyboard does: the field's length limit holds, and the app may move the focus.
+                foreach (var key in string.Join(" ", words.Skip(n)))
+                {
+                    var current = focused as InputView ?? input;
+                    var text = current.Text ?? "";
+                    if (text.Length < current.MaxLength)
+                        current.Text = text + key;
+                }
+                Focus(null);
                 return "";
             }
             return $"[phone] no field '{(words.Count > 0 ? words[0] : "")}' on the screen";
+        }
+
+        /// <summary>Moves the keyboard focus, as the platform tells Forms.</summary>
+        void Focus(VisualElement element)
+        {
+            if (focused == element)
+                return;
+            var old = focused;
+            focused = element;
+            old?.SetValue(VisualElement.IsFocusedPropertyKey, false);
+            element?.SetValue(VisualElement.IsFocusedPropertyKey, true);
         }
 
         static List<string> Words(string text) =>

@@ -63,13 +63,26 @@ namespace TelriZa.Stubs.Phone
         public IEnumerable<ScreenItem> Find(string text)
         {
             text = text.Trim();
-            var exact = items.Where(i => i.Keys.Any(k => string.Equals(k, text, StringComparison.OrdinalIgnoreCase))).ToList();
-            return exact.Count > 0 ? exact
-                : items.Where(i => i.Keys.Any(k => k.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+            var exact = items.Where(i => i.Keys.Any(k => string.Equals(k, text, StringComparison.OrdinalIgnoreCase)));
+            var partly = items.Where(i => i.Keys.Any(k => k.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0));
+            return exact.Concat(partly).Distinct().ToList();
         }
 
         public IEnumerable<ScreenItem> Below(ScreenItem parent) =>
             items.Where(i => i != parent && i.SelfAndAncestors().Contains(parent));
+
+        /// <summary>The entry an item names: itself, one inside it, or (for a label) the next one after it.</summary>
+        public InputView InputFor(ScreenItem item)
+        {
+            if (item.Target is InputView input)
+                return input;
+            var below = Below(item).FirstOrDefault(b => b.Target is InputView);
+            if (below != null)
+                return (InputView)below.Target;
+            if (item.Target is Label)
+                return items.Skip(items.IndexOf(item) + 1).Select(i => i.Target).OfType<InputView>().FirstOrDefault();
+            return null;
+        }
 
         ScreenItem Add(ScreenItem parent, object target, string line, int depth, Action tap = null, params string[] keys)
         {
@@ -149,7 +162,9 @@ namespace TelriZa.Stubs.Phone
                     var value = input.Text;
                     if (input is Entry entry && entry.IsPassword && !string.IsNullOrEmpty(value))
                         value = new string('*', value.Length);
-                    item = Add(parent, input, $"[entry {name ?? input.AutomationId ?? placeholder}] {(string.IsNullOrEmpty(value) ? $"({placeholder})" : value)}",
+                    var outer = parent?.SelfAndAncestors().Select(i => i.Target).OfType<View>()
+                        .FirstOrDefault(v => v.GetType().Assembly != typeof(View).Assembly && Name(v) != null);
+                    item = Add(parent, input, $"[entry{Prefix(Name(outer) ?? name ?? input.AutomationId ?? placeholder)}] {(string.IsNullOrEmpty(value) ? $"({placeholder})" : value)}",
                         depth, Tapper(input), name, input.AutomationId, placeholder);
                     break;
                 case Button button:
@@ -162,11 +177,11 @@ namespace TelriZa.Stubs.Phone
                         depth, () => imageButton.SendClicked(), name, imageButton.AutomationId, buttonImage);
                     break;
                 case Switch toggle:
-                    item = Add(parent, toggle, $"[switch {(toggle.IsToggled ? "on" : "off")}] {name ?? toggle.AutomationId}", depth,
+                    item = Add(parent, toggle, $"[switch {(toggle.IsToggled ? "on" : "off")}]{Prefix(name ?? toggle.AutomationId)}", depth,
                         () => toggle.IsToggled = !toggle.IsToggled, name, toggle.AutomationId, "switch");
                     break;
                 case CheckBox check:
-                    item = Add(parent, check, $"[checkbox {(check.IsChecked ? "x" : " ")}] {name ?? check.AutomationId}", depth,
+                    item = Add(parent, check, $"[checkbox {(check.IsChecked ? "x" : " ")}]{Prefix(name ?? check.AutomationId)}", depth,
                         () => check.IsChecked = !check.IsChecked, name, check.AutomationId, "checkbox");
                     break;
                 case WebView web:
@@ -299,6 +314,8 @@ namespace TelriZa.Stubs.Phone
                         && named != element && !names.ContainsKey(named) && !field.Name.Contains("<"))
                         names[named] = field.Name;
         }
+
+        static string Prefix(string text) => string.IsNullOrEmpty(text) ? "" : " " + text;
 
         string Name(Element element) => element != null && names.TryGetValue(element, out var name) ? name : null;
 
