@@ -62,25 +62,27 @@ namespace TelriZa.Views.Common
 
         static Grid CreateButton(string icon, string name, LayoutOptions options, EventHandler tapped)
         {
-            var button = new Grid
-            {
-                HeightRequest = ViewMeasurements.BACK_BUTTON_SIZE,
-                WidthRequest = ViewMeasurements.BACK_BUTTON_SIZE,
-                HorizontalOptions = options,
-                StyleId = name,
-                AutomationId = name
-            };
-            button.Children.Add(new Image
+            var image = new Image
             {
                 Source = icon,
                 HeightRequest = ViewMeasurements.LEFT_IMG_SIZE,
                 WidthRequest = ViewMeasurements.LEFT_IMG_SIZE,
                 HorizontalOptions = options,
-                VerticalOptions = LayoutOptions.Center
-            });
+                VerticalOptions = LayoutOptions.Center,
+                StyleId = name,
+                AutomationId = name
+            };
             var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
             tap.Tapped += tapped;
-            button.GestureRecognizers.Add(tap);
+            image.GestureRecognizers.Add(tap);
+
+            var button = new Grid
+            {
+                HeightRequest = ViewMeasurements.BACK_BUTTON_SIZE,
+                WidthRequest = ViewMeasurements.BACK_BUTTON_SIZE,
+                HorizontalOptions = options
+            };
+            button.Children.Add(image);
             return button;
         }
     }
