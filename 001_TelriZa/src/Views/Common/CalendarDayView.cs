@@ -26,6 +26,7 @@ namespace TelriZa.Views.Common
             dayLabel.SetDynamicResource(StyleProperty, "CalendarLabelStyle");
             dayLabel.SetDynamicResource(Label.TextColorProperty, "Carbon");
             dayLabel.SetBinding(Label.TextProperty, "Day");
+            dayLabel.SetBinding(IsEnabledProperty, new Binding(nameof(IsEnabled), source: this));
             var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
             tap.Tapped += OnTapped;
             dayLabel.GestureRecognizers.Add(tap);
