@@ -297,7 +297,7 @@ namespace TelriZa.Stubs.Phone
             var screen = CurrentScreen();
             foreach (var found in screen.Find(text))
             {
-                var target = found.SelfAndAncestors().FirstOrDefault(i => i.Tap != null);
+                var target = screen.TapTarget(found);
                 if (target == null)
                     continue;
                 if (!target.Enabled)

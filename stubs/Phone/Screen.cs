@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -53,7 +54,7 @@ namespace TelriZa.Stubs.Phone
             var text = new StringBuilder();
             foreach (var item in items.Where(i => i.Printed && !string.IsNullOrWhiteSpace(i.Line)))
             {
-                var tappable = item.SelfAndAncestors().Any(i => i.Tap != null);
+                var tappable = TapTarget(item) != null;
                 text.Append(new string(' ', 2 * item.Depth)).Append(tappable ? "> " : "").AppendLine(item.Line);
             }
             return text.ToString();
@@ -71,6 +72,35 @@ namespace TelriZa.Stubs.Phone
         public IEnumerable<ScreenItem> Below(ScreenItem parent) =>
             items.Where(i => i != parent && i.SelfAndAncestors().Contains(parent));
 
+        /// <summary>
+        /// What a finger on the item touches: a view laid over it in the same grid cell (the topmost
+        /// over the outermost of its containers), else the innermost of it and its containers that takes taps.
+        /// </summary>
+        public ScreenItem TapTarget(ScreenItem found)
+        {
+            var chain = found.SelfAndAncestors().ToList();
+            for (var i = chain.Count - 1; i >= 0; i--)
+            {
+                var cover = Cover(chain[i]);
+                if (cover != null)
+                    return cover;
+            }
+            return chain.FirstOrDefault(c => c.Tap != null);
+        }
+
+        ScreenItem Cover(ScreenItem item)
+        {
+            if (!(item.Target is View view) || !(view.Parent is Grid grid))
+                return null;
+            bool Overlaps(int a, int aSpan, int b, int bSpan) => a < b + bSpan && b < a + aSpan;
+            return grid.Children.SkipWhile(k => k != view).Skip(1)
+                .Where(k => k.IsVisible && !k.InputTransparent
+                    && Overlaps(Grid.GetRow(k), Grid.GetRowSpan(k), Grid.GetRow(view), Grid.GetRowSpan(view))
+                    && Overlaps(Grid.GetColumn(k), Grid.GetColumnSpan(k), Grid.GetColumn(view), Grid.GetColumnSpan(view)))
+                .Select(k => items.FirstOrDefault(i => i.Target == k && i.Tap != null))
+                .LastOrDefault(i => i != null);
+        }
+
         /// <summary>The entry an item names: itself, one inside it, or (for a label) the next one after it.</summary>
         public InputView InputFor(ScreenItem item)
         {
@@ -86,6 +116,8 @@ namespace TelriZa.Stubs.Phone
 
         ScreenItem Add(ScreenItem parent, object target, string line, int depth, Action tap = null, params string[] keys)
         {
+            if (line != null)
+                line = Regex.Replace(line, "\\s*[\\r\\n]+\\s*", " ");
             var item = new ScreenItem { Parent = parent, Target = target, Line = line, Depth = depth, Tap = tap };
             item.Printed = parent == null || parent.Printed;
             foreach (var key in keys)
@@ -111,10 +143,10 @@ namespace TelriZa.Stubs.Phone
                     return;
                 case TabbedPage tabbed:
                     var tabs = Add(parent, tabbed, "tabs: " + string.Join(" | ",
-                        tabbed.Children.Select(c => c == tabbed.CurrentPage ? $"*{c.Title}*" : c.Title)), depth);
+                        tabbed.Children.Select(c => c == tabbed.CurrentPage ? $"*{TabName(c)}*" : TabName(c))), depth);
                     foreach (var child in tabbed.Children)
                     {
-                        var tab = Add(tabs, child, null, depth, () => tabbed.CurrentPage = child, child.Title);
+                        var tab = Add(tabs, child, null, depth, () => tabbed.CurrentPage = child, TabName(child));
                         tab.Printed = false;
                     }
                     AddPage(tabbed.CurrentPage, parent, depth);
@@ -164,7 +196,8 @@ namespace TelriZa.Stubs.Phone
                         value = new string('*', value.Length);
                     var outer = parent?.SelfAndAncestors().Select(i => i.Target).OfType<View>()
                         .FirstOrDefault(v => v.GetType().Assembly != typeof(View).Assembly && Name(v) != null);
-                    item = Add(parent, input, $"[entry{Prefix(Name(outer) ?? name ?? input.AutomationId ?? placeholder)}] {(string.IsNullOrEmpty(value) ? $"({placeholder})" : value)}",
+                    var shownName = Name(outer) ?? (string.IsNullOrEmpty(placeholder) ? null : placeholder) ?? name ?? input.AutomationId;
+                    item = Add(parent, input, $"[entry{Prefix(shownName)}] {(!string.IsNullOrEmpty(value) ? value : string.IsNullOrEmpty(placeholder) ? "" : $"({placeholder})")}",
                         depth, Tapper(input), name, input.AutomationId, placeholder);
                     break;
                 case Button button:
@@ -313,6 +346,12 @@ namespace TelriZa.Stubs.Phone
                     if (typeof(Element).IsAssignableFrom(field.FieldType) && field.GetValue(element) is Element named
                         && named != element && !names.ContainsKey(named) && !field.Name.Contains("<"))
                         names[named] = field.Name;
+        }
+
+        static string TabName(Page page)
+        {
+            var shown = page is NavigationPage navigation ? navigation.RootPage : page;
+            return !string.IsNullOrEmpty(page.Title) ? page.Title : !string.IsNullOrEmpty(shown?.Title) ? shown.Title : shown?.GetType().Name;
         }
 
         static string Prefix(string text) => string.IsNullOrEmpty(text) ? "" : " " + text;
