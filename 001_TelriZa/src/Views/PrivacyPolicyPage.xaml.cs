@@ -2,8 +2,8 @@ using System;
 using TelriZa.Services;
 using TelriZa.Resources;
 using Xamarin.Forms;
-using Prism.Navigation;
 using Unity;
+using DependencyAttribute = Unity.DependencyAttribute;
 
 namespace TelriZa.Views
 {
