@@ -53,7 +53,11 @@ namespace TelriZa.Stubs.Phone
 
         public PlatformService(Phone phone) => this.phone = phone;
 
-        public void Quit() => phone.Quit();
+        public void Quit()
+        {
+            Console.WriteLine("[phone] the app quits");
+            phone.Quit();
+        }
 
         public void Minimize() => phone.Minimize();
     }

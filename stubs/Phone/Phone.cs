@@ -91,6 +91,8 @@ namespace TelriZa.Stubs.Phone
             var command = space < 0 ? line : line.Substring(0, space);
             var arg = space < 0 ? "" : line.Substring(space + 1).Trim();
             string output;
+            if (Sleeping && new[] { "screen", "type", "tap", "back", "answer", "card", "web" }.Contains(command))
+                return "[phone] the app is in the background (resume brings it back)";
             try
             {
                 switch (command)
@@ -106,7 +108,7 @@ namespace TelriZa.Stubs.Phone
                     case "resume": output = Loop.Invoke(Resume); break;
                     case "card": output = Card(arg); break;
                     case "web": output = Loop.Invoke(() => Web(arg)); break;
-                    case "quit": Quit(); return "[phone] quit";
+                    case "quit": Quit(); return "";
                     default: return $"[phone] unknown action '{command}' (screen, type, tap, back, answer, link, sleep, resume, card, web, quit)";
                 }
             }
@@ -120,11 +122,7 @@ namespace TelriZa.Stubs.Phone
             return output;
         }
 
-        public void Quit()
-        {
-            Console.WriteLine("[phone] the app quits");
-            quit.TrySetResult(true);
-        }
+        public void Quit() => quit.TrySetResult(true);
 
         public void Dispose()
         {
@@ -367,6 +365,8 @@ namespace TelriZa.Stubs.Phone
 
         string Resume()
         {
+            if (!Sleeping)
+                return "[phone] the app is already in front";
             Sleeping = false;
             App.SendResume();
             return "[phone] the app resumes";
