@@ -236,6 +236,8 @@ namespace TelriZa.Stubs.Phone
 
         string Type(string arg)
         {
+            if (TopDialog() != null)
+                return "[phone] a dialog is open: answer it";
             var screen = CurrentScreen();
             var words = Words(arg);
             for (var n = 1; n < words.Count; n++)
@@ -423,7 +425,8 @@ namespace TelriZa.Stubs.Phone
         /// <summary>The hosted page moves to an address (a redirect or a link in it).</summary>
         string Web(string address)
         {
-            var web = Descendants(TopPage()).OfType<WebView>().FirstOrDefault(w => w.IsVisible);
+            var page = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? Chain(TopPage()).LastOrDefault();
+            var web = page == null ? null : Descendants(page).OfType<WebView>().FirstOrDefault(w => w.IsVisible);
             if (web == null)
                 return "[phone] no web view on the screen";
             Attach(web);
