@@ -23,6 +23,7 @@ namespace TelriZa.Stubs.Phone
 
         readonly ConditionalWeakTable<WebView, Phone> attached = new ConditionalWeakTable<WebView, Phone>();
         readonly List<object> dialogs = new List<object>();
+        readonly PlatformNavigation navigation = new PlatformNavigation();
         readonly HashSet<Page> shown = new HashSet<Page>();
         readonly TaskCompletionSource<bool> quit = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
         readonly ConditionalWeakTable<VisualElement, Phone> focusable = new ConditionalWeakTable<VisualElement, Phone>();
@@ -75,6 +76,12 @@ namespace TelriZa.Stubs.Phone
             Loop.Invoke(() =>
             {
                 App = createApp();
+                App.NavigationProxy.Inner = navigation;
+                App.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == nameof(Application.MainPage))
+                        navigation.Clear();
+                };
                 App.SendStart();
                 ShowPages();
             });

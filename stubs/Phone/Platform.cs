@@ -218,6 +218,72 @@ namespace TelriZa.Stubs.Phone
             new SizeRequest(new Size(0, 0));
     }
 
+    /// <summary>
+    /// The platform's navigation under the Application (as the Android Platform's): the modal pages,
+    /// which a new main page clears.
+    /// </summary>
+    public class PlatformNavigation : INavigation
+    {
+        readonly List<Page> modals = new List<Page>();
+
+        public IReadOnlyList<Page> ModalStack
+        {
+            get
+            {
+                lock (modals)
+                    return modals.ToArray();
+            }
+        }
+
+        public IReadOnlyList<Page> NavigationStack => new Page[0];
+
+        public void Clear()
+        {
+            lock (modals)
+                modals.Clear();
+        }
+
+        public Task PushModalAsync(Page page) => PushModalAsync(page, true);
+
+        public Task PushModalAsync(Page page, bool animated)
+        {
+            lock (modals)
+                modals.Add(page);
+            return Task.CompletedTask;
+        }
+
+        public Task<Page> PopModalAsync() => PopModalAsync(true);
+
+        public Task<Page> PopModalAsync(bool animated)
+        {
+            lock (modals)
+            {
+                var page = modals[modals.Count - 1];
+                modals.RemoveAt(modals.Count - 1);
+                return Task.FromResult(page);
+            }
+        }
+
+        public void InsertPageBefore(Page page, Page before) => throw Global(nameof(InsertPageBefore));
+
+        public Task<Page> PopAsync() => throw Global(nameof(PopAsync));
+
+        public Task<Page> PopAsync(bool animated) => throw Global(nameof(PopAsync));
+
+        public Task PopToRootAsync() => throw Global(nameof(PopToRootAsync));
+
+        public Task PopToRootAsync(bool animated) => throw Global(nameof(PopToRootAsync));
+
+        public Task PushAsync(Page page) => throw Global(nameof(PushAsync));
+
+        public Task PushAsync(Page page, bool animated) => throw Global(nameof(PushAsync));
+
+        public void RemovePage(Page page) => throw Global(nameof(RemovePage));
+
+        static Exception Global(string name) =>
+            new InvalidOperationException($"{name} is not supported globally on Android, please use a NavigationPage.");
+    }
+
     /// <summary>Drives Forms' animations from a 60 Hz timer on the main thread.</summary>
     class PhoneTicker : Ticker
     {

@@ -78,6 +78,8 @@ namespace TelriZa.Stubs.Phone
         /// </summary>
         public ScreenItem TapTarget(ScreenItem found)
         {
+            if (found.Target is InputView && found.Tap == null)
+                return null; // an entry takes the touch itself (for the keyboard)
             var chain = found.SelfAndAncestors().ToList();
             for (var i = chain.Count - 1; i >= 0; i--)
             {
