@@ -18,13 +18,8 @@ namespace TelriZa.Stubs.Phone
 
         partial void OnCrash(Exception e) => TelriZa.App.HandleException(e);
 
-        /// <summary>Home button: the app goes to the background.</summary>
-        internal void Minimize()
-        {
-            Console.WriteLine("[phone] the app is minimized");
-            Sleeping = true;
-            App?.SendSleep();
-        }
+        /// <summary>As the home button: the app goes to the background.</summary>
+        internal void Minimize() => Console.WriteLine(Sleep());
     }
 
     class StatusBarService : IStatusBarService

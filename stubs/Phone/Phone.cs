@@ -98,7 +98,7 @@ namespace TelriZa.Stubs.Phone
             var command = space < 0 ? line : line.Substring(0, space);
             var arg = space < 0 ? "" : line.Substring(space + 1).Trim();
             string output;
-            if (Sleeping && new[] { "screen", "type", "tap", "back", "answer", "card", "web" }.Contains(command))
+            if (Sleeping && new[] { "screen", "type", "tap", "back", "answer", "card", "web", "sleep" }.Contains(command))
                 return "[phone] the app is in the background (resume brings it back)";
             try
             {
@@ -111,7 +111,7 @@ namespace TelriZa.Stubs.Phone
                     case "back": output = Loop.Invoke(Back); break;
                     case "answer": output = Answer(arg); break;
                     case "link": output = Loop.Invoke(() => Link(arg)); break;
-                    case "sleep": output = Loop.Invoke(() => { Sleeping = true; App.SendSleep(); return "[phone] the app sleeps"; }); break;
+                    case "sleep": output = Loop.Invoke(Sleep); break;
                     case "resume": output = Loop.Invoke(Resume); break;
                     case "card": output = Card(arg); break;
                     case "web": output = Loop.Invoke(() => Web(arg)); break;
@@ -338,9 +338,7 @@ namespace TelriZa.Stubs.Phone
             var page = TopPage();
             if (page != null && page.SendBackButtonPressed())
                 return "";
-            Sleeping = true;
-            App.SendSleep();
-            return "[phone] back on the first page: the app goes to the background";
+            return Sleep();
         }
 
         string Answer(string button)
@@ -370,6 +368,13 @@ namespace TelriZa.Stubs.Phone
                 return "";
             }
             return "[phone] no alert is open";
+        }
+
+        string Sleep()
+        {
+            Sleeping = true;
+            App.SendSleep();
+            return "[phone] the app is in the background";
         }
 
         string Resume()

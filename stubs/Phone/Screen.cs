@@ -1,7 +1,6 @@
 // Stand-in for the phone's display and touch screen (the Android renderers of Xamarin.Forms): shows
 // the visible page as text and finds what a user's tap or typing reaches.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -60,7 +59,7 @@ namespace TelriZa.Stubs.Phone
             return text.ToString();
         }
 
-        /// <summary>Items whose words are the given text, else contain it.</summary>
+        /// <summary>Items whose words are the given text, then those whose words contain it.</summary>
         public IEnumerable<ScreenItem> Find(string text)
         {
             text = text.Trim();
@@ -251,27 +250,14 @@ namespace TelriZa.Stubs.Phone
         void AddRows(ListView list, ScreenItem parent, int depth)
         {
             var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-            if (list.IsGroupingEnabled)
-            {
-                for (var g = 0; g < rows.Count; g++)
-                {
-                    var group = rows.GetGroup(g);
-                    Add(parent, group, rows[g] is TextCell header ? header.Text : null, depth + 1);
-                    for (var i = 0; i < group.Count; i++)
-                        AddRow(list, parent, depth + 1, group[i], g, i);
-                }
-            }
-            else
-            {
-                for (var i = 0; i < rows.Count; i++)
-                    AddRow(list, parent, depth + 1, rows[i], 0, i);
-            }
+            for (var i = 0; i < rows.Count; i++)
+                AddRow(list, parent, depth + 1, rows[i], i);
         }
 
-        void AddRow(ListView list, ScreenItem parent, int depth, Cell cell, int group, int index)
+        void AddRow(ListView list, ScreenItem parent, int depth, Cell cell, int index)
         {
             var row = Add(parent, cell, null, depth,
-                () => list.NotifyRowTapped(group, index, cell), (cell as TextCell)?.Text, (cell as TextCell)?.Detail);
+                () => list.NotifyRowTapped(index, cell), (cell as TextCell)?.Text, (cell as TextCell)?.Detail);
             if (cell is ViewCell viewCell)
                 AddView(viewCell.View, row, depth);
             else if (cell is TextCell textCell)
