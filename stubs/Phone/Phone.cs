@@ -23,6 +23,7 @@ namespace TelriZa.Stubs.Phone
 
         readonly ConditionalWeakTable<WebView, Phone> attached = new ConditionalWeakTable<WebView, Phone>();
         readonly List<object> dialogs = new List<object>();
+        readonly PlatformNavigation navigation = new PlatformNavigation();
         readonly HashSet<Page> shown = new HashSet<Page>();
         readonly TaskCompletionSource<bool> quit = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
         readonly ConditionalWeakTable<VisualElement, Phone> focusable = new ConditionalWeakTable<VisualElement, Phone>();
@@ -75,6 +76,12 @@ namespace TelriZa.Stubs.Phone
             Loop.Invoke(() =>
             {
                 App = createApp();
+                App.NavigationProxy.Inner = navigation;
+                App.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == nameof(Application.MainPage))
+                        navigation.Clear();
+                };
                 App.SendStart();
                 ShowPages();
             });
@@ -91,6 +98,8 @@ namespace TelriZa.Stubs.Phone
             var command = space < 0 ? line : line.Substring(0, space);
             var arg = space < 0 ? "" : line.Substring(space + 1).Trim();
             string output;
+            if (Sleeping && new[] { "screen", "type", "tap", "back", "answer", "card", "web", "sleep" }.Contains(command))
+                return "[phone] the app is in the background (resume brings it back)";
             try
             {
                 switch (command)
@@ -102,11 +111,11 @@ namespace TelriZa.Stubs.Phone
                     case "back": output = Loop.Invoke(Back); break;
                     case "answer": output = Answer(arg); break;
                     case "link": output = Loop.Invoke(() => Link(arg)); break;
-                    case "sleep": output = Loop.Invoke(() => { Sleeping = true; App.SendSleep(); return "[phone] the app sleeps"; }); break;
+                    case "sleep": output = Loop.Invoke(Sleep); break;
                     case "resume": output = Loop.Invoke(Resume); break;
                     case "card": output = Card(arg); break;
                     case "web": output = Loop.Invoke(() => Web(arg)); break;
-                    case "quit": Quit(); return "[phone] quit";
+                    case "quit": Quit(); return "";
                     default: return $"[phone] unknown action '{command}' (screen, type, tap, back, answer, link, sleep, resume, card, web, quit)";
                 }
             }
@@ -120,11 +129,7 @@ namespace TelriZa.Stubs.Phone
             return output;
         }
 
-        public void Quit()
-        {
-            Console.WriteLine("[phone] the app quits");
-            quit.TrySetResult(true);
-        }
+        public void Quit() => quit.TrySetResult(true);
 
         public void Dispose()
         {
@@ -238,6 +243,8 @@ namespace TelriZa.Stubs.Phone
 
         string Type(string arg)
         {
+            if (TopDialog() != null)
+                return "[phone] a dialog is open: answer it";
             var screen = CurrentScreen();
             var words = Words(arg);
             for (var n = 1; n < words.Count; n++)
@@ -297,7 +304,7 @@ namespace TelriZa.Stubs.Phone
             var screen = CurrentScreen();
             foreach (var found in screen.Find(text))
             {
-                var target = found.SelfAndAncestors().FirstOrDefault(i => i.Tap != null);
+                var target = screen.TapTarget(found);
                 if (target == null)
                     continue;
                 if (!target.Enabled)
@@ -331,9 +338,7 @@ namespace TelriZa.Stubs.Phone
             var page = TopPage();
             if (page != null && page.SendBackButtonPressed())
                 return "";
-            Sleeping = true;
-            App.SendSleep();
-            return "[phone] back on the first page: the app goes to the background";
+            return Sleep();
         }
 
         string Answer(string button)
@@ -365,8 +370,17 @@ namespace TelriZa.Stubs.Phone
             return "[phone] no alert is open";
         }
 
+        string Sleep()
+        {
+            Sleeping = true;
+            App.SendSleep();
+            return "[phone] the app is in the background";
+        }
+
         string Resume()
         {
+            if (!Sleeping)
+                return "[phone] the app is already in front";
             Sleeping = false;
             App.SendResume();
             return "[phone] the app resumes";
@@ -423,7 +437,8 @@ namespace TelriZa.Stubs.Phone
         /// <summary>The hosted page moves to an address (a redirect or a link in it).</summary>
         string Web(string address)
         {
-            var web = Descendants(TopPage()).OfType<WebView>().FirstOrDefault(w => w.IsVisible);
+            var page = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? Chain(TopPage()).LastOrDefault();
+            var web = page == null ? null : Descendants(page).OfType<WebView>().FirstOrDefault(w => w.IsVisible);
             if (web == null)
                 return "[phone] no web view on the screen";
             Attach(web);
