@@ -1,6 +1,7 @@
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Linq;
+using Unity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -10,6 +11,7 @@ namespace TelriZa.Views
     public partial class ActivityIndicatorPage : PopupPage
     {
 
+        [InjectionConstructor]
         public ActivityIndicatorPage()
         {
 
