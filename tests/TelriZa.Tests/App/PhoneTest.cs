@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
+using TelriZa.Stubs.Phone;
+using TelriZa.Tests.Api;
+using Xunit;
+
+namespace TelriZa.Tests.App
+{
+    /// <summary>The app's tests share one backend stand-in and run one phone at a time (Forms is process-wide).</summary>
+    [CollectionDefinition("phone", DisableParallelization = true)]
+    public class PhoneCollection : ICollectionFixture<ApiFixture>
+    {
+    }
+
+    /// <summary>A phone with a fresh data folder, driven by the user's actions as in README.</summary>
+    [Collection("phone")]
+    public abstract class PhoneTest : IDisposable
+    {
+        protected readonly ApiFixture Backend;
+        readonly string data = Path.Combine(Path.GetTempPath(), "telriza-test-" + Guid.NewGuid().ToString("N"));
+
+        protected PhoneTest(ApiFixture backend)
+        {
+            Backend = backend;
+            Directory.CreateDirectory(data);
+        }
+
+        protected Phone Phone { get; private set; }
+
+        /// <summary>Starts the app as a new process of it would: its static state begins anew, the data folder stays.</summary>
+        protected string Start()
+        {
+            Phone?.Dispose();
+            typeof(Startup).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var launches = typeof(Xamarin.Essentials.VersionTracking).GetField("firstLaunch", BindingFlags.NonPublic | BindingFlags.Static);
+            ((System.Collections.IDictionary)launches.GetValue(null)).Clear();
+            Phone = new Phone(data, $"http://127.0.0.1:{Backend.Api.Port}");
+            Phone.Start(() => new TelriZa.App());
+            return Screen();
+        }
+
+        protected string Screen() => Phone.Do("screen");
+
+        /// <summary>Carries out the actions in turn and returns the screen after the last one.</summary>
+        protected string Do(params string[] actions)
+        {
+            foreach (var action in actions)
+            {
+                var output = Phone.Do(action);
+                Assert.DoesNotContain("[phone] the app failed", output);
+                Assert.DoesNotContain("[phone] no ", output);
+            }
+            Assert.Empty(Phone.Errors);
+            return Screen();
+        }
+
+        /// <summary>A resident registered through the backend, signed in on a fresh phone.</summary>
+        protected async Task<Session> SignInAsync(bool profile = true)
+        {
+            var email = $"phone{Guid.NewGuid():N}@example.com";
+            var session = await Backend.SignUpAsync(profile, email);
+            Start();
+            Do("tap SIGN IN", $"type email {email}", $"type password {ApiFixture.Password}", "tap SIGN IN");
+            return session;
+        }
+
+        public void Dispose()
+        {
+            Phone?.Dispose();
+            Directory.Delete(data, true);
+        }
+    }
+}
