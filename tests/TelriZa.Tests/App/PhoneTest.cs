@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using TelriZa.Stubs.Phone;
@@ -27,6 +28,9 @@ namespace TelriZa.Tests.App
             Directory.CreateDirectory(data);
         }
 
+        static readonly string[] Refusals = { "the app failed", "still busy", "unknown action", "no field", "takes no typing",
+            "nothing to tap", "is disabled", "a dialog is open", "has no button", "no alert is open", "no web view" };
+
         protected Phone Phone { get; private set; }
 
         /// <summary>Starts the app as a new process of it would: its static state begins anew, the data folder stays.</summary>
@@ -49,8 +53,7 @@ namespace TelriZa.Tests.App
             foreach (var action in actions)
             {
                 var output = Phone.Do(action);
-                Assert.DoesNotContain("[phone] the app failed", output);
-                Assert.DoesNotContain("[phone] no ", output);
+                Assert.False(Refusals.Any(output.Contains), $"{action}: {output}");
             }
             Assert.Empty(Phone.Errors);
             return Screen();
