@@ -72,7 +72,7 @@ namespace TelriZa
         {
             try
             {
-                var registerToken = LocalStore.GetStoreItem("RegisterCompleted");
+                var registerToken = await LocalStore.GetStoreItem("RegisterCompleted");
                 var isProcessing = await LocalStore.IsRegistrationProcessing();
                 if (isProcessing == "true")
                 {
@@ -199,7 +199,8 @@ namespace TelriZa
         }
         public void VerifyAccontToken(string registerToken)
         {
-
+            SetUserContext(registerToken);
+            SetUserProfile(new User());
         }
         public void SetUserProfile(User user)
         {
@@ -223,6 +224,11 @@ namespace TelriZa
                 logger.Debug(
                     "Azure AD User Context:{0}", userContext.ToString());
                 AppCenter.SetUserId(userContext.EmailAddress);
+                await HandleAppUpdate();
+                if (Application.Current.MainPage is LoginPage)
+                {
+                    return;
+                }
                 var localUserData = await LocalStore.GetStoreUserData();
                 if (localUserData == null)
                 {

@@ -49,6 +49,7 @@ namespace TelriZa.Stubs.Api
 		readonly Dictionary<long, Account> accounts = new Dictionary<long, Account>();
 		readonly Dictionary<string, long> tokens = new Dictionary<string, long>();
 		readonly Dictionary<string, (string Password, string Code)> pending = new Dictionary<string, (string, string)>(StringComparer.OrdinalIgnoreCase);
+		readonly Dictionary<string, Account> links = new Dictionary<string, Account>();
 		readonly List<(string To, string Text)> mail = new List<(string, string)>();
 		long nextId = 1;
 
@@ -87,7 +88,15 @@ namespace TelriZa.Stubs.Api
 		{
 			if (header == null || !header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
 				return null;
-			return tokens.TryGetValue(header.Substring(7).Trim(), out long id) && accounts.TryGetValue(id, out Account a) ? a : null;
+			string token = header.Substring(7).Trim();
+			if (links.TryGetValue(token, out Account linked))
+			{
+				// The mail's link verifies the address on its first use, as the code does.
+				links.Remove(token);
+				if (pending.Remove(linked.Email) && FindAccount(linked.Email) == null)
+					accounts[linked.Id] = linked;
+			}
+			return tokens.TryGetValue(token, out long id) && accounts.TryGetValue(id, out Account a) ? a : null;
 		}
 
 		string IssueToken(Account a)
@@ -164,7 +173,10 @@ namespace TelriZa.Stubs.Api
 				return Invalid(error);
 			string code = RandomNumberGenerator.GetInt32(0, 10000).ToString("D4");
 			pending[email] = (password, code);
-			string link = Convert.ToHexString(RandomNumberGenerator.GetBytes(12)).ToLowerInvariant();
+			// The link's token is the id token of the account the address becomes once the link is used.
+			var linked = new Account { Id = NewId(), Email = email, Password = password, GlobalId = Guid.NewGuid().ToString() };
+			string link = IssueToken(linked);
+			links[link] = linked;
 			Mail(email, $"verification code for {email}: {code} (link: https://app.labs.example/validateemail?{link})");
 			return Reply.Ok(new { email, message = "Verification code sent" });
 		}

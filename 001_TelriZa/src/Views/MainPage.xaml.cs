@@ -100,6 +100,8 @@ namespace TelriZa.Views
             else
             {
                 await DisplayService.ShowError(apiResponse.Message);
+                homePage = Startup.Instance.Container.Resolve<HomePage>();
+                navHomePage = new NavigationPage(homePage);
             }
 
             navHomePage.IconImageSource = "unselect_home.png";
@@ -141,9 +143,7 @@ namespace TelriZa.Views
                     {
                         if (Device.RuntimePlatform == Device.Android)
                         {
-                            var closeThisActivity = Process.GetCurrentProcess();
-                            closeThisActivity.CloseMainWindow();
-                            closeThisActivity.Close();
+                            Xamarin.Forms.DependencyService.Get<IPlatformService>().Quit();
                         }
                     }
                 });
