@@ -1,5 +1,8 @@
+using System;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using TelriZa.Tests.Api;
+using Xamarin.Essentials;
 using Xunit;
 
 namespace TelriZa.Tests.App
@@ -27,6 +30,36 @@ namespace TelriZa.Tests.App
             Assert.Contains("tabs: *Home*", Screen());
 
             Assert.Contains("tabs: *Home*", Start());
+        }
+
+        [Fact]
+        public async Task TokenWithoutProfileLandsOnContactInformationAfterRestart()
+        {
+            await SignInAsync(profile: false);
+
+            Assert.Contains("User Profile not found", Start());
+            Assert.Contains("== ContactInformationPage", Do("answer OK"));
+        }
+
+        [Fact]
+        public async Task ExpiredTokenLandsOnSignIn()
+        {
+            await SignInAsync();
+            var context = JObject.Parse(await SecureStorage.GetAsync("userContext"));
+            context["TokenExpiresOn"] = DateTime.Now.AddMinutes(-1);
+            await SecureStorage.SetAsync("userContext", context.ToString());
+
+            Assert.Contains("== SignInPage", Start());
+        }
+
+        [Fact]
+        public void RegistrationInProgressRestartsOnSignIn()
+        {
+            Start();
+            Do("tap GET STARTED", "type email phone-restart@example.com", $"type password {ApiFixture.Password}",
+                $"type confirm_password {ApiFixture.Password}", "tap Continue");
+
+            Assert.Contains("== SignInPage", Start());
         }
     }
 }
