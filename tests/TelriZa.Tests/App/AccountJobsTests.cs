@@ -107,7 +107,7 @@ namespace TelriZa.Tests.App
         }
 
         [Fact]
-        public async Task WrongPasswordShowsTheAppsMessageThenANewSignInPageSignsIn()
+        public async Task WrongPasswordShowsTheAppsMessageUntilTheUserTypesAgain()
         {
             var email = NewEmail();
             await Backend.SignUpAsync(true, email);
@@ -117,7 +117,7 @@ namespace TelriZa.Tests.App
             Assert.Contains("Hmmm, the email address or password is incorrect", wrong);
             Assert.Contains("== SignInPage", wrong);
 
-            var home = Do("tap CREATE ACCOUNT", "tap SIGN IN", $"type email {email}", $"type password {ApiFixture.Password}", "tap SIGN IN");
+            var home = Do($"type email {email}", $"type password {ApiFixture.Password}", "tap SIGN IN");
             Assert.Contains("tabs: *Home*", home);
         }
 

@@ -40,6 +40,8 @@ namespace TelriZa.Tests.App
             typeof(Startup).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             var launches = typeof(Xamarin.Essentials.VersionTracking).GetField("firstLaunch", BindingFlags.NonPublic | BindingFlags.Static);
             ((System.Collections.IDictionary)launches.GetValue(null)).Clear();
+            var popups = typeof(Rg.Plugins.Popup.Services.PopupNavigation).GetField("stack", BindingFlags.NonPublic | BindingFlags.Static);
+            ((System.Collections.IList)popups.GetValue(null)).Clear();
             Phone = new Phone(data, $"http://127.0.0.1:{Backend.Api.Port}");
             Phone.Start(() => new TelriZa.App());
             return Screen();

@@ -145,12 +145,13 @@ namespace TelriZa.Views.Common
         }
 
         /// <summary>
-        /// Typing into a field that shows its "required" message takes the message away.
+        /// Typing into a field that shows a message takes the message away (a two-way binding hands
+        /// that back to the view model, as the sign-in page's e-mail error needs).
         /// </summary>
         private static void OnTextChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var view = (EPEntryView)bindable;
-            if (!string.IsNullOrEmpty((string)newValue) && !string.IsNullOrEmpty(view.Validators) && view.ErrorMessage == view.Validators)
+            if (!string.IsNullOrEmpty((string)newValue) && !string.IsNullOrEmpty(view.ErrorMessage))
             {
                 view.ErrorMessage = null;
             }
