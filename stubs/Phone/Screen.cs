@@ -123,7 +123,7 @@ namespace TelriZa.Stubs.Phone
             item.Printed = parent == null || parent.Printed;
             foreach (var key in keys)
                 if (!string.IsNullOrWhiteSpace(key))
-                    item.Keys.Add(key.Trim());
+                    item.Keys.Add(Regex.Replace(key.Trim(), "\\s*[\\r\\n]+\\s*", " "));
             items.Add(item);
             return item;
         }
@@ -227,7 +227,8 @@ namespace TelriZa.Stubs.Phone
                 case Image image:
                     var tap = Tapper(image);
                     var file = Source(image.Source);
-                    item = Add(parent, image, tap != null ? $"[image] {name ?? image.AutomationId ?? file}" : null, depth, tap,
+                    var picture = Picture(image.Source as StreamImageSource);
+                    item = Add(parent, image, tap != null || picture != null ? $"[image] {picture ?? name ?? image.AutomationId ?? file}" : null, depth, tap,
                         name, image.AutomationId, file);
                     break;
                 case ListView list:
@@ -348,6 +349,19 @@ namespace TelriZa.Stubs.Phone
 
         static string Source(ImageSource source) =>
             (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString();
+
+        // A picture made from data (not a file) shows what it holds: its text, else its size.
+        static string Picture(StreamImageSource source)
+        {
+            if (source?.Stream == null)
+                return null;
+            var bytes = new System.IO.MemoryStream();
+            using (var stream = source.Stream(System.Threading.CancellationToken.None).Result)
+                stream.CopyTo(bytes);
+            var text = Encoding.UTF8.GetString(bytes.ToArray());
+            return text.Any(c => char.IsControl(c) && c != '\n' && c != '\r') || text.Contains('\uFFFD')
+                ? $"({bytes.Length} bytes)" : text.Trim().Replace("\r", "").Replace("\n", " | ");
+        }
 
         public static string WebAddress(WebView web) =>
             Phone.WebAddresses.TryGetValue(web, out var address) ? address
