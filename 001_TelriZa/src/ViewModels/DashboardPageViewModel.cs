@@ -289,7 +289,10 @@ namespace TelriZa.ViewModels
         {
             DisplayService.ShowProgress();
 
-            var page = Startup.Instance.Container.Resolve<PdfViewPage>();
+            // The page loads the invoice as it is built: its view model gets the lease first.
+            var viewModel = Startup.Instance.Container.Resolve<Pdf.PdfViewPageViewModel>();
+            viewModel.LeaseInformation = currentContract;
+            var page = Startup.Instance.Container.Resolve<PdfViewPage>(new Unity.Resolution.ParameterOverride("viewModel", viewModel));
             NavigationPage.SetHasNavigationBar(page, false);
             await Navigation.PushAsync(page);
 

@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using TelriZa.Library.DTO;
+using TelriZa.Models;
 
 using Xamarin.Forms;
 namespace TelriZa.ViewModels.Pdf
@@ -21,11 +23,24 @@ namespace TelriZa.ViewModels.Pdf
             }
         }
 
+        private ImageSource invoiceImage;
+        public ImageSource InvoiceImage
+        {
+            get => invoiceImage; set
+            {
+                SetProperty ( ref invoiceImage , value );
+            }
+        }
+
+        /// <summary>The lease whose payment the resident chose on the dashboard.</summary>
+        public LeaseInformation LeaseInformation { get; set; }
+
         public override async Task<bool> InitializeAsync(params object[] parameters)
         {
             var data = new GetInvoiceRequest()
             {
-                CustomerPaymentId = 4539
+                CustomerPaymentId = LeaseInformation.PaymentId,
+                CustomerPaymentArrearsId = LeaseInformation.ArrearsPaymentId
             };
 
             var IsSuccessful = true;
@@ -33,8 +48,8 @@ namespace TelriZa.ViewModels.Pdf
             if (response.IsSuccess && response.Data != null)
             {
 
-                var base64String = response.Data;
-                
+                var base64String = response.Data[0];
+                InvoiceImage = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(base64String)));
             }
             else
             {
