@@ -43,9 +43,9 @@ namespace TelriZa.Tests.Api
             return s;
         }
 
-        public async Task<Session> SignUpWithLeaseAsync(string code, string pin)
+        public async Task<Session> SignUpWithLeaseAsync(string code, string pin, string email = null)
         {
-            Session s = await SignUpAsync();
+            Session s = await SignUpAsync(true, email);
             var lease = await s.Contracts.GetLeaseDetailsByUniqueandPinCode(new GetUserContractRequest { ResidentId = s.Id, UniqueAccountCode = code, Pincode = pin });
             s.LeaseId = lease.Data.LeaseId;
             Assert.True((await s.Contracts.LinkContractAsync(new LinkContractRequest { LeaseId = s.LeaseId, ResidentId = s.Id })).IsSuccess);
