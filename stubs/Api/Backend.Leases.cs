@@ -468,7 +468,7 @@ namespace TelriZa.Stubs.Api
 						cardId = c?.CardId ?? 0, cardName = c == null || c.CardId == 0 ? "" : MethodName(a, 0, c.CardId, 0), globalPaymentId = c?.Global ?? 0,
 						isReschedulePayment = next != null && days > 2, isLastMinuteChange = next != null && days <= 2,
 						isAdjustPaymentPlan = c != null, isLatePayment = late != null,
-						daysForNextPayment = next == null ? "" : days.ToString(), daysForNextPaymentText = next == null ? "" : days == 0 ? "Due today" : days == 1 ? "day" : "days",
+						daysForNextPayment = next == null ? "" : days.ToString(), daysForNextPaymentText = next == null ? "" : days == 0 ? "Due today" : days == 1 ? "1 day" : $"{days} days",
 						amountForNextPayment = next == null ? 0 : Total(next), paymentId = next?.Id ?? 0, arrearsPaymentId = late?.ArrearsId ?? 0
 					},
 					failedpayments = mine.Where(p => p.Status == FAILED).Select(PaymentInfo),

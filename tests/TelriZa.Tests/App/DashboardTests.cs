@@ -90,6 +90,7 @@ namespace TelriZa.Tests.App
             var screen = Screen();
             Assert.Contains("== DashboardPage", screen);
             Assert.Contains(Unit, screen);
+            Assert.Matches(@"\| (\d+ days?|Due today)", screen);
             Assert.Contains("fourpay", screen);
             Assert.Contains("CheckFree Pay", screen);
             Assert.Equal(2, Rows(screen));
