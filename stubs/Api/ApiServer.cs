@@ -48,7 +48,7 @@ namespace TelriZa.Stubs.Api
 		public static async Task Main(string[] args)
 		{
 			string Arg(string name) => args.SkipWhile(a => a != name).Skip(1).FirstOrDefault();
-			var settings = new StandInSettings();
+			var settings = FromEnvironment();
 			if (Arg("--update-code") != null)
 				settings.AppUpdateCode = int.Parse(Arg("--update-code"));
 			if (Arg("--payment-outcome") != null)
@@ -64,11 +64,7 @@ namespace TelriZa.Stubs.Api
 		/// <summary>Starts the stand-in on 127.0.0.1 (port 0 picks a free port). Settings default to the environment.</summary>
 		public static async Task<ApiServer> StartAsync(int port = 0, StandInSettings settings = null)
 		{
-			settings ??= new StandInSettings
-			{
-				AppUpdateCode = int.TryParse(Environment.GetEnvironmentVariable("TELRIZA_API_UPDATE_CODE"), out int code) ? code : 0,
-				PaymentOutcome = Environment.GetEnvironmentVariable("TELRIZA_API_PAYMENT_OUTCOME")
-			};
+			settings ??= FromEnvironment();
 			var backend = new Backend(settings, Path.Combine(AppContext.BaseDirectory, "seed.json"));
 			var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
 			builder.Logging.ClearProviders();
@@ -82,6 +78,12 @@ namespace TelriZa.Stubs.Api
 			server.Port = new Uri(address).Port;
 			return server;
 		}
+
+		static StandInSettings FromEnvironment() => new StandInSettings
+		{
+			AppUpdateCode = int.TryParse(Environment.GetEnvironmentVariable("TELRIZA_API_UPDATE_CODE"), out int code) ? code : 0,
+			PaymentOutcome = Environment.GetEnvironmentVariable("TELRIZA_API_PAYMENT_OUTCOME")
+		};
 
 		public async ValueTask DisposeAsync()
 		{
