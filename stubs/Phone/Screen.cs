@@ -123,7 +123,7 @@ namespace TelriZa.Stubs.Phone
             item.Printed = parent == null || parent.Printed;
             foreach (var key in keys)
                 if (!string.IsNullOrWhiteSpace(key))
-                    item.Keys.Add(key.Trim());
+                    item.Keys.Add(Regex.Replace(key.Trim(), "\\s*[\\r\\n]+\\s*", " ")); // as the line shows it
             items.Add(item);
             return item;
         }

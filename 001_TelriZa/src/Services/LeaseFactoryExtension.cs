@@ -16,7 +16,7 @@ namespace TelriZa.Services
                 CommunityName = contract.CommunityName,
                 Address = contract.AddressLine1,
                 City = contract.City,
-                State = contract.AddressLine1,
+                State = contract.State,
                 ZipCode = contract.ZipCode,
                 Rent = contract.Rent,
                 StartDate = contract.StartDate,

@@ -99,7 +99,7 @@ namespace TelriZa.Services
                         Incomplete = getResidentLeaseResponse.Data.IncompleteLease.GetLeases(LeaseState.Incomplete),
                         Current = getResidentLeaseResponse.Data.CurrentLease.GetLeases(LeaseState.Active),
                         Paused = getResidentLeaseResponse.Data.PausedLease.GetLeases(LeaseState.Paused),
-                        Previous = getResidentLeaseResponse.Data.PausedLease.GetLeases(LeaseState.Past)
+                        Previous = getResidentLeaseResponse.Data.PastLease.GetLeases(LeaseState.Past)
                     };
                     await LocalStore.SetStoreItem("leases", JsonConvert.SerializeObject(result));
                 }

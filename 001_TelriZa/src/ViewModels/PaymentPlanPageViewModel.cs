@@ -208,7 +208,7 @@ namespace TelriZa.ViewModels
 
             this.paymentDetails = (PaymentDetails)parameters[2];
             this.leaseInformation = (LeaseInformation)parameters[3];
-            existingOption = new UserPaymentOption();
+            existingOption = new UserPaymentOption { Date = DateTime.Today.Date };
 
             if (this.PaymentPlanPageMode == PaymentPlanPageMode.New)
             {
@@ -598,7 +598,7 @@ namespace TelriZa.ViewModels
                             fourPayPlanViewModel.PlanId = plan.Id;
 
                             this.existingOption.Plan = paymentPlan.Title;
-                            existingOption.Date1 = plan.DefaultDay;
+                            existingOption.Dayofweek = plan.DefaultDay;
                         }
 
                         break;
@@ -673,7 +673,7 @@ namespace TelriZa.ViewModels
                     {
                         var selectedSubPlan = selectedPlan.Plans.FirstOrDefault();
                         this.existingOption.Plan = selectedPlan.Title;
-                        existingOption.Date1 = selectedSubPlan.DefaultDay;
+                        existingOption.Dayofweek = selectedSubPlan.DefaultDay;
                     }
                     break;
             }
