@@ -598,7 +598,6 @@ namespace TelriZa.ViewModels
                             fourPayPlanViewModel.PlanId = plan.Id;
 
                             this.existingOption.Plan = paymentPlan.Title;
-                            existingOption.Dayofweek = plan.DefaultDay;
                         }
 
                         break;

@@ -19,7 +19,7 @@ namespace TelriZa.Views
                     VerticalOptions = LayoutOptions.Center,
                     Margin = (Thickness)((IMarkupExtension)new ConvertThicknessExtension { Left = 10 }).ProvideValue(null)
                 };
-                label.SetBinding(Label.TextProperty, new Binding { Converter = (IValueConverter)FindStaticResource("LeaseToHeaderConverter") });
+                label.SetBinding(Label.TextProperty, new Binding(".") { Converter = (IValueConverter)FindStaticResource("LeaseToHeaderConverter") });
                 grid.Children.Add(label);
 
                 var arrow = new Image
@@ -42,7 +42,7 @@ namespace TelriZa.Views
                 {
                     Converter = (IMultiValueConverter)FindStaticResource("LastItemToVisibilityConverter"),
                     Bindings = {
-                        new Binding(),
+                        new Binding("."),
                         new Binding { Source = this, Path = "BindingContext.PreviousLeases" }
                        }
                 });
