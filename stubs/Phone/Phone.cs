@@ -21,6 +21,9 @@ namespace TelriZa.Stubs.Phone
     {
         internal static readonly ConditionalWeakTable<WebView, string> WebAddresses = new ConditionalWeakTable<WebView, string>();
 
+        // The row the user swiped open: its swipe actions show until one is tapped or another row is swiped.
+        internal static SwipeView Swiped;
+
         readonly ConditionalWeakTable<WebView, Phone> attached = new ConditionalWeakTable<WebView, Phone>();
         readonly List<object> dialogs = new List<object>();
         readonly PlatformNavigation navigation = new PlatformNavigation();
@@ -115,8 +118,9 @@ namespace TelriZa.Stubs.Phone
                     case "resume": output = Loop.Invoke(Resume); break;
                     case "card": output = Card(arg); break;
                     case "web": output = Loop.Invoke(() => Web(arg)); break;
+                    case "swipe": output = Loop.Invoke(() => Swipe(arg)); break;
                     case "quit": Quit(); return "";
-                    default: return $"[phone] unknown action '{command}' (screen, type, tap, back, answer, link, sleep, resume, card, web, quit)";
+                    default: return $"[phone] unknown action '{command}' (screen, type, tap, swipe, back, answer, link, sleep, resume, card, web, quit)";
                 }
             }
             catch (Exception e)
@@ -443,6 +447,20 @@ namespace TelriZa.Stubs.Phone
                 return "[phone] no web view on the screen";
             Attach(web);
             Navigate(web, address, WebNavigationEvent.NewPage);
+            return "";
+        }
+
+        /// <summary>Swipes open the row that shows the text, revealing its swipe actions.</summary>
+        string Swipe(string text)
+        {
+            if (TopDialog() != null)
+                return "[phone] a dialog is open: answer it";
+            var swipe = CurrentScreen().Find(text).SelectMany(i => i.SelfAndAncestors()).Select(i => i.Target).OfType<SwipeView>().FirstOrDefault();
+            if (swipe == null)
+                return $"[phone] nothing to swipe for '{text}'";
+            if (!swipe.IsEnabled)
+                return $"[phone] '{text}' is disabled";
+            Swiped = swipe;
             return "";
         }
 

@@ -63,7 +63,8 @@ namespace TelriZa.Stubs.Phone
         public IEnumerable<ScreenItem> Find(string text)
         {
             text = text.Trim();
-            var exact = items.Where(i => i.Keys.Any(k => string.Equals(k, text, StringComparison.OrdinalIgnoreCase)));
+            // What the page shows goes before a tab of the same name ("<name> tab" reaches the tab).
+            var exact = items.Where(i => i.Keys.Any(k => string.Equals(k, text, StringComparison.OrdinalIgnoreCase))).OrderBy(i => !i.Printed);
             var partly = items.Where(i => i.Keys.Any(k => k.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0));
             return exact.Concat(partly).Distinct().ToList();
         }
@@ -94,8 +95,12 @@ namespace TelriZa.Stubs.Phone
             if (!(item.Target is View view) || !(view.Parent is Grid grid))
                 return null;
             bool Overlaps(int a, int aSpan, int b, int bSpan) => a < b + bSpan && b < a + aSpan;
+            // Views kept to other sides of one cell don't lie over each other, nor one kept to an edge over one filling the cell.
+            bool Apart(LayoutAlignment over, LayoutAlignment under) => over != LayoutAlignment.Fill && under != LayoutAlignment.Fill && over != under
+                || (over == LayoutAlignment.Start || over == LayoutAlignment.End) && under == LayoutAlignment.Fill;
             return grid.Children.SkipWhile(k => k != view).Skip(1)
-                .Where(k => k.IsVisible && !k.InputTransparent
+                .Where(k => k.IsVisible && !k.InputTransparent && !Apart(k.HorizontalOptions.Alignment, view.HorizontalOptions.Alignment)
+                    && !Apart(k.VerticalOptions.Alignment, view.VerticalOptions.Alignment)
                     && Overlaps(Grid.GetRow(k), Grid.GetRowSpan(k), Grid.GetRow(view), Grid.GetRowSpan(view))
                     && Overlaps(Grid.GetColumn(k), Grid.GetColumnSpan(k), Grid.GetColumn(view), Grid.GetColumnSpan(view)))
                 .Select(k => items.FirstOrDefault(i => i.Target == k && i.Tap != null))
@@ -147,7 +152,7 @@ namespace TelriZa.Stubs.Phone
                         tabbed.Children.Select(c => c == tabbed.CurrentPage ? $"*{TabName(c)}*" : TabName(c))), depth);
                     foreach (var child in tabbed.Children)
                     {
-                        var tab = Add(tabs, child, null, depth, () => tabbed.CurrentPage = child, TabName(child));
+                        var tab = Add(tabs, child, null, depth, () => tabbed.CurrentPage = child, TabName(child), TabName(child) + " tab");
                         tab.Printed = false;
                     }
                     AddPage(tabbed.CurrentPage, parent, depth);
@@ -227,7 +232,10 @@ namespace TelriZa.Stubs.Phone
                 case Image image:
                     var tap = Tapper(image);
                     var file = Source(image.Source);
-                    item = Add(parent, image, tap != null ? $"[image] {name ?? image.AutomationId ?? file}" : null, depth, tap,
+                    // An image that is all a tappable container shows is an icon button.
+                    var iconOf = parent?.Tap != null && parent.Target is Layout layout
+                        && ((IElementController)layout).LogicalChildren.OfType<VisualElement>().Count(c => c.IsVisible) == 1;
+                    item = Add(parent, image, tap != null || iconOf ? $"[image] {name ?? image.AutomationId ?? file}" : null, depth, tap,
                         name, image.AutomationId, file);
                     break;
                 case ListView list:
@@ -245,6 +253,13 @@ namespace TelriZa.Stubs.Phone
             item.Enabled = !(element is VisualElement v) || v.IsEnabled;
             foreach (var child in ((IElementController)element).LogicalChildren)
                 AddView(child, item, depth);
+            if (element is SwipeView swipe && swipe == Phone.Swiped && swipe.IsEnabled)
+                foreach (var action in new[] { swipe.LeftItems, swipe.RightItems, swipe.TopItems, swipe.BottomItems }.SelectMany(side => side ?? Enumerable.Empty<ISwipeItem>()))
+                {
+                    var words = action is SwipeItem menu ? menu.Text
+                        : string.Join(" ", Descendants((action as SwipeItemView)?.Content).OfType<Label>().Select(l => l.Text));
+                    Add(item, action, $"[swipe] {words}", depth, () => { Phone.Swiped = null; action.OnInvoked(); }, words);
+                }
         }
 
         void AddRows(ListView list, ScreenItem parent, int depth)
@@ -341,6 +356,9 @@ namespace TelriZa.Stubs.Phone
             var shown = page is NavigationPage navigation ? navigation.RootPage : page;
             return !string.IsNullOrEmpty(page.Title) ? page.Title : !string.IsNullOrEmpty(shown?.Title) ? shown.Title : shown?.GetType().Name;
         }
+
+        static IEnumerable<Element> Descendants(Element element) => element == null ? Enumerable.Empty<Element>()
+            : new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Descendants));
 
         static string Prefix(string text) => string.IsNullOrEmpty(text) ? "" : " " + text;
 

@@ -202,5 +202,6 @@ namespace TelriZa.Resources
         public const string PUSH_NOTIF = "Push Notifications";
         public const string TEXT_MSG = "Text Messages";
         public const string CONTACT_TELRIZA = "Contact TelriZa";
+        public const string CONTACT_MANAGER = "Contact Manager";
     }
 }

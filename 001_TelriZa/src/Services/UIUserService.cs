@@ -309,10 +309,12 @@ namespace TelriZa.Services
                 var response = await userService.UpdateUserAsync(updateUserRequest);
                 result = new APIResponse<bool>(response);
 
-                result.IsSuccess = true;
                 // The request object is what gets cached under "userData", so the cached phone
                 // numbers keep their "+1" prefix here.
-                await LocalStore.SetStoreItem("userData", JsonConvert.SerializeObject(updateUserRequest));
+                if (result.IsSuccess)
+                {
+                    await LocalStore.SetStoreItem("userData", JsonConvert.SerializeObject(updateUserRequest));
+                }
             }
             catch (Exception ex)
             {

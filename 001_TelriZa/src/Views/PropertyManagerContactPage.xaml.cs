@@ -31,8 +31,7 @@ namespace TelriZa.Views
 
         async private void OnBackClicked(object sender, EventArgs e)
         {
-            // Pops the shared root navigation stack, not this page's own Navigation.
-            await Common.Mediator.Instance.RootNavigation.PopAsync();
+            await Navigation.PopAsync();
         }
     }
 }

@@ -57,8 +57,11 @@ namespace TelriZa.Views
                     new MenuData { Name = StringResources.LEASES, IconSource = "lease_details.png", MenuAction = ShowLeaseDetails },
                     new MenuData { Name = StringResources.NOTIFICATIONS, IconSource = "settings_notifications.png", MenuAction = ShowNotifications },
                     new MenuData { Name = StringResources.CONTACT_TELRIZA, IconSource = "contact.png", MenuAction = ShowContactTelriZa },
+                    new MenuData { Name = StringResources.CONTACT_MANAGER, IconSource = "contact.png", MenuAction = ShowContactPropertyManager },
                     new MenuData { Name = StringResources.HELP, IconSource = "faqs.png", MenuAction = ShowFAQ },
-                    new MenuData { Name = StringResources.LEGAL, IconSource = "legal.png", MenuAction = ShowTermsAndConditions }
+                    new MenuData { Name = StringResources.LEGAL, IconSource = "legal.png", MenuAction = ShowTermsAndConditions },
+                    new MenuData { Name = StringResources.LICENSE_AGMT, IconSource = "legal.png", MenuAction = ShowLicense },
+                    new MenuData { Name = StringResources.PRIVACY_STATEMENT, IconSource = "legal.png", MenuAction = ShowPrivacyPolicy }
                 };
 
             Items = allMenus.ToArray();

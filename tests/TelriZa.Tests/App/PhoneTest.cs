@@ -29,7 +29,7 @@ namespace TelriZa.Tests.App
         }
 
         static readonly string[] Refusals = { "the app failed", "still busy", "unknown action", "no field", "takes no typing",
-            "nothing to tap", "is disabled", "a dialog is open", "has no button", "no alert is open", "no web view" };
+            "nothing to tap", "nothing to swipe", "is disabled", "a dialog is open", "has no button", "no alert is open", "no web view" };
 
         protected Phone Phone { get; private set; }
 
