@@ -102,7 +102,7 @@ namespace TelriZa.ViewModels
                         };
                     }
 
-                    if (CardInformation != null)
+                    if (CardInformation != null && PaymentMethodType == PaymentMethodType.Card)
                     {
                         BankInformation.Id = CardInformation.Id;
                     }
