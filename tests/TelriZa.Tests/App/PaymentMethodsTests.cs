@@ -12,10 +12,24 @@ using Xunit;
 namespace TelriZa.Tests.App
 {
     /// <summary>Jobs 21–26: payment methods, as a resident reaches them from Settings and the plan page.</summary>
-    public class PaymentMethodsTests : PhoneTest
+    public class PaymentMethodsTests : PhoneTest, IDisposable
     {
-        public PaymentMethodsTests(ApiFixture backend) : base(backend)
+        /// <summary>Each test has a backend stand-in of its own, so the seeded lease it links is free.</summary>
+        public PaymentMethodsTests(ApiFixture shared) : base(Own())
         {
+        }
+
+        static ApiFixture Own()
+        {
+            var backend = new ApiFixture();
+            backend.InitializeAsync().GetAwaiter().GetResult();
+            return backend;
+        }
+
+        void IDisposable.Dispose()
+        {
+            Dispose();
+            Backend.DisposeAsync().GetAwaiter().GetResult();
         }
 
         static readonly string[] ToPaymentMethods = { "tap Settings", "tap Payment Methods" };
@@ -53,9 +67,6 @@ namespace TelriZa.Tests.App
             Assert.True((await s.Contracts.UpdatePaymentOptionsAsync(ApiFixture.Plan(s, 11, 1, bank: bank))).IsSuccess);
             Start();
         }
-
-        /// <summary>Frees the seeded lease for other tests.</summary>
-        static async Task LeaveAsync(Session s) => Assert.True((await s.Users.DeleteAccount(ApiFixture.Password)).IsSuccess);
 
         static string DashboardMethod(string screen) => screen.Split('\n').Select(l => l.Trim()).SkipWhile(l => l != "Payment Method").Skip(1).First();
 
@@ -95,21 +106,14 @@ namespace TelriZa.Tests.App
         public async Task Job22And23_MethodsAddedOnThePlanPageAreSelectedAndTheChosenOneIsSaved()
         {
             var s = await SignInAsync();
-            try
-            {
-                Do("tap Link Lease", "type EntryLeaseID MC7F5J3", "type EntryPin 74609", "tap Next", "tap Confirm Information", "tap Set Up Payment", "tap Add Payment Method", "tap Add Bank Account");
-                Assert.Contains("> Rent account", Do(BankForm("Rent account", "011000015", "000123456789").Append("tap Add Bank Account").ToArray()));
-                Assert.Contains("> Blue card", Do(new[] { "tap Rent account", "tap Add Card" }.Concat(CardForm).Append("card 4242424242424242 12/35 123").Append("tap Continue").ToArray()));
-                // Back from the selection page after switching to the bank keeps the bank, with its own id.
-                Assert.Contains("> Rent account", Do("tap Blue card", "tap Rent account", "tap Rent account", "tap Back"));
-                Assert.Contains("== AccountSetupSuccessPage", Do("tap Submit"));
-                var lease = (await s.Users.GetDashboardForResidentAsync(s.Id)).Dashboard.CurrentLeases[0].AdditionalDetails;
-                Assert.Equal((Assert.Single((await s.Banks.GetBankAccountsAsync(s.Id)).Data).BankAccountId, 0L), (lease.BankAccountId, lease.CardId));
-            }
-            finally
-            {
-                await LeaveAsync(s);
-            }
+            Do("tap Link Lease", "type EntryLeaseID MC7F5J3", "type EntryPin 74609", "tap Next", "tap Confirm Information", "tap Set Up Payment", "tap Add Payment Method", "tap Add Bank Account");
+            Assert.Contains("> Rent account", Do(BankForm("Rent account", "011000015", "000123456789").Append("tap Add Bank Account").ToArray()));
+            Assert.Contains("> Blue card", Do(new[] { "tap Rent account", "tap Add Card" }.Concat(CardForm).Append("card 4242424242424242 12/35 123").Append("tap Continue").ToArray()));
+            // Back from the selection page after switching to the bank keeps the bank, with its own id.
+            Assert.Contains("> Rent account", Do("tap Blue card", "tap Rent account", "tap Rent account", "tap Back"));
+            Assert.Contains("== AccountSetupSuccessPage", Do("tap Submit"));
+            var lease = (await s.Users.GetDashboardForResidentAsync(s.Id)).Dashboard.CurrentLeases[0].AdditionalDetails;
+            Assert.Equal((Assert.Single((await s.Banks.GetBankAccountsAsync(s.Id)).Data).BankAccountId, 0L), (lease.BankAccountId, lease.CardId));
         }
 
         [Fact]
@@ -151,28 +155,21 @@ namespace TelriZa.Tests.App
         {
             var s = await SignInAsync();
             var bank = await AddBankAsync(s, "Rent account");
-            var card = await AddCardAsync(s);
+            await AddCardAsync(s);
             await PlanOnAsync(s, bank);
-            try
-            {
-                var remove = Do(ToPaymentMethods.Concat(new[] { "tap Rent account", "tap Remove Account" }).ToArray());
-                Assert.Contains("== RemoveAccountPage", remove);
-                Assert.Contains("> Work card ...4444", remove);
-                Assert.Contains("== PaymentMethodsPage", Do("tap Work card ...4444"));
-                Assert.Equal("Work card", DashboardMethod(Do("tap Home")));
-                Assert.Empty((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
+            var remove = Do(ToPaymentMethods.Concat(new[] { "tap Rent account", "tap Remove Account" }).ToArray());
+            Assert.Contains("== RemoveAccountPage", remove);
+            Assert.Contains("> Work card ...4444", remove);
+            Assert.Contains("== PaymentMethodsPage", Do("tap Work card ...4444"));
+            Assert.Equal("Work card", DashboardMethod(Do("tap Home")));
+            Assert.Empty((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
 
-                Do(ToPaymentMethods.Concat(new[] { "tap Work card", "tap Remove Card", "tap Replace Bank Account" }).Concat(BankForm("New account", "021000021", "987654321")).ToArray());
-                Assert.Contains("== PaymentMethodsPage", Do("tap Replace Bank Account"));
-                Assert.Equal("New account", DashboardMethod(Do("tap Home")));
-                Assert.Empty((await s.Gateway.GetCardsAsync(s.Id)).Data);
-                var now = Assert.Single((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
-                Assert.Equal(now.BankAccountId, (await s.Users.GetDashboardForResidentAsync(s.Id)).Dashboard.CurrentLeases[0].AdditionalDetails.BankAccountId);
-            }
-            finally
-            {
-                await LeaveAsync(s);
-            }
+            Do(ToPaymentMethods.Concat(new[] { "tap Work card", "tap Remove Card", "tap Replace Bank Account" }).Concat(BankForm("New account", "021000021", "987654321")).ToArray());
+            Assert.Contains("== PaymentMethodsPage", Do("tap Replace Bank Account"));
+            Assert.Equal("New account", DashboardMethod(Do("tap Home")));
+            Assert.Empty((await s.Gateway.GetCardsAsync(s.Id)).Data);
+            var now = Assert.Single((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
+            Assert.Equal(now.BankAccountId, (await s.Users.GetDashboardForResidentAsync(s.Id)).Dashboard.CurrentLeases[0].AdditionalDetails.BankAccountId);
         }
 
         [Fact]
@@ -180,28 +177,21 @@ namespace TelriZa.Tests.App
         {
             var s = await SignInAsync();
             await PlanOnAsync(s, await AddBankAsync(s, "Rent account"));
-            try
-            {
-                var agents = Do(ToPaymentMethods.Concat(new[] { "tap What is CheckFree Pay?" }).ToArray());
-                Assert.Contains("Find MoneyGram Agent", agents);
-                var console = Console.Out;
-                var opened = new StringWriter();
-                Console.SetOut(opened);
-                try { Do("tap Find MoneyGram Agent"); }
-                finally { Console.SetOut(console); }
-                Assert.Contains("[browser", opened.ToString());
+            var agents = Do(ToPaymentMethods.Concat(new[] { "tap What is CheckFree Pay?" }).ToArray());
+            Assert.Contains("Find MoneyGram Agent", agents);
+            var console = Console.Out;
+            var opened = new StringWriter();
+            Console.SetOut(opened);
+            try { Do("tap Find MoneyGram Agent"); }
+            finally { Console.SetOut(console); }
+            Assert.Contains("[browser] https://www.moneygram.com", opened.ToString());
 
-                Assert.Contains("> CheckFree Pay", Do("tap chevron_left_white.png", "tap Rent account", "tap Remove Account"));
-                Do("tap CheckFree Pay");
-                Assert.Equal("CheckFree Pay", DashboardMethod(Do("tap Home")));
-                var lease = (await s.Users.GetDashboardForResidentAsync(s.Id)).Dashboard.CurrentLeases[0].AdditionalDetails;
-                Assert.Equal((0L, 0L, 1L), (lease.BankAccountId, lease.CardId, lease.GlobalPaymentId));
-                Assert.Empty((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
-            }
-            finally
-            {
-                await LeaveAsync(s);
-            }
+            Assert.Contains("> CheckFree Pay", Do("tap chevron_left_white.png", "tap Rent account", "tap Remove Account"));
+            Do("tap CheckFree Pay");
+            Assert.Equal("CheckFree Pay", DashboardMethod(Do("tap Home")));
+            var lease = (await s.Users.GetDashboardForResidentAsync(s.Id)).Dashboard.CurrentLeases[0].AdditionalDetails;
+            Assert.Equal((0L, 0L, 1L), (lease.BankAccountId, lease.CardId, lease.GlobalPaymentId));
+            Assert.Empty((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
         }
     }
 }
