@@ -40,6 +40,8 @@ namespace TelriZa.Stubs.Phone
             Loop.Invoke(() =>
             {
                 Device.PlatformServices = new PlatformServices(Loop, Quit);
+                // Forms keeps one animation ticker for the process: each phone drives it from its own main loop.
+                Xamarin.Forms.Internals.Ticker.SetDefault(null);
                 Device.Info = new PhoneDeviceInfo();
                 Device.SetIdiom(TargetIdiom.Phone);
                 Device.SetFlags(new string[0]);

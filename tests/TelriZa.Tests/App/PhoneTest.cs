@@ -40,8 +40,6 @@ namespace TelriZa.Tests.App
             typeof(Startup).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             var launches = typeof(Xamarin.Essentials.VersionTracking).GetField("firstLaunch", BindingFlags.NonPublic | BindingFlags.Static);
             ((System.Collections.IDictionary)launches.GetValue(null)).Clear();
-            // Forms keeps its animation ticker for the process; the new phone's main loop drives the next one.
-            Xamarin.Forms.Internals.Ticker.SetDefault(null);
             Phone = new Phone(data, $"http://127.0.0.1:{Backend.Api.Port}");
             Phone.Start(() => new TelriZa.App());
             return Screen();
