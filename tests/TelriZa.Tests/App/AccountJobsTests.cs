@@ -96,7 +96,9 @@ namespace TelriZa.Tests.App
             Do("resume", "tap SEND NEW CODE");
             Assert.Single(Backend.Api.MailTo(email));
 
-            Thread.Sleep(TimeSpan.FromSeconds(31));
+            var countdown = DateTime.Now.AddSeconds(90);
+            while (Screen().Contains("SEND NEW CODE IN") && DateTime.Now < countdown)
+                Thread.Sleep(500);
             Do("tap SEND NEW CODE");
             Assert.Equal(2, Backend.Api.MailTo(email).Length);
 
