@@ -97,8 +97,10 @@ namespace TelriZa.Tests.App
             Assert.Single(Backend.Api.MailTo(email));
 
             var countdown = DateTime.Now.AddSeconds(90);
+            while (!Screen().Contains("SEND NEW CODE IN 00:01") && DateTime.Now < countdown)
+                Thread.Sleep(200);
             while (Screen().Contains("SEND NEW CODE IN") && DateTime.Now < countdown)
-                Thread.Sleep(500);
+                Thread.Sleep(200);
             Do("tap SEND NEW CODE");
             Assert.Equal(2, Backend.Api.MailTo(email).Length);
 
