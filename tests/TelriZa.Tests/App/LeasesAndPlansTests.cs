@@ -12,23 +12,10 @@ using Xunit;
 namespace TelriZa.Tests.App
 {
     /// <summary>Issue 8, jobs 9–14: leases and payment plans. Each test has a backend of its own, as a seeded lease links to one resident only.</summary>
-    public class LeasesAndPlansTests : PhoneTest, IDisposable
+    public class LeasesAndPlansTests : PhoneTest
     {
-        public LeasesAndPlansTests(ApiFixture shared) : base(Own())
+        public LeasesAndPlansTests(ApiFixture shared) : base(OwnBackend(), true)
         {
-        }
-
-        static ApiFixture Own()
-        {
-            var backend = new ApiFixture();
-            backend.InitializeAsync().GetAwaiter().GetResult();
-            return backend;
-        }
-
-        void IDisposable.Dispose()
-        {
-            Dispose();
-            Backend.DisposeAsync().GetAwaiter().GetResult();
         }
 
         /// <summary>A resident whose leases (code, PIN) are linked and, given a plan id, planned through the backend, signed in on the phone.</summary>

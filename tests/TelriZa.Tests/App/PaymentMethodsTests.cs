@@ -12,24 +12,11 @@ using Xunit;
 namespace TelriZa.Tests.App
 {
     /// <summary>Jobs 21–26: payment methods, as a resident reaches them from Settings and the plan page.</summary>
-    public class PaymentMethodsTests : PhoneTest, IDisposable
+    public class PaymentMethodsTests : PhoneTest
     {
         /// <summary>Each test has a backend stand-in of its own, so the seeded lease it links is free.</summary>
-        public PaymentMethodsTests(ApiFixture shared) : base(Own())
+        public PaymentMethodsTests(ApiFixture shared) : base(OwnBackend(), true)
         {
-        }
-
-        static ApiFixture Own()
-        {
-            var backend = new ApiFixture();
-            backend.InitializeAsync().GetAwaiter().GetResult();
-            return backend;
-        }
-
-        void IDisposable.Dispose()
-        {
-            Dispose();
-            Backend.DisposeAsync().GetAwaiter().GetResult();
         }
 
         static readonly string[] ToPaymentMethods = { "tap Settings", "tap Payment Methods" };

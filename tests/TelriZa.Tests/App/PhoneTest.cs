@@ -22,10 +22,21 @@ namespace TelriZa.Tests.App
         protected readonly ApiFixture Backend;
         readonly string data = Path.Combine(Path.GetTempPath(), "telriza-test-" + Guid.NewGuid().ToString("N"));
 
-        protected PhoneTest(ApiFixture backend)
+        readonly bool ownBackend;
+
+        protected PhoneTest(ApiFixture backend, bool ownBackend = false)
         {
             Backend = backend;
+            this.ownBackend = ownBackend;
             Directory.CreateDirectory(data);
+        }
+
+        /// <summary>A backend stand-in of the test's own, for tests that link seeded leases (each links to one resident only).</summary>
+        protected static ApiFixture OwnBackend()
+        {
+            var backend = new ApiFixture();
+            backend.InitializeAsync().GetAwaiter().GetResult();
+            return backend;
         }
 
         static readonly string[] Refusals = { "the app failed", "still busy", "unknown action", "no field", "takes no typing",
@@ -75,6 +86,8 @@ namespace TelriZa.Tests.App
         {
             Phone?.Dispose();
             Directory.Delete(data, true);
+            if (ownBackend)
+                Backend.DisposeAsync().GetAwaiter().GetResult();
         }
     }
 }
