@@ -21,34 +21,10 @@ namespace TelriZa.Views
 
         public MenuView()
         {
-            var icon = new Image
-            {
-                HeightRequest = ViewMeasurements.SQ_IMG_SIZE,
-                WidthRequest = ViewMeasurements.SQ_IMG_SIZE,
-                HorizontalOptions = LayoutOptions.Center,
-                VerticalOptions = LayoutOptions.Center
-            };
-            icon.SetBinding(Image.SourceProperty, new Binding(nameof(Icon), source: this));
+            iconFrame = SqIconHeaderContentView.IconFrame(this);
 
-            iconFrame = new Frame
-            {
-                HasShadow = false,
-                Padding = 0,
-                CornerRadius = ViewMeasurements.SQ_COR_RADIUS,
-                HeightRequest = ViewMeasurements.SQ_CONT_SIZE,
-                WidthRequest = ViewMeasurements.SQ_CONT_SIZE,
-                VerticalOptions = LayoutOptions.Center,
-                Content = icon
-            };
-            iconFrame.SetDynamicResource(BackgroundColorProperty, "Linen");
-
-            var titleLabel = new Label
-            {
-                HorizontalOptions = LayoutOptions.FillAndExpand,
-                VerticalOptions = LayoutOptions.Center
-            };
-            titleLabel.SetDynamicResource(StyleProperty, "TableEntryStyle");
-            titleLabel.SetBinding(Label.TextProperty, new Binding(nameof(Title), source: this));
+            var titleLabel = SqIconHeaderContentView.TitleLabel(this);
+            titleLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
             var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
             tap.Tapped += (s, e) => Clicked?.Invoke(this, e);
             titleLabel.GestureRecognizers.Add(tap);
@@ -62,21 +38,7 @@ namespace TelriZa.Views
             };
             actionIcon.SetBinding(Image.SourceProperty, new Binding(nameof(ActionIcon), source: this));
 
-            var card = new Frame
-            {
-                HasShadow = false,
-                CornerRadius = ViewMeasurements.CORNER_RADIUS,
-                Padding = new Thickness(ViewMeasurements.COLUMN_SPACING),
-                Content = new StackLayout
-                {
-                    Orientation = StackOrientation.Horizontal,
-                    Spacing = ViewMeasurements.COLUMN_SPACING,
-                    Children = { iconFrame, titleLabel, actionIcon }
-                }
-            };
-            card.SetDynamicResource(BackgroundColorProperty, "White");
-
-            Content = card;
+            Content = SqIconHeaderContentView.Card(SqIconHeaderContentView.Row(iconFrame, titleLabel, actionIcon));
         }
 
         public string Title

@@ -12,6 +12,14 @@ namespace TelriZa.Views.Common
 
         public SqIconHeaderContentView()
         {
+            Content = Row(IconFrame(this), TitleLabel(this));
+        }
+
+        /// <summary>
+        /// The square icon in its rounded frame, bound to the view's Icon.
+        /// </summary>
+        internal static Frame IconFrame(BindableObject view)
+        {
             var icon = new Image
             {
                 HeightRequest = ViewMeasurements.SQ_IMG_SIZE,
@@ -19,7 +27,7 @@ namespace TelriZa.Views.Common
                 HorizontalOptions = LayoutOptions.Center,
                 VerticalOptions = LayoutOptions.Center
             };
-            icon.SetBinding(Image.SourceProperty, new Binding(nameof(Icon), source: this));
+            icon.SetBinding(Image.SourceProperty, new Binding("Icon", source: view));
 
             var iconFrame = new Frame
             {
@@ -32,20 +40,52 @@ namespace TelriZa.Views.Common
                 Content = icon
             };
             iconFrame.SetDynamicResource(BackgroundColorProperty, "Linen");
+            return iconFrame;
+        }
 
+        /// <summary>
+        /// The title label, bound to the view's Title.
+        /// </summary>
+        internal static Label TitleLabel(BindableObject view)
+        {
             var titleLabel = new Label
             {
                 VerticalOptions = LayoutOptions.Center
             };
             titleLabel.SetDynamicResource(StyleProperty, "TableEntryStyle");
-            titleLabel.SetBinding(Label.TextProperty, new Binding(nameof(Title), source: this));
+            titleLabel.SetBinding(Label.TextProperty, new Binding("Title", source: view));
+            return titleLabel;
+        }
 
-            Content = new StackLayout
+        /// <summary>
+        /// The views side by side, as the row lays them out.
+        /// </summary>
+        internal static StackLayout Row(params View[] views)
+        {
+            var row = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
-                Spacing = ViewMeasurements.COLUMN_SPACING,
-                Children = { iconFrame, titleLabel }
+                Spacing = ViewMeasurements.COLUMN_SPACING
             };
+            foreach (var view in views)
+                row.Children.Add(view);
+            return row;
+        }
+
+        /// <summary>
+        /// The white card with rounded corners that the rows of a page sit in.
+        /// </summary>
+        internal static Frame Card(View content)
+        {
+            var card = new Frame
+            {
+                HasShadow = false,
+                CornerRadius = ViewMeasurements.CORNER_RADIUS,
+                Padding = new Thickness(ViewMeasurements.COLUMN_SPACING),
+                Content = content
+            };
+            card.SetDynamicResource(BackgroundColorProperty, "White");
+            return card;
         }
 
         public string Title

@@ -15,49 +15,8 @@ namespace TelriZa.Views.Common
 
         public SqIconHeaderView()
         {
-            var icon = new Image
-            {
-                HeightRequest = ViewMeasurements.SQ_IMG_SIZE,
-                WidthRequest = ViewMeasurements.SQ_IMG_SIZE,
-                HorizontalOptions = LayoutOptions.Center,
-                VerticalOptions = LayoutOptions.Center
-            };
-            icon.SetBinding(Image.SourceProperty, new Binding(nameof(Icon), source: this));
-
-            iconFrame = new Frame
-            {
-                HasShadow = false,
-                Padding = 0,
-                CornerRadius = ViewMeasurements.SQ_COR_RADIUS,
-                HeightRequest = ViewMeasurements.SQ_CONT_SIZE,
-                WidthRequest = ViewMeasurements.SQ_CONT_SIZE,
-                VerticalOptions = LayoutOptions.Center,
-                Content = icon
-            };
-            iconFrame.SetDynamicResource(BackgroundColorProperty, "Linen");
-
-            var titleLabel = new Label
-            {
-                VerticalOptions = LayoutOptions.Center
-            };
-            titleLabel.SetDynamicResource(StyleProperty, "TableEntryStyle");
-            titleLabel.SetBinding(Label.TextProperty, new Binding(nameof(Title), source: this));
-
-            var card = new Frame
-            {
-                HasShadow = false,
-                CornerRadius = ViewMeasurements.CORNER_RADIUS,
-                Padding = new Thickness(ViewMeasurements.COLUMN_SPACING),
-                Content = new StackLayout
-                {
-                    Orientation = StackOrientation.Horizontal,
-                    Spacing = ViewMeasurements.COLUMN_SPACING,
-                    Children = { iconFrame, titleLabel }
-                }
-            };
-            card.SetDynamicResource(BackgroundColorProperty, "White");
-
-            Content = card;
+            iconFrame = SqIconHeaderContentView.IconFrame(this);
+            Content = SqIconHeaderContentView.Card(SqIconHeaderContentView.Row(iconFrame, SqIconHeaderContentView.TitleLabel(this)));
         }
 
         public string Title
