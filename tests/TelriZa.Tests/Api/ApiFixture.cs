@@ -46,10 +46,16 @@ namespace TelriZa.Tests.Api
         public async Task<Session> SignUpWithLeaseAsync(string code, string pin, string email = null)
         {
             Session s = await SignUpAsync(true, email);
-            var lease = await s.Contracts.GetLeaseDetailsByUniqueandPinCode(new GetUserContractRequest { ResidentId = s.Id, UniqueAccountCode = code, Pincode = pin });
-            s.LeaseId = lease.Data.LeaseId;
-            Assert.True((await s.Contracts.LinkContractAsync(new LinkContractRequest { LeaseId = s.LeaseId, ResidentId = s.Id })).IsSuccess);
+            s.LeaseId = await LinkLeaseAsync(s, code, pin);
             return s;
+        }
+
+        /// <summary>Looks a seeded lease up by code and PIN and links it to the resident, as the link-lease pages do; returns its id.</summary>
+        public static async Task<long> LinkLeaseAsync(Session s, string code, string pin)
+        {
+            var lease = await s.Contracts.GetLeaseDetailsByUniqueandPinCode(new GetUserContractRequest { ResidentId = s.Id, UniqueAccountCode = code, Pincode = pin });
+            Assert.True((await s.Contracts.LinkContractAsync(new LinkContractRequest { LeaseId = lease.Data.LeaseId, ResidentId = s.Id })).IsSuccess);
+            return lease.Data.LeaseId;
         }
 
         public static AddUserRequest NewUser(string email) => new AddUserRequest

@@ -54,8 +54,7 @@ namespace TelriZa.Tests.App
                     Backend.Api.Settings.PaymentOutcome = null;
                 }
             }
-            Start();
-            Do("tap SIGN IN", $"type email {email}", $"type password {ApiFixture.Password}", "tap SIGN IN");
+            SignInOnPhone(email);
             return resident;
         }
 

@@ -22,14 +22,10 @@ namespace TelriZa.Tests.App
         async Task<Session> SignInWithLeaseAsync(string code, string pin, long plan = 0, int date1 = 0, int dayofweek = 0)
         {
             var email = $"lease{Guid.NewGuid():N}@example.com";
-            var s = await Backend.SignUpAsync(true, email);
-            var lease = await s.Contracts.GetLeaseDetailsByUniqueandPinCode(new GetUserContractRequest { ResidentId = s.Id, UniqueAccountCode = code, Pincode = pin });
-            s.LeaseId = lease.Data.LeaseId;
-            Assert.True((await s.Contracts.LinkContractAsync(new LinkContractRequest { LeaseId = s.LeaseId, ResidentId = s.Id })).IsSuccess);
+            var s = await Backend.SignUpWithLeaseAsync(code, pin, email);
             if (plan != 0)
                 Assert.True((await s.Contracts.UpdatePaymentOptionsAsync(Planned(s, plan, date1, dayofweek))).IsSuccess);
-            Start();
-            Do("tap SIGN IN", $"type email {email}", $"type password {ApiFixture.Password}", "tap SIGN IN");
+            SignInOnPhone(email);
             return s;
         }
 
@@ -62,8 +58,7 @@ namespace TelriZa.Tests.App
         public async Task Job10_LeasesListIncompleteAndPreviousLeasesAndOpenTheirDetails()
         {
             var s = await SignInWithLeaseAsync("MC4K7Q2", "48213");
-            var lease = await s.Contracts.GetLeaseDetailsByUniqueandPinCode(new GetUserContractRequest { ResidentId = s.Id, UniqueAccountCode = "MC9P1L8", Pincode = "37450" });
-            Assert.True((await s.Contracts.LinkContractAsync(new LinkContractRequest { LeaseId = lease.Data.LeaseId, ResidentId = s.Id })).IsSuccess);
+            await ApiFixture.LinkLeaseAsync(s, "MC9P1L8", "37450");
 
             var list = Do("tap Settings", "tap Leases");
             Assert.Contains("Incomplete Leases" + Environment.NewLine + "> 100 Maple Avenue, Unit 101", list);

@@ -48,9 +48,7 @@ namespace TelriZa.Tests.App
         /// <summary>Links a seeded lease and saves a plan paid by the given bank account; the app restarts to show it.</summary>
         async Task PlanOnAsync(Session s, long bank)
         {
-            var lease = await s.Contracts.GetLeaseDetailsByUniqueandPinCode(new GetUserContractRequest { ResidentId = s.Id, UniqueAccountCode = "MC7F5J3", Pincode = "74609" });
-            s.LeaseId = lease.Data.LeaseId;
-            Assert.True((await s.Contracts.LinkContractAsync(new LinkContractRequest { LeaseId = s.LeaseId, ResidentId = s.Id })).IsSuccess);
+            s.LeaseId = await ApiFixture.LinkLeaseAsync(s, "MC7F5J3", "74609");
             Assert.True((await s.Contracts.UpdatePaymentOptionsAsync(ApiFixture.Plan(s, 11, 1, bank: bank))).IsSuccess);
             Start();
         }

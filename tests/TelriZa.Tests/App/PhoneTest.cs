@@ -77,9 +77,15 @@ namespace TelriZa.Tests.App
         {
             var email = $"phone{Guid.NewGuid():N}@example.com";
             var session = await Backend.SignUpAsync(profile, email);
+            SignInOnPhone(email);
+            return session;
+        }
+
+        /// <summary>Starts the app on this phone and signs in from onboarding with the resident's e-mail.</summary>
+        protected void SignInOnPhone(string email)
+        {
             Start();
             Do("tap SIGN IN", $"type email {email}", $"type password {ApiFixture.Password}", "tap SIGN IN");
-            return session;
         }
 
         public void Dispose()

@@ -44,8 +44,7 @@ namespace TelriZa.Tests.App
         public async Task NotificationsTabListsExpandsAndDeletes()
         {
             var s = await SignInAsync();
-            var lease = await s.Contracts.GetLeaseDetailsByUniqueandPinCode(new GetUserContractRequest { ResidentId = s.Id, UniqueAccountCode = "MC7F5J3", Pincode = "74609" });
-            Assert.True((await s.Contracts.LinkContractAsync(new LinkContractRequest { LeaseId = lease.Data.LeaseId, ResidentId = s.Id })).IsSuccess);
+            await ApiFixture.LinkLeaseAsync(s, "MC7F5J3", "74609");
 
             var screen = Do("tap Notifications");
             Assert.True(screen.IndexOf("Lease linked") < screen.IndexOf("Welcome"), screen);
