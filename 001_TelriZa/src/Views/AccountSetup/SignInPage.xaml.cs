@@ -49,6 +49,7 @@ namespace TelriZa.Views.AccountSetup
             if (!string.IsNullOrEmpty(password.Text) || !string.IsNullOrEmpty(viewModel.Email))
             {
                 viewModel.ErrorMessage = "";
+                viewModel.EmailErrorMessage = null;
                 viewModel.UpdateCanExecuteNext();
                 return;
             }
