@@ -194,6 +194,7 @@ namespace TelriZa.ViewModels
             }
             else
             {
+                BankInformation.AccountType = TelriZa.Common.Utility.GetDisplayAccountType(bankInformation.AccountType);
                 await DisplayService.ShowError(response.Message);
             }
 
@@ -250,6 +251,7 @@ namespace TelriZa.ViewModels
             }
             else
             {
+                BankInformation.AccountType = TelriZa.Common.Utility.GetDisplayAccountType(bankInformation.AccountType);
                 await DisplayService.ShowError(response.Content);
             }
             DisplayService.HideProgress();
