@@ -94,6 +94,12 @@ namespace TelriZa.Views
                 else
                 {
                     homePage = Startup.Instance.Container.Resolve<HomePage>();
+                    // A lease linked earlier without a plan: Set Up Payment goes on with it.
+                    if ((dashboard?.PendingLeases != null) && (dashboard.PendingLeases.Length != 0))
+                    {
+                        var lease = await UIContractService.GetUserContractAsync(dashboard.PendingLeases[0].LeaseId, Views.Common.Mediator.Instance.User.Id);
+                        (homePage.BindingContext as HomePageViewModel).LoadLeaseDetails(lease.Data);
+                    }
                     navHomePage = new NavigationPage(homePage);
                 }
             }
