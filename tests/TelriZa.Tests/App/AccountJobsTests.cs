@@ -82,6 +82,10 @@ namespace TelriZa.Tests.App
             var page = Do("tap Continue");
             Assert.Contains("== CreateAccountPage", page);
             Assert.Contains("An account with this email address already exists", page);
+
+            var other = NewEmail();
+            Assert.Contains(other, Do($"type email {other}", "tap Continue"));
+            Assert.Single(Backend.Api.MailTo(other));
         }
 
         [Fact]
@@ -121,7 +125,7 @@ namespace TelriZa.Tests.App
             Assert.Contains("Hmmm, the email address or password is incorrect", wrong);
             Assert.Contains("== SignInPage", wrong);
 
-            var home = Do($"type email {email}", $"type password {ApiFixture.Password}", "tap SIGN IN");
+            var home = Do($"type password {ApiFixture.Password}", "tap SIGN IN");
             Assert.Contains("tabs: *Home*", home);
         }
 

@@ -75,7 +75,10 @@ namespace TelriZa.Tests.App
         public async Task Job11_PlanDayAndMethodChosenFromHomeAreSaved()
         {
             var s = await SignInAsync();
-            Do("tap Link Lease", "type EntryLeaseID MC8T3W9", "type EntryPin 51736", "tap Next", "tap CONFIRM INFORMATION", "tap Set Up Payment", "tap Four Pay", "tap Friday");
+            Do("tap Link Lease", "type EntryLeaseID MC8T3W9", "type EntryPin 51736", "tap Next", "tap CONFIRM INFORMATION");
+            Start();
+            Assert.Contains("$1,400.00", Do("tap Set Up Payment"));
+            Do("tap Four Pay", "tap Friday");
             Assert.Contains("== DaySelectionPage", Screen());
             var plan = Do("tap Monday", "tap Add Payment Method", "tap CheckFree Pay", "back", "back");
             Assert.Contains("> Monday", plan);

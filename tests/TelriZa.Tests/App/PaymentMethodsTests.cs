@@ -80,11 +80,13 @@ namespace TelriZa.Tests.App
             Assert.Contains("> [button] Add Bank Account", form);
             Assert.Contains("> [button, disabled] Add Bank Account", Do("type \"Confirm Account Number\" 98765432"));
 
-            var list = Do("type \"Confirm Account Number\" 987654321", "tap Savings", "tap Add Bank Account");
+            Do("type \"Confirm Account Number\" 987654321", "type \"Routing Number\" 121000359", "tap Add Bank Account");
+            Assert.Contains("The routing number is not valid", Screen());
+            var list = Do("answer OK", "type \"Routing Number\" 021000021", "tap Add Bank Account");
             Assert.Contains("== PaymentMethodsPage", list);
             Assert.Contains("> Rent account", list);
             var saved = Assert.Single((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
-            Assert.Equal(("021000021", "S"), (saved.RoutingNumber, saved.AccountType));
+            Assert.Equal(("021000021", "C"), (saved.RoutingNumber, saved.AccountType));
         }
 
         [Fact]
@@ -149,11 +151,13 @@ namespace TelriZa.Tests.App
             Assert.Equal("Work card", DashboardMethod(Do("tap Home")));
             Assert.Empty((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
 
-            Do(ToPaymentMethods.Concat(new[] { "tap Work card", "tap Remove Card", "tap Replace Bank Account" }).Concat(BankForm("New account", "021000021", "987654321")).ToArray());
-            Assert.Contains("== PaymentMethodsPage", Do("tap Replace Bank Account"));
+            Do(ToPaymentMethods.Concat(new[] { "tap Work card", "tap Remove Card", "tap Replace Bank Account" }).Concat(BankForm("New account", "121000359", "987654321")).ToArray());
+            Assert.Contains("The routing number is not valid", Do("tap Replace Bank Account"));
+            Assert.Contains("== PaymentMethodsPage", Do("answer OK", "type \"Routing Number\" 021000021", "tap Replace Bank Account"));
             Assert.Equal("New account", DashboardMethod(Do("tap Home")));
             Assert.Empty((await s.Gateway.GetCardsAsync(s.Id)).Data);
             var now = Assert.Single((await s.Banks.GetBankAccountsAsync(s.Id)).Data);
+            Assert.Equal("C", now.AccountType);
             Assert.Equal(now.BankAccountId, (await s.Users.GetDashboardForResidentAsync(s.Id)).Dashboard.CurrentLeases[0].AdditionalDetails.BankAccountId);
         }
 
