@@ -444,7 +444,7 @@ namespace TelriZa.Stubs.Api
 		{
 			leaseId = p.LeaseId, paymentId = p.Id, arrearsPaymentId = p.ArrearsId, bankAccountId = p.BankId, globalPaymentId = p.Global,
 			isLatePayment = p.Status == LATE_PAYMENT, plan = p.Def.Key, paymentDate = p.Date, amount = Total(p),
-			daysToActForFailedpayment = p.Status == FAILED ? DaysLeft(p) : 0, contractPaymentId = p.Id
+			daysToActForFailedpayment = p.Status != DRAFT ? DaysLeft(p) : 0, contractPaymentId = p.Id
 		};
 
 		public IResult Dashboard(Account a)
@@ -471,7 +471,7 @@ namespace TelriZa.Stubs.Api
 						daysForNextPayment = next == null ? "" : days.ToString(), daysForNextPaymentText = next == null ? "" : days == 0 ? "Due today" : days == 1 ? "1 day" : $"{days} days",
 						amountForNextPayment = next == null ? 0 : Total(next), paymentId = next?.Id ?? 0, arrearsPaymentId = late?.ArrearsId ?? 0
 					},
-					failedpayments = mine.Where(p => p.Status == FAILED).Select(PaymentInfo),
+					failedpayments = mine.Where(p => p.Status == FAILED || p.Status == LATE_PAYMENT).Select(PaymentInfo),
 					upcomingpayments = mine.Where(p => p.Status == DRAFT || p.Status == LATE_PAYMENT).Select(PaymentInfo)
 				};
 			});

@@ -147,16 +147,18 @@ namespace TelriZa.Tests.App
             Assert.Contains("== LatePaymentPage", Do("answer OK"));
         }
 
-        [Fact]
-        public async Task FailedPaymentIsPaidOnAChosenDayAndTheDashboardRefreshes()
+        [Theory]
+        [InlineData("failed", "$1,250.00")]
+        [InlineData("late", "$1,275.00")]
+        public async Task FailedOrLatePaymentIsPaidOnAChosenDayAndTheDashboardRefreshes(string outcome, string amount)
         {
-            var s = await ResidentAsync(outcome: "failed");
+            var s = await ResidentAsync(outcome: outcome);
             var failed = (await LeaseAsync(s)).Failedpayments.Single();
             var day = (await s.Contracts.GetFailedLatePaymentDetailsAsync(s.Id, failed.PaymentId)).Data.AvailableDates[0];
 
             var home = Screen();
             Assert.Contains("Failed Payments", home);
-            var page = Do($"tap $1,250.00 - {Day(failed.PaymentDate)}");
+            var page = Do($"tap {amount} - {Day(failed.PaymentDate)}");
             Assert.Contains("== LatePaymentPage", page);
             Assert.Contains("Your payment failed", page);
 
@@ -164,6 +166,7 @@ namespace TelriZa.Tests.App
             home = Do("tap Submit");
             Assert.Contains("== DashboardPage", home);
             Assert.DoesNotContain("Failed Payments", home);
+            Assert.DoesNotContain(Day(failed.PaymentDate), home);
             Assert.Contains(Day(day), home);
         }
 
