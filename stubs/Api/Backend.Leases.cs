@@ -490,7 +490,7 @@ namespace TelriZa.Stubs.Api
 		public IResult PaymentDetails(Account a, long id, bool arrears)
 		{
 			ProcessDue();
-			Payment p = payments.FirstOrDefault(x => x.ResidentId == a.Id && (arrears ? x.ArrearsId == id : x.Id == id));
+			Payment p = payments.FirstOrDefault(x => x.ResidentId == a.Id && (x.Id == id || arrears && x.ArrearsId == id));
 			if (p == null)
 				return Reply.Fail(404, "Payment not found");
 			bool open = p.Status == DRAFT;

@@ -161,8 +161,9 @@ namespace TelriZa.Tests.App
             var page = Do($"tap {amount} - {Day(failed.PaymentDate)}");
             Assert.Contains("== LatePaymentPage", page);
             Assert.Contains("Your payment failed", page);
+            Assert.Contains("== PaymentDetailsPage", Do("tap View Payment Details"));
 
-            Do($"tap {Day(failed.PaymentDate)}", $"tap {day.Day}", "back");
+            Do("back", $"tap {Day(failed.PaymentDate)}", $"tap {day.Day}", "back");
             home = Do("tap Submit");
             Assert.Contains("== DashboardPage", home);
             Assert.DoesNotContain("Failed Payments", home);
