@@ -493,20 +493,20 @@ namespace TelriZa.Stubs.Api
 			Payment p = payments.FirstOrDefault(x => x.ResidentId == a.Id && (x.Id == id || arrears && x.ArrearsId == id));
 			if (p == null)
 				return Reply.Fail(404, "Payment not found");
-			bool open = p.Status == DRAFT;
+			bool late = p.LateFee > 0, open = p.Status == DRAFT && !late;
 			return Reply.Ok(new
 			{
 				paymentItemDetailObject = new
 				{
 					leaseId = p.LeaseId, paymentHeader = $"{p.Date:MMMM} rent", paymentType = "Rent", paymentStatusText = StatusText(p.Status),
-					paymentStatus = (long)p.Status, isLatePayment = p.Status == LATE_PAYMENT, bankAccountId = p.BankId, cardId = p.CardId,
+					paymentStatus = (long)p.Status, isLatePayment = late, bankAccountId = p.BankId, cardId = p.CardId,
 					planId = p.Def.Id, paymentMethodName = MethodName(a, p.BankId, p.CardId, p.Global),
 					paymentMethodType = (long)(p.Global == 1 ? CheckFreePay : p.BankId != 0 ? BankAccount : Card),
 					planType = p.Def.TypeName, plan = p.Def.Key, paymentDate = p.Date, customerPaymentId = p.Id,
 					rent = p.Rent, fee = p.Fee, cardProcessingFee = CardFee(p), adjustments = 0.0, total = Total(p), adjustmentsComments = "",
 					ShowAdjustmentPlan = open, showMakeALastMinuteChange = open && (p.Date - Today).Days <= 2,
 					showLatePaymentOption = open, showChangePaymentOption = open, previousPaymentDate = p.OriginalDate.ToString("yyyy-MM-dd"),
-					customerArrearPaymentId = p.ArrearsId, latePayment = p.Status == LATE_PAYMENT ? p.Rent + p.Fee : 0, lateFee = p.LateFee
+					customerArrearPaymentId = p.ArrearsId, latePayment = late ? p.Rent + p.Fee : 0, lateFee = p.LateFee
 				}
 			});
 		}

@@ -138,13 +138,17 @@ namespace TelriZa.Tests.App
         }
 
         [Fact]
-        public async Task PayingLateOnADayNotOfferedShowsTheBackendsAnswer()
+        public async Task PayingLateOnADayNotOfferedShowsTheBackendsAnswerAndOnAnOfferedOneItsLateFee()
         {
-            await ResidentAsync();
+            var s = await ResidentAsync();
+            var next = (await LeaseAsync(s)).Upcomingpayments[0];
+            var day = (await s.Contracts.GetFailedLatePaymentDetailsAsync(s.Id, next.PaymentId)).Data.AvailableDates[0];
             Do("tap Need help with this payment?", "tap Pay Late");
 
             Assert.Contains("Choose one of the offered payment dates", Do("tap Submit"));
             Assert.Contains("== LatePaymentPage", Do("answer OK"));
+            Do($"tap {Day(next.PaymentDate)}", $"tap {day.Day}", "back", "tap Submit");
+            Assert.Contains("Late Fee", Do($"tap {Day(day)}"));
         }
 
         [Theory]
