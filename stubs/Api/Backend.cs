@@ -307,7 +307,7 @@ namespace TelriZa.Stubs.Api
 			inAppNotifyObject = a.Notices.OrderByDescending(n => n.When).Select(n => new
 			{
 				id = n.Id, notificationTitle = n.Title, notificationContent = n.Content,
-				notificationShortDesc = n.Content.Length > 40 ? n.Content.Substring(0, 40) + "…" : n.Content,
+				notificationShortDesc = n.Content,
 				notificationIcon = n.Icon, deliveryDateTime = n.When.ToString("yyyy-MM-ddTHH:mm:ss"),
 				inAppReadFlag = false, inAppDisplayDate = n.When.ToString("MMM d")
 			})

@@ -48,7 +48,7 @@ namespace TelriZa.Tests.App
 
             var screen = Do("tap Notifications");
             Assert.True(screen.IndexOf("Lease linked") < screen.IndexOf("Welcome"), screen);
-            Assert.Contains("Welcome, Sam!", Do("tap Welcome"));
+            Assert.Contains("Welcome, Sam! Link your lease to set up your rent payments.", Do("tap Welcome"));
             Assert.DoesNotContain("Welcome, Sam!", Do("tap Welcome"));
 
             Assert.Equal(2, Count(Do("tap notif_minus.png", "tap Select All"), "notif_selected.png"));
