@@ -138,32 +138,40 @@ namespace TelriZa.Tests.App
         }
 
         [Fact]
-        public async Task PayingLateOnADayNotOfferedShowsTheBackendsAnswer()
+        public async Task PayingLateOnADayNotOfferedShowsTheBackendsAnswerAndOnAnOfferedOneItsLateFee()
         {
-            await ResidentAsync();
+            var s = await ResidentAsync();
+            var next = (await LeaseAsync(s)).Upcomingpayments[0];
+            var day = (await s.Contracts.GetFailedLatePaymentDetailsAsync(s.Id, next.PaymentId)).Data.AvailableDates[0];
             Do("tap Need help with this payment?", "tap Pay Late");
 
             Assert.Contains("Choose one of the offered payment dates", Do("tap Submit"));
             Assert.Contains("== LatePaymentPage", Do("answer OK"));
+            Do($"tap {Day(next.PaymentDate)}", $"tap {day.Day}", "back", "tap Submit");
+            Assert.Contains("Late Fee", Do($"tap {Day(day)}"));
         }
 
-        [Fact]
-        public async Task FailedPaymentIsPaidOnAChosenDayAndTheDashboardRefreshes()
+        [Theory]
+        [InlineData("failed", "$1,250.00")]
+        [InlineData("late", "$1,275.00")]
+        public async Task FailedOrLatePaymentIsPaidOnAChosenDayAndTheDashboardRefreshes(string outcome, string amount)
         {
-            var s = await ResidentAsync(outcome: "failed");
+            var s = await ResidentAsync(outcome: outcome);
             var failed = (await LeaseAsync(s)).Failedpayments.Single();
             var day = (await s.Contracts.GetFailedLatePaymentDetailsAsync(s.Id, failed.PaymentId)).Data.AvailableDates[0];
 
             var home = Screen();
             Assert.Contains("Failed Payments", home);
-            var page = Do($"tap $1,250.00 - {Day(failed.PaymentDate)}");
+            var page = Do($"tap {amount} - {Day(failed.PaymentDate)}");
             Assert.Contains("== LatePaymentPage", page);
             Assert.Contains("Your payment failed", page);
+            Assert.Contains("== PaymentDetailsPage", Do("tap View Payment Details"));
 
-            Do($"tap {Day(failed.PaymentDate)}", $"tap {day.Day}", "back");
+            Do("back", $"tap {Day(failed.PaymentDate)}", $"tap {day.Day}", "back");
             home = Do("tap Submit");
             Assert.Contains("== DashboardPage", home);
             Assert.DoesNotContain("Failed Payments", home);
+            Assert.DoesNotContain(Day(failed.PaymentDate), home);
             Assert.Contains(Day(day), home);
         }
 
