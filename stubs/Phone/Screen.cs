@@ -83,29 +83,37 @@ namespace TelriZa.Stubs.Phone
             var chain = found.SelfAndAncestors().ToList();
             for (var i = chain.Count - 1; i >= 0; i--)
             {
-                var cover = Cover(chain[i]);
+                var cover = Cover(chain[i], chain.Take(i).ToList());
                 if (cover != null)
                     return cover;
             }
             return chain.FirstOrDefault(c => c.Tap != null);
         }
 
-        ScreenItem Cover(ScreenItem item)
+        ScreenItem Cover(ScreenItem item, IList<ScreenItem> below)
         {
             if (!(item.Target is View view) || !(view.Parent is Grid grid))
                 return null;
             bool Overlaps(int a, int aSpan, int b, int bSpan) => a < b + bSpan && b < a + aSpan;
-            // Views kept to other sides of one cell don't lie over each other, nor one kept to an edge over one filling the cell.
-            bool Apart(LayoutAlignment over, LayoutAlignment under) => over != LayoutAlignment.Fill && under != LayoutAlignment.Fill && over != under
-                || (over == LayoutAlignment.Start || over == LayoutAlignment.End) && under == LayoutAlignment.Fill;
+            // Views kept to other sides of one cell don't lie over each other, nor one kept to an edge over one filling the cell,
+            // but for what comes first in that one under one kept to the start edge (its content starts there).
+            bool Apart(LayoutAlignment over, LayoutAlignment under, bool vertical) => over != LayoutAlignment.Fill && under != LayoutAlignment.Fill && over != under
+                || (over == LayoutAlignment.Start && !First(item, below, vertical) || over == LayoutAlignment.End) && under == LayoutAlignment.Fill;
             return grid.Children.SkipWhile(k => k != view).Skip(1)
-                .Where(k => k.IsVisible && !k.InputTransparent && !Apart(k.HorizontalOptions.Alignment, view.HorizontalOptions.Alignment)
-                    && !Apart(k.VerticalOptions.Alignment, view.VerticalOptions.Alignment)
+                .Where(k => k.IsVisible && !k.InputTransparent && !Apart(k.HorizontalOptions.Alignment, view.HorizontalOptions.Alignment, false)
+                    && !Apart(k.VerticalOptions.Alignment, view.VerticalOptions.Alignment, true)
                     && Overlaps(Grid.GetRow(k), Grid.GetRowSpan(k), Grid.GetRow(view), Grid.GetRowSpan(view))
                     && Overlaps(Grid.GetColumn(k), Grid.GetColumnSpan(k), Grid.GetColumn(view), Grid.GetColumnSpan(view)))
                 .Select(k => items.FirstOrDefault(i => i.Target == k && i.Tap != null))
                 .LastOrDefault(i => i != null);
         }
+
+        /// <summary>Whether what was touched (below the view) comes first in it on one axis at each level: a stack's first child, a grid's first row or column.</summary>
+        static bool First(ScreenItem view, IList<ScreenItem> below, bool vertical) =>
+            below.Count > 0 && below.Zip(below.Skip(1).Append(view), (child, parent) =>
+                parent.Target is StackLayout stack && stack.Orientation == (vertical ? StackOrientation.Vertical : StackOrientation.Horizontal)
+                    ? stack.Children.FirstOrDefault(c => c.IsVisible) == child.Target
+                    : !(parent.Target is Grid) || !(child.Target is View cell) || (vertical ? Grid.GetRow(cell) : Grid.GetColumn(cell)) == 0).All(first => first);
 
         /// <summary>The entry an item names: itself, one inside it, or (for a label) the next one after it.</summary>
         public InputView InputFor(ScreenItem item)

@@ -130,6 +130,7 @@ namespace TelriZa.Tests.App
             var help = Do("tap Need help with this payment?");
             Assert.Contains("== PanicFlowPage", help);
             Assert.Contains("Pay Late", help);
+            Assert.Contains("you have options", Do("tap What can I do?"));
             Assert.Contains("== PaymentMethodSelectionPage", Do("tap Change Payment Method"));
             Assert.Contains("== DashboardPage", Do("tap Rent account", "tap Save"));
 

@@ -78,6 +78,7 @@ namespace TelriZa.Tests.App
             var s = await SignInAsync();
             var form = Do(ToPaymentMethods.Concat(new[] { "tap Add Method", "tap Add Bank Account" }).Concat(BankForm("Rent account", "021000021", "987654321")).ToArray());
             Assert.Contains("> [button] Add Bank Account", form);
+            Assert.Contains("printed at the bottom of your checks", Do("tap Where do I find my account number?"));
             Assert.Contains("> [button, disabled] Add Bank Account", Do("type \"Confirm Account Number\" 98765432"));
 
             var list = Do("type \"Confirm Account Number\" 987654321", "tap Savings", "tap Add Bank Account");
