@@ -31,7 +31,9 @@ namespace TelriZa.Stubs.Phone
         readonly TaskCompletionSource<bool> quit = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
         readonly ConditionalWeakTable<VisualElement, Phone> focusable = new ConditionalWeakTable<VisualElement, Phone>();
         VisualElement focused;
-        string[] card;
+
+        // The card typed into each card form (the page a web view shows): a new form starts empty.
+        readonly ConditionalWeakTable<HtmlWebViewSource, string[]> cards = new ConditionalWeakTable<HtmlWebViewSource, string[]>();
 
         /// <summary>Starts the phone's platform. The data folder holds what the device keeps between runs.</summary>
         public Phone(string dataFolder, string apiUrl)
@@ -118,7 +120,7 @@ namespace TelriZa.Stubs.Phone
                     case "link": output = Loop.Invoke(() => Link(arg)); break;
                     case "sleep": output = Loop.Invoke(Sleep); break;
                     case "resume": output = Loop.Invoke(Resume); break;
-                    case "card": output = Card(arg); break;
+                    case "card": output = Loop.Invoke(() => Card(arg)); break;
                     case "web": output = Loop.Invoke(() => Web(arg)); break;
                     case "swipe": output = Loop.Invoke(() => Swipe(arg)); break;
                     case "quit": Quit(); return "";
@@ -443,13 +445,19 @@ namespace TelriZa.Stubs.Phone
         /// <summary>The hosted page moves to an address (a redirect or a link in it).</summary>
         string Web(string address)
         {
-            var page = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? Chain(TopPage()).LastOrDefault();
-            var web = page == null ? null : Descendants(page).OfType<WebView>().FirstOrDefault(w => w.IsVisible);
+            var web = ShownWebView();
             if (web == null)
                 return "[phone] no web view on the screen";
             Attach(web);
             Navigate(web, address, WebNavigationEvent.NewPage);
             return "";
+        }
+
+        /// <summary>The web view on the screen (of the top popup or page).</summary>
+        WebView ShownWebView()
+        {
+            var page = (Page)PopupNavigation.PopupStack.LastOrDefault() ?? Chain(TopPage()).LastOrDefault();
+            return page == null ? null : Descendants(page).OfType<WebView>().FirstOrDefault(w => w.IsVisible);
         }
 
         /// <summary>Swipes open the row that shows the text, revealing its swipe actions.</summary>
@@ -471,7 +479,9 @@ namespace TelriZa.Stubs.Phone
             var parts = Words(arg);
             if (parts.Count < 3)
                 return "[phone] card <number> <mm/yy> <cvc>";
-            card = new[] { string.Join("", parts.Take(parts.Count - 2)), parts[parts.Count - 2], parts[parts.Count - 1] };
+            if (!(ShownWebView()?.Source is HtmlWebViewSource form))
+                return "[phone] no web view with a card form on the screen";
+            cards.AddOrUpdate(form, new[] { string.Join("", parts.Take(parts.Count - 2)), parts[parts.Count - 2], parts[parts.Count - 1] });
             return "[phone] card typed into the card form";
         }
 
@@ -485,7 +495,7 @@ namespace TelriZa.Stubs.Phone
             var html = (web.Source as HtmlWebViewSource)?.Html;
             if (html == null || !script.Contains("confirmCardSetup()"))
                 return null;
-            if (card == null)
+            if (!cards.TryGetValue((HtmlWebViewSource)web.Source, out var card))
                 return "null";
             var change = CardField.Check(card[0], card[1], card[2]);
             if ((bool)change["complete"])

@@ -117,6 +117,7 @@ namespace TelriZa.Tests.App
             Assert.Contains("> Blue card", list);
             var card = Assert.Single((await s.Gateway.GetCardsAsync(s.Id)).Data);
             Assert.Equal(("Blue card", "4242", "12"), (card.CardNickName, card.CardLast4Digits, card.CardExpiryMonth));
+            Assert.Contains("Your card number is empty", Do(new[] { "tap Add Method", "tap Add Card" }.Concat(CardForm).Append("tap Continue").ToArray()));
         }
 
         [Fact]
