@@ -194,7 +194,10 @@ namespace TelriZa.Stubs.Phone
             {
                 case Label label:
                     var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
-                    item = Add(parent, label, text, depth, Tapper(label), text, name, label.AutomationId);
+                    // A label that is all a coloured container shows (as a calendar's marked day) shows between stars.
+                    var onColour = !string.IsNullOrWhiteSpace(text) && parent?.Target is Layout back && back.BackgroundColor.A > 0 && label.BackgroundColor.A <= 0
+                        && ((IElementController)back).LogicalChildren.OfType<VisualElement>().Count(c => c.IsVisible) == 1;
+                    item = Add(parent, label, onColour ? $"*{text}*" : text, depth, Tapper(label), text, name, label.AutomationId);
                     if (label.FormattedText != null)
                         foreach (var span in label.FormattedText.Spans)
                         {

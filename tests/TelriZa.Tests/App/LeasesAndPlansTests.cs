@@ -136,7 +136,9 @@ namespace TelriZa.Tests.App
             Assert.Equal(grey.Select(d => d.Day.ToString()), Marked("#979294"));
 
             if (dates.EndDate.Year > year)
-                Assert.Contains((year + 1).ToString(), Do("tap right_chevron.png"));
+                Assert.Contains((year + 1).ToString(), preview += Do("tap right_chevron.png"));
+            // The screen marks the payment days (drawn on a coloured background) of both years shown.
+            Assert.Equal(dates.PaymentDates.Where(d => d.Year <= year + 1).Select(d => $"*{d.Day}*"), preview.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("*")));
         }
 
         /// <summary>The day numbers of the calendar's cells drawn on (or written in) the given colour.</summary>
