@@ -78,6 +78,7 @@ namespace TelriZa.Tests.App
             var s = await SignInAsync();
             var form = Do(ToPaymentMethods.Concat(new[] { "tap Add Method", "tap Add Bank Account" }).Concat(BankForm("Rent account", "021000021", "987654321")).ToArray());
             Assert.Contains("> [button] Add Bank Account", form);
+            Assert.Contains("printed at the bottom of your checks", Do("tap Where do I find my account number?"));
             Assert.Contains("> [button, disabled] Add Bank Account", Do("type \"Confirm Account Number\" 98765432"));
 
             Do("type \"Confirm Account Number\" 987654321", "type \"Routing Number\" 121000359", "tap Add Bank Account");
@@ -118,6 +119,7 @@ namespace TelriZa.Tests.App
             Assert.Contains("> Blue card", list);
             var card = Assert.Single((await s.Gateway.GetCardsAsync(s.Id)).Data);
             Assert.Equal(("Blue card", "4242", "12"), (card.CardNickName, card.CardLast4Digits, card.CardExpiryMonth));
+            Assert.Contains("Your card number is empty", Do(new[] { "tap Add Method", "tap Add Card" }.Concat(CardForm).Append("tap Continue").ToArray()));
         }
 
         [Fact]
