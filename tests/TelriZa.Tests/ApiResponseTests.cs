@@ -1,4 +1,6 @@
+using Newtonsoft.Json;
 using TelriZa.Library.Common;
+using TelriZa.Library.DTO;
 using Xunit;
 
 namespace TelriZa.Tests
@@ -17,6 +19,15 @@ namespace TelriZa.Tests
             var response = new APIResponse { Status = status, httpStatusCode = httpCode };
 
             Assert.Equal(expected, response.IsSuccess);
+        }
+
+        [Fact]
+        public void ProfileWithAWorkflowStageNameIsRead()
+        {
+            var profile = JsonConvert.DeserializeObject<GetResidentProfileResponse>(
+                "{\"residentData\":{\"id\":\"7\",\"firstName\":\"Sam\",\"workflowStageName\":\"LeaseLinked\",\"status\":0}}");
+
+            Assert.Equal(("Sam", "LeaseLinked"), (profile.ResidentData.FirstName, profile.ResidentData.WorkflowStageName));
         }
     }
 }

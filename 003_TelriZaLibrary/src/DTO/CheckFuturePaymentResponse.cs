@@ -13,7 +13,7 @@ namespace TelriZa.Library.DTO
 
 	public class Tenantcontractdetails
 	{
-		[JsonProperty("Tenantcontractdetails_viewobject ")]
+		[JsonProperty("Tenantcontractdetails_viewobject")]
 		public ContractDetailsDTO ContractDetails { get; set; }
 	}
 

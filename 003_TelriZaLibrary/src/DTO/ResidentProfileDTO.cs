@@ -36,7 +36,7 @@ namespace TelriZa.Library.DTO
         public DefaultLease WorkflowMetaData { get; set; }
 
         [JsonProperty("workflowStageName")]
-        public DefaultLease WorkflowStageName { get; set; }
+        public string WorkflowStageName { get; set; }
 
         [JsonProperty("azAdId")]
         public string AzAdId { get; set; }
