@@ -160,7 +160,7 @@ namespace TelriZa
             var mainNav = new NavigationPage(homePage);
             Mediator.Instance.RootNavigation = homePage.Navigation;
             Mediator.Instance.RootNaivgationPage = mainNav;
-            Application.Current.MainPage = homePage;
+            Application.Current.MainPage = mainNav;
         }
         public void ExecuteLinkLeasePage()
         {
@@ -169,7 +169,7 @@ namespace TelriZa
             var mainNav = new NavigationPage(homePage);
             Mediator.Instance.RootNavigation = homePage.Navigation;
             Mediator.Instance.RootNaivgationPage = mainNav;
-            Application.Current.MainPage = homePage;
+            Application.Current.MainPage = mainNav;
         }
 
         public async Task ResetPassword()

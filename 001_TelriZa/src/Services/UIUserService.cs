@@ -141,7 +141,7 @@ namespace TelriZa.Services
             APIResponse<User> result = new APIResponse<User>();
             try
             {
-                await LocalStore.GetStoreUserData();
+                result.Data = await LocalStore.GetStoreUserData();
                 result.IsSuccess = (result.Data != null);
             }
             catch (Exception ex)
@@ -309,11 +309,11 @@ namespace TelriZa.Services
                 var response = await userService.UpdateUserAsync(updateUserRequest);
                 result = new APIResponse<bool>(response);
 
-                // The request object is what gets cached under "userData", so the cached phone
-                // numbers keep their "+1" prefix here.
+                // The user as saved is cached under "userData", with the numbers unprefixed as the
+                // other writers keep them.
                 if (result.IsSuccess)
                 {
-                    await LocalStore.SetStoreItem("userData", JsonConvert.SerializeObject(updateUserRequest));
+                    await LocalStore.SetStoreItem("userData", JsonConvert.SerializeObject(user));
                 }
             }
             catch (Exception ex)

@@ -236,11 +236,7 @@ namespace TelriZa.ViewModels
                     var paymentHistoryPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
                     Mediator.Instance.RootNavigation.RemovePage(paymentHistoryPage);
                     await Mediator.Instance.RootNavigation.PopAsync();
-                    await Task.Run(async () =>
-                      {
-                          _ = await (Mediator.Instance.PaymentMethodsPage.BindingContext as ViewModelBase).InitializeAsync();
-                          _ = await Mediator.Instance.RootNavigation.PopAsync();
-                      });
+                    _ = await (Mediator.Instance.PaymentMethodsPage.BindingContext as ViewModelBase).InitializeAsync();
                 }
                 else if (Navigation.NavigationStack.Count == 4)
                 {

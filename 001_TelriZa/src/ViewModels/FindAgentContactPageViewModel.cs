@@ -12,7 +12,6 @@ namespace TelriZa.ViewModels
             new Command<string>((url) =>
             {
                 Browser.OpenAsync(url);
-                Launcher.OpenAsync(url);
             });
     }
 }

@@ -272,6 +272,7 @@ namespace TelriZa.ViewModels
         {
             if (e.Id < 0)
             {
+                this.BankInformation = e;
                 this.PaymentMethodType = PaymentMethodType.CheckFreePay;
                 this.PaymentMethod = StringResources.CHECK_FREE_PAY;
             }

@@ -64,7 +64,7 @@ namespace TelriZa.ViewModels
                 this.LeaseInformation = (LeaseInformation)parameters[0];
                 this.paymentId = (this.LeaseInformation.ArrearsPaymentId > 0 ? this.LeaseInformation.ArrearsPaymentId : (long)parameters[1]);
 
-                bool showFullPaymentDetails = (bool)parameters[2];
+                bool showFullPaymentDetails = parameters.Length > 2 && (bool)parameters[2];
 
                 var response = await ContractService.GetPaymentDetailsAsync(Mediator.Instance.User.Id, this.paymentId, showFullPaymentDetails);
 

@@ -69,7 +69,7 @@ namespace TelriZa.ViewModels
             {
                 LeaseDetails =(LeaseDetails)parameters[0];
                 APIResponse<PaymentHistories> response = await ContractService.GetPaymentHistoryAsync(leaseDetails.Id);
-                if (response.IsSuccess && response.Data != null)
+                if (response != null)
                 {
                     PaymentHistories = new List<PaymentHistory>();
                     HasPayments = PaymentHistories.Count > 0;

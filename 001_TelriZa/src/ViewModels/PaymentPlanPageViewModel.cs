@@ -61,7 +61,7 @@ namespace TelriZa.ViewModels
                     this.TwoPaySelected = (this.selectedPaymentPlan.Id == 3);
 
                     if (this.TwoPaySelected)
-                        this.SelectedSubPaymentPlan = this.selectedPaymentPlan.Plans.Where(i => i.IsSelected).FirstOrDefault();
+                        this.SelectedSubPaymentPlan = this.selectedPaymentPlan.Plans.Where(i => i.IsSelected).FirstOrDefault() ?? this.selectedPaymentPlan.Plans.FirstOrDefault();
 
                     this.SetPlanViewModel();
                 }
@@ -191,6 +191,7 @@ namespace TelriZa.ViewModels
             {
                 this.contractId = (long)parameter[0];
                 this.PaymentPlans = parameter[1] as PlanTypes;
+                existingOption = new UserPaymentOption { Date = DateTime.Today.Date };
                 if (this.PaymentPlans != null && this.PaymentPlans.Count > 0)
                 {
                     InitializePlanViewModel();
@@ -778,26 +779,47 @@ namespace TelriZa.ViewModels
 
         private void SetNavigation()
         {
-            this.onePayPlanViewModel.Navigation = this.Navigation;
-            onePayPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            if (this.onePayPlanViewModel != null)
+            {
+                this.onePayPlanViewModel.Navigation = this.Navigation;
+                onePayPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            }
 
-            this.onePayDefPlanViewModel.Navigation = this.Navigation;
-            onePayDefPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            if (this.onePayDefPlanViewModel != null)
+            {
+                this.onePayDefPlanViewModel.Navigation = this.Navigation;
+                onePayDefPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            }
 
-            this.twoPayTwoDatePlanViewModel.Navigation = this.Navigation;
-            twoPayTwoDatePlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            if (this.twoPayTwoDatePlanViewModel != null)
+            {
+                this.twoPayTwoDatePlanViewModel.Navigation = this.Navigation;
+                twoPayTwoDatePlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            }
 
-            this.twoPayAlterntingPlanViewModel.Navigation = this.Navigation;
-            twoPayAlterntingPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            if (this.twoPayAlterntingPlanViewModel != null)
+            {
+                this.twoPayAlterntingPlanViewModel.Navigation = this.Navigation;
+                twoPayAlterntingPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            }
 
-            this.twoPayFirstThirdPlanViewModel.Navigation = this.Navigation;
-            twoPayFirstThirdPlanViewModel.DateSelectionChanged += this.OnDateSelectionChanged;
+            if (this.twoPayFirstThirdPlanViewModel != null)
+            {
+                this.twoPayFirstThirdPlanViewModel.Navigation = this.Navigation;
+                twoPayFirstThirdPlanViewModel.DateSelectionChanged += this.OnDateSelectionChanged;
+            }
 
-            this.twoPaySecondFourthPlanViewModel.Navigation = this.Navigation;
-            twoPaySecondFourthPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            if (this.twoPaySecondFourthPlanViewModel != null)
+            {
+                this.twoPaySecondFourthPlanViewModel.Navigation = this.Navigation;
+                twoPaySecondFourthPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            }
 
-            this.fourPayPlanViewModel.Navigation = this.Navigation;
-            fourPayPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            if (this.fourPayPlanViewModel != null)
+            {
+                this.fourPayPlanViewModel.Navigation = this.Navigation;
+                fourPayPlanViewModel.DateSelectionChanged += OnDateSelectionChanged;
+            }
 
             this.paymentMethodVM.Navigation = this.Navigation;
             this.paymentMethodVM.CanExecuteSaveAction = this.UpdateCanExecuteSave;

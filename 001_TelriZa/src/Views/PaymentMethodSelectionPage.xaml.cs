@@ -292,7 +292,6 @@ namespace TelriZa.Views
 		{
 			var selectedItem = (BankInformation)((TappedEventArgs)e).Parameter;
 
-			paymMethodType = PaymentMethodType.CheckFreePay;
 			viewModel.IsCashSelected = false;
 
 			if (selectedItem.Id > 0)
@@ -336,12 +335,10 @@ namespace TelriZa.Views
 			{
 				if (selectedItem.PaymentType == "Card")
 				{
-					paymMethodType = PaymentMethodType.Card;
 					viewModel.ExecuteCardSelected(null);
 				}
 				else
 				{
-					paymMethodType = PaymentMethodType.BankAccount;
 					var page = Startup.Instance.Container.Resolve<AddBankAccountPage>();
 					NavigationPage.SetHasNavigationBar(page, false);
 					await Navigation.PushAsync(page);

@@ -54,7 +54,7 @@ namespace TelriZa.Views
         private async void OnBackClicked(object sender, EventArgs e)
         {
           
-            if (Navigation.NavigationStack.Count > 0)
+            if (Navigation.NavigationStack.Count > 1)
             {
                 await Navigation.PopAsync(false);
             }

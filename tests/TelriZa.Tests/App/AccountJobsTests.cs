@@ -73,6 +73,7 @@ namespace TelriZa.Tests.App
             var wrong = Do("type EntryPin " + (Backend.CodeFor(email) == "0000" ? "1111" : "0000"), "tap Continue");
             Assert.Contains("The verification code is not valid", wrong);
             Assert.Contains("== EmailVerificationPage", Do("answer OK"));
+            Assert.Contains("[button, disabled] Continue", Do("type EntryPin 123"));
 
             var taken = NewEmail();
             await Backend.SignUpAsync(true, taken);

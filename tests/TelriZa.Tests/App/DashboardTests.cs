@@ -132,7 +132,7 @@ namespace TelriZa.Tests.App
             Assert.Contains("Pay Late", help);
             Assert.Contains("you have options", Do("tap What can I do?"));
             Assert.Contains("== PaymentMethodSelectionPage", Do("tap Change Payment Method"));
-            Assert.Contains("== DashboardPage", Do("tap Rent account", "tap Save"));
+            Assert.Contains("== DashboardPage", Do("tap Rent account", "tap Add Card", "back", "tap Save"));
 
             Assert.Equal("Rent account", (await s.Contracts.GetPaymentDetailsAsync(s.Id, next.PaymentId, false)).Data.PaymentMethodName);
             Assert.Contains("Rent account", Do($"tap {Day(next.PaymentDate)}"));
@@ -167,6 +167,7 @@ namespace TelriZa.Tests.App
             Assert.Contains("== LatePaymentPage", page);
             Assert.Contains("Your payment failed", page);
             Assert.Contains("== PaymentDetailsPage", Do("tap View Payment Details"));
+            Assert.Contains("== PaymentMethodSelectionPage", Do("back", "tap CheckFree Pay"));
 
             Do("back", $"tap {Day(failed.PaymentDate)}", $"tap {day.Day}", "back");
             home = Do("tap Submit");
@@ -188,6 +189,11 @@ namespace TelriZa.Tests.App
             var details = Do($"tap {first.PaymentDate.ToString("MMM d, yyyy", Us)}");
             Assert.Contains("== PaymentDetailsPage", details);
             Assert.Contains("One Pay", details);
+
+            Do("back", "back");
+            await s.Users.DeleteAccount(ApiFixture.Password);
+            resident = null;
+            Assert.Contains("== alert", Do($"tap {Unit}"));
         }
 
         [Fact]

@@ -173,9 +173,11 @@ namespace TelriZa.Tests.App
             var console = Console.Out;
             var opened = new StringWriter();
             Console.SetOut(opened);
-            try { Do("tap Find MoneyGram Agent"); }
+            try { Do("tap Find MoneyGram Agent", "tap Support Center"); }
             finally { Console.SetOut(console); }
             Assert.Contains("[browser] https://www.moneygram.com", opened.ToString());
+            Assert.Contains("[browser] https://support.example/", opened.ToString());
+            Assert.DoesNotContain("[launcher]", opened.ToString());
 
             Assert.Contains("> CheckFree Pay", Do("tap chevron_left_white.png", "tap Rent account", "tap Remove Account"));
             Do("tap CheckFree Pay");

@@ -90,6 +90,8 @@ namespace TelriZa.Tests.App
             Assert.Contains("== SettingsPage", Do("type \"First Name\" Samuel", "type \"Secondary Phone Number\" 5559876543", "tap Save"));
             var user = (await s.Users.GetUserAsync()).ResidentData;
             Assert.Equal(("Samuel", "+15559876543"), (user.FirstName, user.SecondaryPhoneNumber));
+            var kept = Newtonsoft.Json.JsonConvert.DeserializeObject<User>(await Xamarin.Essentials.SecureStorage.GetAsync("userData"));
+            Assert.Equal(("5551234567", "5559876543"), (kept.PrimaryPhoneNumber, kept.SecondaryPhoneNumber));
             Assert.Contains("[entry Secondary Phone Number] 5559876543", Do("tap Profile"));
 
             Do("type \"Last Name\" Nobody", "tap Cancel");

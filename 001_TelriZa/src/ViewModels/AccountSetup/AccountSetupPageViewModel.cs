@@ -412,6 +412,7 @@ namespace TelriZa.ViewModels.AccountSetup
             }
             else
             {
+                CanExecuteNext = false;
                 BgStateColor = (Color)Xamarin.Forms.Application.Current.Resources["SmokeBrd"];
             }
         }

@@ -58,7 +58,7 @@ namespace TelriZa.Views.Common
                 if (response.IsSuccess)
                 {
                     
-                    DateTime year=DateTime.Now;
+                    DateTime year=response.Data.StartDate;
                     selectedDate = response.Data.PaymentDates;
                     monthDate = calendarDates(response.Data.StartDate,response.Data.EndDate);
                     holidays = response.Data.Holidays;
@@ -84,8 +84,8 @@ namespace TelriZa.Views.Common
                     // they held before.
                     await displayService.ShowError(response.Message);
                 }
-                displayService.HideProgress();
             }          
+            displayService.HideProgress();
         }
         void intializedLoadDate(List<DateTime> selectedDate, List<DateTime> monthDate, List<DateTime> holidays)
         {

@@ -23,7 +23,7 @@ namespace TelriZa.Views.Settings
             // Runs on every appearance of the page, so each showing starts another reset.
             authenticaitonService.ResetPassword()
                 .ContinueWith(task => {
-                    
+                    OnResetPasswordCompleted(null);
                 });
 
             base.OnAppearing();
