@@ -415,6 +415,7 @@ namespace TelriZa
             dictionaryValue5 = dictionaryValue5 * DeviceWidthScaleFactor;
             dictionaryValue6 = dictionaryValue6 * DeviceWidthScaleFactor;
             dictionaryValue7 = dictionaryValue7 * DeviceWidthScaleFactor;
+            dictionaryValue8 = dictionaryValue8 * DeviceWidthScaleFactor;
 
 
             Application.Current.Resources["H1"] = dictionaryValue1;
@@ -520,7 +521,7 @@ namespace TelriZa
                     if (info.Code == 2)
                     {
                         var today = DateTime.Today;
-                        if (info.Date != null && today > (DateTime)info.Date)
+                        if (info.Date == null || today > (DateTime)info.Date)
                         {
                             if (await displayService.DisplayAlert("Circa",
                                 "We made some improvements! Please update your app to ensure the best experience", "Continue", upgradeText))
@@ -554,7 +555,7 @@ namespace TelriZa
             }
             else
             {
-                await displayService.ShowError(info.Message);
+                await displayService.ShowError(info?.Message);
             }
             return result;
         }

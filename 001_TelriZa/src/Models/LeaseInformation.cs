@@ -154,7 +154,7 @@ namespace TelriZa.Models
         public FailedPayment[] FailedPayments
         {
             get { return failedPayments; }
-            set { failedPayments = value; }
+            set { SetProperty(ref failedPayments, value); }
         }
 
         public LeaseStatus LeaseStatus

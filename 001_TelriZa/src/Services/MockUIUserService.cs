@@ -103,7 +103,7 @@ namespace TelriZa.Services
 
             notifications.Add(new Notification
             {
-                Id = DateTime.Today.Ticks,                
+                Id = DateTime.Today.AddDays(-1).Ticks,                
                 Title = "Payment Due in 1 Day",
                 Description = "$1146.62 for Sample Tower #4B due in 1 day",
                 Details = "Your payment of $1146.62 for Sample Tower #4B failed on April 15 using Jane's Checking. Act within 14 days to keep your account activity being paused.",
@@ -114,7 +114,7 @@ namespace TelriZa.Services
 
             notifications.Add(new Notification
             {
-                Id = DateTime.Today.Ticks,                
+                Id = DateTime.Today.AddDays(-3).Ticks,                
                 Title = "Payment Due in 3 Days",
                 Description = "$1146.62 for Sample Tower #4B due in 3 days",
                 Details = "Your payment of $1146.62 for Sample Tower #4B failed on April 15 using Jane's Checking. Act within 14 days to keep your account activity being paused.",
@@ -125,7 +125,7 @@ namespace TelriZa.Services
 
             notifications.Add(new Notification
             {
-                Id = DateTime.Today.Ticks,
+                Id = DateTime.Today.AddDays(-15).Ticks,
                 Title = "Payment Submitted",
                 Description = "$1146.62 paid for Sample Tower #4B",
                 Details = "Your payment of $1146.62 for Sample Tower #4B failed on April 15 using Jane's Checking. Act within 14 days to keep your account activity being paused.",

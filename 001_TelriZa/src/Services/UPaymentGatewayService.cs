@@ -32,6 +32,10 @@ namespace TelriZa.Services
                     result.IsSuccess = true;
                     result.Message = response.Message;
                 }
+                else
+                {
+                    result.Message = response.Message;
+                }
             }
             catch (Exception ex)
             {
@@ -164,7 +168,7 @@ namespace TelriZa.Services
             }
             catch (Exception ex)
             {
-                _logger.Error("DeleteCardAccountAsync Failed", ex.ToString());
+                _logger.Error(ex, "DeleteCardAccountAsync Failed");
             }
 
             return result;

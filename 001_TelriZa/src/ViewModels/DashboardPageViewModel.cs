@@ -217,7 +217,7 @@ namespace TelriZa.ViewModels
 
         private void ExecuteSeeMoreCommand(object e)
         {
-            if (currentContract.UpcomingPayments.Length <= 5)
+            if (currentContract.UpcomingPayments.Length <= 6)
             {
                 ExecuteSeeAllCommand(e);
                 return;

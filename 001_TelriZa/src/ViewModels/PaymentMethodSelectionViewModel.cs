@@ -116,6 +116,10 @@ namespace TelriZa.ViewModels
                         await Navigation.PushAsync(selectionPage);
                     }
                 }
+                else
+                {
+                    await DisplayService.ShowError(cardsResult.Message);
+                }
             }
             else
             {

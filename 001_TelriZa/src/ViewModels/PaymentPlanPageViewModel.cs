@@ -107,7 +107,6 @@ namespace TelriZa.ViewModels
             get { return this.paymentMethodVM; }
             set
             {
-                this.paymentMethodVM = value;
                 this.SetProperty(ref this.paymentMethodVM, value);
             }
         }

@@ -429,6 +429,7 @@ namespace TelriZa.Views
 
 				cards.Add(item);
 
+				cardList = cards;
 				Cards = cards.ToArray();
 				SelectedItem = item;
 				ButtonSave.IsEnabled = true;
@@ -446,6 +447,7 @@ namespace TelriZa.Views
 				var accountsList = new List<BankInformation>(accounts);
 				accountsList.Add(e);
 
+				accounts = accountsList;
 				Items = accountsList.ToArray();
 				SelectedItem = e;
 				ButtonSave.IsEnabled = true;

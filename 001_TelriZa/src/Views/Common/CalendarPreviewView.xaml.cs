@@ -168,6 +168,8 @@ namespace TelriZa.Views.Common
             {
                 Style = (Style)Application.Current.Resources["TableHeadingStyle"],
                 Text = text,
+                TextColor = color,
+                FontSize = fontSize,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
             };

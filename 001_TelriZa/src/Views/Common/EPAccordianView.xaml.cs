@@ -100,12 +100,12 @@ namespace TelriZa.Views.Common
                 // IsOpen already holds newValue here.
                 if (!accordion.IsOpen)
                 {
-                    VisualStateManager.GoToState(accordion, "Open");
+                    VisualStateManager.GoToState(accordion, "Closed");
                     accordion.Close();
                 }
                 else
                 {
-                    VisualStateManager.GoToState(accordion, "Closed");
+                    VisualStateManager.GoToState(accordion, "Open");
                     accordion.Open();
                 }
             }
@@ -125,7 +125,7 @@ namespace TelriZa.Views.Common
             // Made visible before the fade starts, so the fade-in can be seen.
             AccordianContent.IsVisible = true;
             await Task.WhenAll(ImageIndicator.RotateTo(90), 
-                               AccordianContent.FadeTo(30, 50, Easing.SinIn));
+                               AccordianContent.FadeTo(1, 50, Easing.SinIn));
         }
 
         void TitleTapped(Object sender, EventArgs e)
