@@ -30,10 +30,10 @@ namespace TelriZa.Views
 			  typeof(PaymentMethodSelectionPage), null, propertyChanged: OnCardsChanged);
 
 		public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create("SelectedItem",
-			  typeof(BankInformation), typeof(SelectionView));
+			  typeof(BankInformation), typeof(PaymentMethodSelectionPage));
 
 		public static readonly BindableProperty IsSaveEnabledProperty = BindableProperty.Create("IsSaveEnabled",
-		typeof(bool), typeof(SelectionView), false);
+		typeof(bool), typeof(PaymentMethodSelectionPage), false);
 
 		PaymentMethodsPageViewModel viewModel;
 		PaymentMethodType paymMethodType;

@@ -26,7 +26,7 @@ namespace TelriZa.Views.AccountSetup
 			BindableProperty.Create(
 				"Pin", 
 				typeof(string), 
-				typeof(PinView), 
+				typeof(CodeView), 
 				default(string), 
 				propertyChanged: OnPinChanged);
 
