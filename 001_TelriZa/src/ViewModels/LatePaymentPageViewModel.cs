@@ -270,15 +270,14 @@ namespace TelriZa.ViewModels
 
         private void UpdatePaymentMethod(BankInformation e)
         {
+            this.BankInformation = e;
             if (e.Id < 0)
             {
-                this.BankInformation = e;
                 this.PaymentMethodType = PaymentMethodType.CheckFreePay;
                 this.PaymentMethod = StringResources.CHECK_FREE_PAY;
             }
             else
             {
-                this.BankInformation = e;
                 this.PaymentMethod = e.NickName;
                 this.PaymentMethodType = e.PaymentType == "Card" ? PaymentMethodType.Card : PaymentMethodType.BankAccount;
             }
