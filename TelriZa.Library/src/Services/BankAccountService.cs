@@ -40,7 +40,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetBankAccountResponse)JsonConvert.DeserializeObject<GetBankAccountResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetBankAccountResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -80,7 +80,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (AddBankAccountResponse)JsonConvert.DeserializeObject<AddBankAccountResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<AddBankAccountResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -116,7 +116,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetBankAccountListResponse)JsonConvert.DeserializeObject<GetBankAccountListResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetBankAccountListResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -157,7 +157,7 @@ namespace TelriZa.Library.Services
 				}
 				else
 				{
-					responseDto = (APIResponse)JsonConvert.DeserializeObject<APIResponse>(response.Content);
+					responseDto = JsonConvert.DeserializeObject<APIResponse>(response.Content);
 				}
 			}
 			catch (Exception e)
@@ -194,7 +194,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (CheckFuturePaymentResponse)JsonConvert.DeserializeObject<CheckFuturePaymentResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<CheckFuturePaymentResponse>(response.Content);
 			}
 			catch (Exception e)
 			{

@@ -42,7 +42,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetPublicKeyResponse)JsonConvert.DeserializeObject<GetPublicKeyResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetPublicKeyResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -78,7 +78,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetClientSecretResponse)JsonConvert.DeserializeObject<GetClientSecretResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetClientSecretResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -117,7 +117,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetCardResponse)JsonConvert.DeserializeObject<GetCardResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetCardResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -154,7 +154,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetCardResponse)JsonConvert.DeserializeObject<GetCardResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetCardResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -191,7 +191,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetCardListResponse)JsonConvert.DeserializeObject<GetCardListResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetCardListResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -228,7 +228,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (CheckFutureCardPaymentResponse)JsonConvert.DeserializeObject<CheckFutureCardPaymentResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<CheckFutureCardPaymentResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -271,7 +271,7 @@ namespace TelriZa.Library.Services
 				}
 				else
 				{
-					responseDto = (APIResponse)JsonConvert.DeserializeObject<APIResponse>(response.Content);
+					responseDto = JsonConvert.DeserializeObject<APIResponse>(response.Content);
 				}
 			}
 			catch (Exception e)

@@ -42,7 +42,7 @@ namespace TelriZa.Library.Services
 			GetDashboardForResidentResponse responseDto = new GetDashboardForResidentResponse();
 			try
 			{
-				responseDto = (GetDashboardForResidentResponse)JsonConvert.DeserializeObject<GetDashboardForResidentResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetDashboardForResidentResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -86,7 +86,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetAccountValidationResponse)JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -131,7 +131,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetAccountValidationResponse)JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -175,7 +175,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetAccountValidationResponse)JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -218,7 +218,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetAccountValidationResponse)JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -260,7 +260,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetAccountValidationResponse)JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -304,7 +304,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetAccountValidationResponse)JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetAccountValidationResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -343,7 +343,7 @@ namespace TelriZa.Library.Services
 			AddUserResponse addResponse = new AddUserResponse();
 			try
 			{
-				addResponse = (AddUserResponse)JsonConvert.DeserializeObject<AddUserResponse>(response.Content);
+				addResponse = JsonConvert.DeserializeObject<AddUserResponse>(response.Content);
 			}
 			catch (Exception exception)
 			{
@@ -379,7 +379,7 @@ namespace TelriZa.Library.Services
 			APIResponse updateResponse = new APIResponse();
 			try
 			{
-				updateResponse = (APIResponse)JsonConvert.DeserializeObject<APIResponse>(response.Content);
+				updateResponse = JsonConvert.DeserializeObject<APIResponse>(response.Content);
 			}
 			catch (Exception exception)
 			{
@@ -416,7 +416,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetResidentProfileResponse)JsonConvert.DeserializeObject<GetResidentProfileResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetResidentProfileResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -452,7 +452,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetNotifPreferenceResponse)JsonConvert.DeserializeObject<GetNotifPreferenceResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetNotifPreferenceResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -493,7 +493,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				updateResponse = (APIResponse)JsonConvert.DeserializeObject<APIResponse>(response.Content);
+				updateResponse = JsonConvert.DeserializeObject<APIResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -531,7 +531,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (AppUpdateDetailsDto)JsonConvert.DeserializeObject<AppUpdateDetailsDto>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<AppUpdateDetailsDto>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -568,7 +568,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (GetInAppNotificationResponse)JsonConvert.DeserializeObject<GetInAppNotificationResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<GetInAppNotificationResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
@@ -608,7 +608,7 @@ namespace TelriZa.Library.Services
 
 			try
 			{
-				responseDto = (APIResponse)JsonConvert.DeserializeObject<APIResponse>(response.Content);
+				responseDto = JsonConvert.DeserializeObject<APIResponse>(response.Content);
 			}
 			catch (Exception e)
 			{
