@@ -218,7 +218,7 @@ namespace TelriZa.Library.Services
 			string dataJson = JsonConvert.SerializeObject(replaceNewPaymentRequest);
 
 			// call the API asyncronously.
-			BaseAPIResponse response = await SendRequest
+			return await SendRequest
 			(
 			  new BaseAPIRequest
 			  {
@@ -228,9 +228,6 @@ namespace TelriZa.Library.Services
 			  },
 			  hasToken: true
 			);
-
-			// return the response;
-			return response;
 		}
 
 		/// <summary>
@@ -246,7 +243,7 @@ namespace TelriZa.Library.Services
 			string dataJson = JsonConvert.SerializeObject(replacePaymentRequest);
 
 			// call the API asyncronously.
-			BaseAPIResponse response = await SendRequest
+			return await SendRequest
 			(
 			  new BaseAPIRequest
 			  {
@@ -256,9 +253,6 @@ namespace TelriZa.Library.Services
 			  },
 			  hasToken: true
 			);
-
-			// return the response;
-			return response;
 		}
 	}
 }
