@@ -21,7 +21,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetBankAccountResponse> GetBankAccountAsync(long residentId, long bankAccountid)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/bankaccounts/{{1}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_BANK_ACCOUNT}";
 			requestUrl = string.Format(requestUrl, residentId, bankAccountid);
 
 			// call the API asyncronously.
@@ -57,7 +57,7 @@ namespace TelriZa.Library.Services
 		public async Task<AddBankAccountResponse> AddBankAccountAsync(AddBankAccountRequest addBankAccountRequest, long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/bankaccounts";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.ADD_BANK_ACCOUNT}";
 			requestUrl = string.Format(requestUrl, residentId);
 
 			// serizalize the post data
@@ -97,7 +97,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetBankAccountListResponse> GetBankAccountsAsync(long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/bankaccounts";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_BANK_ACCOUNTS}";
 			requestUrl = string.Format(requestUrl, residentId);
 
 			// call the API asyncronously.
@@ -133,7 +133,7 @@ namespace TelriZa.Library.Services
 		public async Task<APIResponse> DeleteBankAccountAsync(DeleteBankAccountRequest deleteBankAccountRequest)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/bankaccounts/{{1}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.DELETE_BANK_ACCOUNT}";
 			requestUrl = string.Format(requestUrl, deleteBankAccountRequest.ResidentId, deleteBankAccountRequest.BankAccountId);
 
 			// call the API asyncronously.
@@ -175,7 +175,7 @@ namespace TelriZa.Library.Services
 		public async Task<CheckFuturePaymentResponse> CheckFuturePaymentAsync(long id, long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/checkforfuturepayments/{{1}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.CHECK_FUTURE_PAYMENT}";
 			requestUrl = string.Format(requestUrl, residentId, id);
 
 			// call the API asyncronously.
@@ -211,7 +211,7 @@ namespace TelriZa.Library.Services
 		public async Task<BaseAPIResponse> ReplaceNewPaymentAsync(ReplaceNewPaymentRequest replaceNewPaymentRequest, long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/bankaccounts/replacewithnewbankpayment";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.REPLACE_NEW_PAYMENT}";
 			requestUrl = string.Format(requestUrl, residentId);
 
 			// serizalize the post data
@@ -236,7 +236,7 @@ namespace TelriZa.Library.Services
 		public async Task<BaseAPIResponse> ReplacePaymentAsync(ReplacePaymentRequest replacePaymentRequest, long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v6/residents/{{0}}/bankaccounts/replace";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.REPLACE_PAYMENT}";
 			requestUrl = string.Format(requestUrl, residentId);
 
 			// serizalize the post data

@@ -28,7 +28,7 @@ namespace TelriZa.Library.Services
         /// <returns>Dashboard details</returns>
         public async Task<GetDashboardDetailsResponse> GetDashboardDetailsAsync(long residentId)
         {
-            string uri = string.Format(client.BaseAddress.ToString() + "/v6/residents/{0}/dashboard", residentId);
+            string uri = string.Format(client.BaseAddress.ToString() + LibConstants.DASHBOARD_FOR_RESIDENT, residentId);
 
             BaseAPIResponse response = await SendRequest(new BaseAPIRequest()
             {
@@ -58,12 +58,12 @@ namespace TelriZa.Library.Services
         /// <returns>Payment Details</returns>
         public async Task<GetPaymentDetailsResponse> GetPaymentDetailsAsync(long residentId, long paymentId, bool isLatePayment)
         {
-            string uri = client.BaseAddress.ToString() + "/v6/resident/{0}/payments/{1}";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_PAYMENT_DETAILS;
 
             // Set correct contracts url for failed/Late payments
             if (isLatePayment)
             {
-                uri = client.BaseAddress.ToString() + "/v6/resident/{0}/arrearpayments/{1}";
+                uri = client.BaseAddress.ToString() + LibConstants.GET_LATE_PAYMENT_DETAILS;
             }
 
             uri = string.Format(uri, residentId, paymentId);
@@ -90,7 +90,7 @@ namespace TelriZa.Library.Services
 
         public async Task<GetFailedLatePaymentDetailsResponse> GetFailedLatePaymentDetailsAsync(long residentId, long paymentId)
         {
-            string uri = client.BaseAddress.ToString() + "/v6/residents/{0}/payments/{1}/LateOrFailedPaymentDetails";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_FAILED_LATE_PAYMENT_DETAILS;
 
             uri = string.Format(uri, residentId, paymentId);
 
@@ -120,7 +120,7 @@ namespace TelriZa.Library.Services
         /// <returns>GetPlansResponse</returns>
         public async Task<GetPlansResponse> GetPlansAsync(long residentId, long contractId)
         {
-            string uri = client.BaseAddress.ToString() + "/v5/residents/{0}/leases/{1}/availablepaymentplans";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_PLANS;
 
             uri = string.Format(uri, residentId, contractId);
 
@@ -151,7 +151,7 @@ namespace TelriZa.Library.Services
         /// <returns></returns>
         public async Task<GetPlansResponse> GetPaymentAvailablePlansAsync(long residentId, long customerPaymentId)
         {
-            string uri = client.BaseAddress.ToString() + "/v5.1/residents/{0}/paymentid/{1}/availablepaymentplans";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_AVAILABLE_PLANS_PAYMENT;
 
             uri = string.Format(uri, residentId, customerPaymentId);
 
@@ -183,7 +183,7 @@ namespace TelriZa.Library.Services
         /// <returns></returns>
         public async Task<GetPlansResponse> GetContractAvailablePlansAsync(long residentId, long contractId)
         {
-            string uri = client.BaseAddress.ToString() + "/v5.1/residents/{0}/leases/{1}/availablepaymentplans";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_AVAILABLE_PLANS_CONTRACT;
 
             uri = string.Format(uri, residentId, contractId);
 
@@ -214,7 +214,7 @@ namespace TelriZa.Library.Services
         /// <returns></returns>
         public async Task<GetUserContractResponse> GetLeaseDetailsByUniqueandPinCode(GetUserContractRequest getUserContractRequest)
         {
-            string uri = client.BaseAddress.ToString() + "/v5/residents/{0}/leases/uniqueaccountcode/{1}/pincode/{2}";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_CONTRACT_BY_UNIQUE_CODE_PIN;
 
             uri = string.Format(uri, getUserContractRequest.ResidentId, getUserContractRequest.UniqueAccountCode, getUserContractRequest.Pincode);
 
@@ -245,7 +245,7 @@ namespace TelriZa.Library.Services
         /// <returns></returns>
         public async Task<GetUserContractResponse> GetUserContractAsync(GetUserContractRequest getUserContractRequest)
         {
-            string uri = client.BaseAddress.ToString() + "/v5/residents/{0}/leases/{1}";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_CONTRACT;
 
             uri = string.Format(uri, getUserContractRequest.ResidentId, getUserContractRequest.LeaseId);
 
@@ -275,7 +275,7 @@ namespace TelriZa.Library.Services
         /// <returns>Leases of the given resident</returns>
         public async Task<GetResidentLeaseResponse> GetUserContractsAsync(long residentId)
         {
-            string uri = client.BaseAddress.ToString() + "/v5/residents/{0}/leases";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_CONTRACTS;
 
             uri = string.Format(uri, residentId);
 
@@ -306,7 +306,7 @@ namespace TelriZa.Library.Services
         /// <returns>The result</returns>
         public async Task<LinkContractResponse> LinkContractAsync(LinkContractRequest linkContractRequest)
         {
-            string uri = client.BaseAddress.ToString() + "/v5/residents/{0}/leases/{1}/leaseId/acceptleaseterms";
+            string uri = client.BaseAddress.ToString() + LibConstants.LINK_CONTRACT;
 
             uri = string.Format(uri, linkContractRequest.ResidentId, linkContractRequest.LeaseId);
 
@@ -335,7 +335,7 @@ namespace TelriZa.Library.Services
 
         public async Task<APIResponse> UpdatePaymentOptionsAsync(UpdatePaymentOptionsRequest updatePaymentOptionsRequest)
         {
-            string uri = client.BaseAddress.ToString() + "/v6/resident/{0}/leases/{1}/paymentplan";
+            string uri = client.BaseAddress.ToString() + LibConstants.APPLY_PLAN_CHANGE;
 
             uri = string.Format(uri, updatePaymentOptionsRequest.ResidentId, updatePaymentOptionsRequest.ContractId);
 
@@ -368,7 +368,7 @@ namespace TelriZa.Library.Services
 
         public async Task<APIResponse> UpdateLatePaymentOptionsAsync(UpdateLatePaymentOptionsRequest updatePaymentOptionsRequest)
         {
-            string uri = client.BaseAddress.ToString() + "/v6/residents/{0}/paymentoptions";
+            string uri = client.BaseAddress.ToString() + LibConstants.UPDATE_LATE_PAYMENT_OPTION;
 
             uri = string.Format(uri, updatePaymentOptionsRequest.ResidentId);
 
@@ -405,11 +405,11 @@ namespace TelriZa.Library.Services
 
             if (updatePaymentOptionsRequest.IsChangeDefaultPlan == false)
             {
-                uri = string.Format(uri + "/v6/resident/{0}/leases/{1}/payments/{2}/paymentplan", updatePaymentOptionsRequest.ResidentId, updatePaymentOptionsRequest.ContractId, updatePaymentOptionsRequest.CustomerPaymentId);
+                uri = string.Format(uri + LibConstants.UPDATE_PAYMENT_OPTION, updatePaymentOptionsRequest.ResidentId, updatePaymentOptionsRequest.ContractId, updatePaymentOptionsRequest.CustomerPaymentId);
             }
             else
             {
-                uri = string.Format(uri + "/v6/resident/{0}/leases/{1}/paymentplan", updatePaymentOptionsRequest.ResidentId, updatePaymentOptionsRequest.ContractId);
+                uri = string.Format(uri + LibConstants.APPLY_PLAN_CHANGE, updatePaymentOptionsRequest.ResidentId, updatePaymentOptionsRequest.ContractId);
             }
 
             string postdata = JsonConvert.SerializeObject(updatePaymentOptionsRequest, Formatting.None,
@@ -441,7 +441,7 @@ namespace TelriZa.Library.Services
 
         public async Task<APIResponse> SubmitFailedLatePaymentAsync(SubmitFailedLatePaymentRequest request)
         {
-            string uri = client.BaseAddress.ToString() + "/v6/residents/{0}/SubmitLateOrFailedPaymentDetails";
+            string uri = client.BaseAddress.ToString() + LibConstants.SUBMIT_FAILED_LATE_PAYMENT;
 
             uri = string.Format(uri, request.ResidentId);
 
@@ -479,7 +479,7 @@ namespace TelriZa.Library.Services
         /// <returns>Returns user payment transactions or null if unsuccssfull</returns>
         public async Task<GetPaymentHistoryResponse> GetPaymentHistoryAsync(long contractId)
         {
-            string uri = client.BaseAddress.ToString() + "/v5/leases/{0}/paymentshistory";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_PAYMENT_HISTORY;
 
             uri = string.Format(uri, contractId);
 
@@ -510,7 +510,7 @@ namespace TelriZa.Library.Services
         /// <returns></returns>
         public async Task<GetInvoiceResponse> GetInvoiceDetailsAsync(GetInvoiceRequest getInvoiceRequest)
         {
-            string uri = client.BaseAddress.ToString() + "/v5/get_cash_payment_invoice";
+            string uri = client.BaseAddress.ToString() + LibConstants.GET_CASH_PAYMENT_INVOICE;
 
             string postdata = JsonConvert.SerializeObject(getInvoiceRequest);
 

@@ -24,7 +24,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetPublicKeyResponse> GetPublicKeyAsync()
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/stripe/publickey";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_PUBLICKEY}";
 
 			// call the API asyncronously.
 			BaseAPIResponse response = await SendRequest
@@ -60,7 +60,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetClientSecretResponse> GetClientSecretAsync()
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/stripe/createintent";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_CLIENT_SECRET}";
 
 			// call the API asyncronously.
 			BaseAPIResponse response = await SendRequest
@@ -97,7 +97,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetCardResponse> GetCardAsync(long residentId, long cardid)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/cards/{{1}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_CARD}";
 			requestUrl = string.Format(requestUrl, residentId, cardid);
 
 
@@ -135,7 +135,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetCardResponse> GetCardDetailsAsync(long cardid, long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/cards/{{1}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_CARD}";
 			requestUrl = string.Format(requestUrl, residentId, cardid);
 
 			// call the API asyncronously.
@@ -172,7 +172,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetCardListResponse> GetCardsAsync(long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/cards";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_CARDS}";
 			requestUrl = string.Format(requestUrl, residentId);
 
 			// call the API asyncronously.
@@ -209,7 +209,7 @@ namespace TelriZa.Library.Services
 		public async Task<CheckFutureCardPaymentResponse> CheckFutureCardPaymentAsync(long cardid, long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/checkforfuturecardpayments/{{1}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.CHECK_FUTURE_CARD_PAYMENT}";
 			requestUrl = string.Format(requestUrl, residentId, cardid);
 
 			// call the API asyncronously.
@@ -246,7 +246,7 @@ namespace TelriZa.Library.Services
 		public async Task<APIResponse> DeleteCardAccountAsync(long cardid, long residentId)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}/cards/{{1}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.REMOVE_CARD}";
 			requestUrl = string.Format(requestUrl, residentId, cardid);
 
 

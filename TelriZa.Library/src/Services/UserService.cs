@@ -25,7 +25,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetDashboardForResidentResponse> GetDashboardForResidentAsync(long residentId)
 		{
 			// create the Get request			
-			string requestUrl = string.Format($"{client.BaseAddress.ToString()}/v6/residents/{{0}}/dashboard", residentId);
+			string requestUrl = string.Format($"{client.BaseAddress.ToString()}{LibConstants.DASHBOARD_FOR_RESIDENT}", residentId);
 
 			// call the API asyncronously.
 			BaseAPIResponse response = await SendRequest
@@ -60,7 +60,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetAccountValidationResponse> ValidateAccountEmailAsync(string email)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/registration/email/validate";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.VALIDATE_ACCOUNT_EMAIL}";
 
 			// serizalize the post data
 			var dataObj = new
@@ -105,7 +105,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetAccountValidationResponse> ValidateAccountPasswordAsync(string password)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/registration/password/validate";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.VALIDATE_ACCOUNT_PASSWORD}";
 
 			// serizalize the post data
 			var dataObj = new
@@ -147,7 +147,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetAccountValidationResponse> ValidateUserAccount(string email, string password)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v7/registration/userDetail/validate";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.SEND_EMAIL}";
 
 			// serizalize the post data
 			var dataObj = new
@@ -191,7 +191,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetAccountValidationResponse> AuthenticateUser(string email, string password)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v7/authenticate";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.AUTHENTICATE_USER}";
 
 			// serizalize the post data
 			var dataObj = new
@@ -234,7 +234,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetAccountValidationResponse> DeleteAccount(string password)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v7.1/deleteAccount";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.DELETE_ACCOUNT}";
 
 			// serizalize the post data
 			var dataObj = new
@@ -277,7 +277,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetAccountValidationResponse> VerifyCodeAsync(string email, string pin)
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v7/token/verify";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.VERIFY_TOKEN}";
 
 			// serizalize the post data
 			var dataObj = new
@@ -324,7 +324,7 @@ namespace TelriZa.Library.Services
 		public async Task<AddUserResponse> AddUserAsync(AddUserRequest userProfileDTO)
 		{
 			// create the request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.ADD_CUSTOMER}";
 			string requestJson = JsonConvert.SerializeObject(userProfileDTO, Newtonsoft.Json.Formatting.None, new JsonSerializerSettings());
 
 			// call the API asyncronously.
@@ -359,7 +359,7 @@ namespace TelriZa.Library.Services
 		public async Task<APIResponse> UpdateUserAsync(UpdateUserRequest userProfileDTO)
 		{
 			// create the request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents/{{0}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.UPDATE_CUSTOMER}";
 			requestUrl = String.Format(requestUrl, userProfileDTO.Id);
 			string requestJson = JsonConvert.SerializeObject(userProfileDTO);
 
@@ -396,7 +396,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetResidentProfileResponse> GetUserAsync()
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/residents";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_CUSTOMER}";
 
 
 			// call the API asyncronously.
@@ -434,7 +434,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetNotifPreferenceResponse> GetNotifPreferencesAsync()
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/NotificationsPreference";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_NOTIF_PREFERENCES}";
 
 			// call the API asyncronously.
 			BaseAPIResponse response = await SendRequest
@@ -471,7 +471,7 @@ namespace TelriZa.Library.Services
 		public async Task<APIResponse> UpdateNotifPreferencesAsync(long residentId, NotificationPreferencesDTO dto)
 		{
 			// create request
-			string requestUrl = $"{ client.BaseAddress.ToString()}/v5/resident/{{0}}/UpdateNotificationsPreference";
+			string requestUrl = $"{ client.BaseAddress.ToString()}{LibConstants.UPDATE_NOTIF_PREFERENCES}";
 			requestUrl = String.Format(requestUrl, residentId);
 
 			string requestJson = JsonConvert.SerializeObject(dto);
@@ -512,7 +512,7 @@ namespace TelriZa.Library.Services
 		{
 
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/customer/app-update-information";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_APP_UPDATE_DETAILS}";
 			string dataJson = JsonConvert.SerializeObject(request);
 			// call the API asyncronously.
 			BaseAPIResponse response = await SendRequest
@@ -550,7 +550,7 @@ namespace TelriZa.Library.Services
 		public async Task<GetInAppNotificationResponse> GetInAppNotificationAsync()
 		{
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/notifications";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.GET_IN_APP_NOTIFICATION}";
 
 			// call the API asyncronously.
 			BaseAPIResponse response = await SendRequest
@@ -587,7 +587,7 @@ namespace TelriZa.Library.Services
 		{
 
 			// create request
-			string requestUrl = $"{client.BaseAddress.ToString()}/v5/resident/{{0}}/DeleteInAppNotification/{{1}}";
+			string requestUrl = $"{client.BaseAddress.ToString()}{LibConstants.DELETE_IN_APP_NOTIFICATION}";
 			requestUrl = string.Format(requestUrl, residentId, deleteInAppNotification.NotificationLogId);
 
 			string requestJson = JsonConvert.SerializeObject(deleteInAppNotification);
@@ -631,12 +631,12 @@ namespace TelriZa.Library.Services
 			// use the payment when a payment id and a plan are given
 			if (calendarPreviewRequest.CustomerPaymentId != 0 && calendarPreviewRequest.Plan != null)
 			{
-				requestUrl = string.Format(requestUrl + $"/v5/residents/{{0}}/payments/{{1}}/getcalendarpreviewdates", calendarPreviewRequest.ResidentId, calendarPreviewRequest.CustomerPaymentId);
+				requestUrl = string.Format(requestUrl + LibConstants.GET_CALENDAR_PAYMENT_PREVIEW, calendarPreviewRequest.ResidentId, calendarPreviewRequest.CustomerPaymentId);
 			}
 			// else use the lease contract
 			else
 			{
-				requestUrl = string.Format(requestUrl + $"/v5/residents/{{0}}/leases/{{1}}/getcalendarpreviewdates", calendarPreviewRequest.ResidentId, calendarPreviewRequest.ContractId);
+				requestUrl = string.Format(requestUrl + LibConstants.GET_CALENDAR_LEASE_PREVIEW, calendarPreviewRequest.ResidentId, calendarPreviewRequest.ContractId);
 			}
 
 			string requestJson = JsonConvert.SerializeObject(calendarPreviewRequest);
