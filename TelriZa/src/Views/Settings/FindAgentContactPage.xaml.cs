@@ -24,7 +24,7 @@ namespace TelriZa.Views.Settings
               }
               protected override void OnAppearing()
               {
-                     // NavigationView2 in the XAML provides the title and back button, so the
+                     // WhiteNavigationView in the XAML provides the title and back button, so the
                      // system bar is hidden.
                      NavigationPage.SetHasNavigationBar(this, false);
                      var MidnightColor = (Color)Application.Current.Resources["Midnight"];

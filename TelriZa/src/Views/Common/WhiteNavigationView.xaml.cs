@@ -4,17 +4,20 @@ using Xamarin.Forms.Xaml;
 
 namespace TelriZa.Views.Common
 {
+    /// <summary>
+    /// The page header of the dark pages: a white back arrow and a white centred title.
+    /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class NavigationView2 : ContentView
+    public partial class WhiteNavigationView : ContentView
     {
-        public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(NavigationView2), null, BindingMode.TwoWay);
+        public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(WhiteNavigationView), null, BindingMode.TwoWay);
         /// <summary>
         /// Defaults to true, so pages show the back arrow unless they set this false.
         /// </summary>
-        public static readonly BindableProperty HasBackButtonProperty = BindableProperty.Create(nameof(HasBackButton), typeof(bool), typeof(NavigationView2), true, BindingMode.TwoWay);
+        public static readonly BindableProperty HasBackButtonProperty = BindableProperty.Create(nameof(HasBackButton), typeof(bool), typeof(WhiteNavigationView), true, BindingMode.TwoWay);
         public event EventHandler<EventArgs> BackClicked;
 
-        public NavigationView2()
+        public WhiteNavigationView()
         {
             InitializeComponent();
         }
