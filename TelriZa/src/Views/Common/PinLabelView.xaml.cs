@@ -12,21 +12,21 @@ namespace TelriZa.Views.Common
             InitializeComponent();
         }
 
-        public static BindableProperty CodeProperty = BindableProperty.Create(nameof(Code), typeof(char), typeof(PinLabelView), null, propertyChanged: OnLeaseIDChanged);
+        public static BindableProperty CodeProperty = BindableProperty.Create(nameof(Code), typeof(char), typeof(PinLabelView), null, propertyChanged: OnCodeChanged);
 
         /// <summary>
         /// Any new Code switches the cell from cursor bar back to the label, so the entered
         /// character takes the cursor's place.
         /// </summary>
-        private static void OnLeaseIDChanged(BindableObject bindable, object oldValue, object newValue)
+        private static void OnCodeChanged(BindableObject bindable, object oldValue, object newValue)
         {
             if (oldValue != newValue)
             {
                 char val = (char)newValue;
-                PinLabelView myUc = (PinLabelView)bindable;
+                PinLabelView view = (PinLabelView)bindable;
 
-                myUc.HideCursor();
-                myUc.LabelCode.Text = val.ToString();
+                view.HideCursor();
+                view.LabelCode.Text = val.ToString();
             }
         }
 

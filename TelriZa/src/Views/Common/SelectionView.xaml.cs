@@ -10,7 +10,7 @@ namespace TelriZa.Views.Common
     public partial class SelectionView : ContentView
     {
         public static readonly BindableProperty ItemsProperty =
-                 BindableProperty.Create(nameof(Items), typeof(string[]), typeof(SelectionView), default(string[]), BindingMode.TwoWay, propertyChanged: OnDaysChanged);
+                 BindableProperty.Create(nameof(Items), typeof(string[]), typeof(SelectionView), default(string[]), BindingMode.TwoWay, propertyChanged: OnItemsChanged);
 
         public static readonly BindableProperty SelectedItemProperty =
                  BindableProperty.Create(nameof(SelectedItem), typeof(string), typeof(SelectionView), default(string), BindingMode.TwoWay);
@@ -21,7 +21,7 @@ namespace TelriZa.Views.Common
             InitializeComponent();
         }
 
-        static void OnDaysChanged(BindableObject bindable, object oldValue, object newValue)
+        static void OnItemsChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var view = (SelectionView)bindable;
 
