@@ -87,9 +87,8 @@ namespace TelriZa.Views.Common
             {
                 var firstDayOfMonth = new DateTime(date.Year, date.Month, 1);
                 var lastDayOfMonth = firstDayOfMonth.AddMonths(1).AddDays(-1);
-                var totalDaysCount = (int)firstDayOfMonth.DayOfWeek;
-                emptyViewsCount = totalDaysCount;
-                for (int i = 0; i < totalDaysCount; i++)
+                emptyViewsCount = (int)firstDayOfMonth.DayOfWeek;
+                for (int i = 0; i < emptyViewsCount; i++)
                 {
                     var dayView = new CalendarDayView();
 
