@@ -9,7 +9,7 @@ namespace TelriZa.Views.Common
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlanNavigationView : ContentView
     {
-        public static readonly BindableProperty TitleProperty = BindableProperty.Create("Title", typeof(string), typeof(PlanNavigationView), null, BindingMode.OneWay, null, null, null, null, null);
+        public static readonly BindableProperty TitleProperty = BindableProperty.Create("Title", typeof(string), typeof(PlanNavigationView), null, BindingMode.OneWay);
         public event EventHandler<EventArgs> BackClicked;
         public string Title
         {
