@@ -101,7 +101,7 @@ namespace TelriZa.Views.Common
             SQ_COR_RADIUS = (float)(SQ_COR_RADIUS * Startup.Instance.DeviceWidthScaleFactor);
             ONE_PAY_DEF_MARGIN *= Startup.Instance.DeviceWidthScaleFactor;
 
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 CAROUSEL_VIEW_HEIGHT = 130;
             }
