@@ -84,7 +84,7 @@ namespace TelriZa.Common
         public const string PASSWORD_REG_EX_MESSAGE5 = "Password can not contain a dot character '.' immediately preceding the '@' symbol\"";
         public const string PASSWORD_REG_EX_MESSAGE6 = "Passwords must match";
 
-        public const string PASSWORD_IS_VALID = "Password is invalid";
+        public const string PASSWORD_IS_INVALID = "Password is invalid";
         public const string EMAIL_ALREADY_EXISTS = "This email address already exists";
         public const string EMAIL_ID_IS_VALID = "Valid email address";
         public const string EMAIL_IS_INVALID = "Please enter a valid email address";
