@@ -64,7 +64,7 @@ namespace TelriZa.Views.Common
                     holidays = response.Data.Holidays;
                     // Only dates in the start year are drawn at first. The year buttons later draw
                     // other years from monthDate.
-                    var previousdates = monthDate.Where(x => x.Year == response.Data.StartDate.Year).ToList();
+                    var yearDates = monthDate.Where(x => x.Year == response.Data.StartDate.Year).ToList();
                     YearLabel.Text = year.Date.Year.ToString();
                     // Each chevron is shown only when the loaded range has dates before or after
                     // the labelled year.
@@ -76,7 +76,7 @@ namespace TelriZa.Views.Common
                         NextDate.IsVisible = true;
                     else
                         NextDate.IsVisible = false;
-                    intializedLoadDate(selectedDate, previousdates, holidays);
+                    intializedLoadDate(selectedDate, yearDates, holidays);
                 }
                 else
                 {
@@ -260,12 +260,12 @@ namespace TelriZa.Views.Common
                     NextDate.IsVisible = true;
                 else
                     NextDate.IsVisible = false;
-                var previousdates = monthDate.Where(x => x.Year == Year).ToList();
+                var yearDates = monthDate.Where(x => x.Year == Year).ToList();
 
-                if (previousdates.Count() > 0)
+                if (yearDates.Count() > 0)
                 {
                     YearLabel.Text =Year.ToString();
-                    intializedLoadDate(selectedDate, previousdates, holidays);
+                    intializedLoadDate(selectedDate, yearDates, holidays);
                 }
             }
         }
@@ -284,11 +284,11 @@ namespace TelriZa.Views.Common
                     NextDate.IsVisible = true;
                 else
                     NextDate.IsVisible = false;
-                var previousdates = monthDate.Where(x => x.Year == Year).ToList();
-                if (previousdates.Count() > 0)
+                var yearDates = monthDate.Where(x => x.Year == Year).ToList();
+                if (yearDates.Count() > 0)
                 {
                     YearLabel.Text = Year.ToString();
-                    intializedLoadDate(selectedDate, previousdates, holidays);
+                    intializedLoadDate(selectedDate, yearDates, holidays);
                 }
             }
         }
