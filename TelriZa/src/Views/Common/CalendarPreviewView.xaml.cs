@@ -212,14 +212,14 @@ namespace TelriZa.Views.Common
         /// </summary>
         List<DateTime> calendarDates(DateTime startDate, DateTime endDate)
         {
-            List<DateTime> dayName = new List<DateTime>();
+            List<DateTime> dates = new List<DateTime>();
 
             while (startDate <= endDate)
             {
-                dayName.Add(startDate);
+                dates.Add(startDate);
                 startDate = startDate.AddDays(1);
             }
-            return dayName;
+            return dates;
         }
         /// <summary>
         /// Restores the Rhino status bar colour, undoing the Midnight colour set in OnAppearing.
