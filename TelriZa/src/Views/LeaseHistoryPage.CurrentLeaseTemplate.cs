@@ -12,20 +12,20 @@ using Xamarin.Forms.Xaml;
 namespace TelriZa.Views
 {
     /// <summary>
-    /// Страница истории аренды.
+    /// Page of the lease history.
     /// </summary>
     public partial class LeaseHistoryPage : ContentPage
     {
         /// <summary>
-        /// Шаблон элемента списка аренды.
+        /// Template of a current lease tile.
         /// </summary>
-        private DataTemplate CreateLeaseTemplate()
+        private DataTemplate CreateCurrentLeaseTemplate()
         {
             return new DataTemplate(() =>
             {
                 var grid = new Grid
                 {
-                    Padding = (Thickness)((IMarkupExtension)new ConvertThicknessExtension
+                    Padding = (Thickness)(new ConvertThicknessExtension
                     {
                         Left = 8d,
                         Top = 8d,

@@ -6,7 +6,7 @@ namespace TelriZa.Views
 {
     public partial class LeaseHistoryPage : ContentPage
     {
-        private DataTemplate CreateLeaseItemTemplate()
+        private DataTemplate CreateIncompleteLeaseTemplate()
         {
             return new DataTemplate(() =>
             {
@@ -20,7 +20,7 @@ namespace TelriZa.Views
 
                 var grid = new Grid
                 {
-                    Padding = (Thickness)((IMarkupExtension)thickness).ProvideValue(null)
+                    Padding = (Thickness)thickness.ProvideValue(null)
                 };
 
                 var tile = new OptionTileView();

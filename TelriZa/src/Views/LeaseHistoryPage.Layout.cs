@@ -29,10 +29,10 @@ namespace TelriZa.Views
             Resources.Add("LeaseToOptionTileModeConverter", new LeaseToOptionTileModeConverter());
             Resources.Add("LeasesToVisibilityConverter", leasesToVisibilityConverter);
 
-            var incompleteLeaseDataTemplate = CreateLeaseItemTemplate();
+            var incompleteLeaseDataTemplate = CreateIncompleteLeaseTemplate();
             Resources.Add("IncompleteLeaseDataTemplate", incompleteLeaseDataTemplate);
 
-            var currentLeaseDataTemplate = CreateLeaseTemplate();
+            var currentLeaseDataTemplate = CreateCurrentLeaseTemplate();
             Resources.Add("CurrentLeaseDataTemplate", currentLeaseDataTemplate);
 
             var rootGrid = new Grid();
@@ -162,8 +162,7 @@ namespace TelriZa.Views
             itemTappedBehavior.SetValue(EventToCommandBehavior.EventNameProperty, "ItemTapped");
             itemTappedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("PreviousLeaseCommand"));
             previousLeasesList.Behaviors.Add(itemTappedBehavior);
-            var previousLeaseDataTemplate = LoadDataTemplate();
-            previousLeasesList.ItemTemplate = previousLeaseDataTemplate;
+            previousLeasesList.ItemTemplate = CreatePreviousLeaseTemplate();
             listViewContainer.Content = previousLeasesList;
             previousSection.Children.Add(listViewContainer);
             contentStack.Children.Add(previousSection);
@@ -219,7 +218,7 @@ namespace TelriZa.Views
                 Right = right,
                 Bottom = bottom
             };
-            return (Thickness)((IMarkupExtension)extension).ProvideValue(null);
+            return (Thickness)extension.ProvideValue(null);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace TelriZa.Views
 {
     public partial class LeaseHistoryPage : ContentPage
     {
-        DataTemplate LoadDataTemplate()
+        DataTemplate CreatePreviousLeaseTemplate()
         {
             return new DataTemplate(() =>
             {
@@ -17,7 +17,7 @@ namespace TelriZa.Views
                     Style = (Style)App.Current.Resources["TableEntryStyle"],
                     HorizontalOptions = LayoutOptions.Start,
                     VerticalOptions = LayoutOptions.Center,
-                    Margin = (Thickness)((IMarkupExtension)new ConvertThicknessExtension { Left = 10 }).ProvideValue(null)
+                    Margin = (Thickness)(new ConvertThicknessExtension { Left = 10 }).ProvideValue(null)
                 };
                 label.SetBinding(Label.TextProperty, new Binding(".") { Converter = (IValueConverter)FindStaticResource("LeaseToHeaderConverter") });
                 grid.Children.Add(label);
@@ -29,7 +29,7 @@ namespace TelriZa.Views
                     Source = "right_chevron.png",
                     WidthRequest = ViewMeasurements.RIGHT_IMG_SIZE,
                     HeightRequest = ViewMeasurements.RIGHT_IMG_SIZE,
-                    Margin = (Thickness)((IMarkupExtension)new ConvertThicknessExtension { Right = 10 }).ProvideValue(null)
+                    Margin = (Thickness)(new ConvertThicknessExtension { Right = 10 }).ProvideValue(null)
                 };
                 grid.Children.Add(arrow);
 
@@ -47,11 +47,10 @@ namespace TelriZa.Views
                        }
                 });
                 grid.Children.Add(seperator);
-                var cell = new ViewCell
+                return new ViewCell
                 {
                     View = grid
                 };
-                return cell;
             });
         }
     }
