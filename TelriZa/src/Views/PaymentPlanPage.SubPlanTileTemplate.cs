@@ -4,7 +4,7 @@ namespace TelriZa.Views
 {
     public partial class PaymentPlanPage : ContentPage
     {
-        private object LoadDataTemplate()
+        private object CreateSubPlanTile()
         {
             var subPlanTileView = new SubPlanTileView();
             subPlanTileView.SetBinding(PlanTileView.IsSelectedProperty, new Binding("IsSelected", BindingMode.TwoWay));

@@ -23,7 +23,7 @@ namespace TelriZa.Views
         {
             InitializeComponent();
             BindableLayout.SetItemTemplate(PlansLayout, CreatePlanTileTemplate());
-            BindableLayout.SetItemTemplate(SubPlansLayout, new DataTemplate(LoadDataTemplate));
+            BindableLayout.SetItemTemplate(SubPlansLayout, new DataTemplate(CreateSubPlanTile));
 
             On<iOS>().SetUseSafeArea(true);
 
@@ -54,8 +54,7 @@ namespace TelriZa.Views
         {
             if(this.Width> 0)
             {
-                var d = this.Width - VIEW_MARGIN - TILE_MARGIN;
-                viewModel.PlanTileViewWidth = d / 2;
+                viewModel.PlanTileViewWidth = (this.Width - VIEW_MARGIN - TILE_MARGIN) / 2;
             }
         }
     }
