@@ -10,7 +10,7 @@ namespace TelriZa.Views
 	{
 		public static BindableProperty LeaseIDProperty = BindableProperty.Create(propertyName: "LeaseID",
 																				 returnType: typeof(string),
-																				 declaringType: typeof(Common.PinEntryView),
+																				 declaringType: typeof(LeaseIDEntryView),
 																				 defaultValue: default(string),
 																				 defaultBindingMode: BindingMode.OneWayToSource);
 		List<Entry> entries;

@@ -27,7 +27,7 @@ namespace TelriZa.Views
             BindableProperty.Create(
                 "Items",
                 typeof(MenuData[]),
-                typeof(PaymentMethodSelectionPage),
+                typeof(SettingsPage),
                 default(MenuData[]),
                 BindingMode.TwoWay,
                 propertyChanged: OnItemsChanged);
