@@ -165,21 +165,21 @@ namespace TelriZa.Views
 
 			if (!viewModel.IsCashSelected)
 			{
-				var existingCard = Items?.FirstOrDefault(i => i.Id == existingBankInformationId);
-				if (existingCard != null)
-				{
-					if (existingCard?.Id != -1)
-					{
-						existingCard.IsSelected = true;
-					}
-				}
-
-				var existingAccount = Cards?.FirstOrDefault(i => i.Id == existingBankInformationId);
+				var existingAccount = Items?.FirstOrDefault(i => i.Id == existingBankInformationId);
 				if (existingAccount != null)
 				{
 					if (existingAccount?.Id != -1)
 					{
 						existingAccount.IsSelected = true;
+					}
+				}
+
+				var existingCard = Cards?.FirstOrDefault(i => i.Id == existingBankInformationId);
+				if (existingCard != null)
+				{
+					if (existingCard?.Id != -1)
+					{
+						existingCard.IsSelected = true;
 					}
 				}
 			}
@@ -439,17 +439,17 @@ namespace TelriZa.Views
 			AccountsView.ScrollToAsync(ButtonSave, ScrollToPosition.MakeVisible, true);
 		}
 
-		void OnBankAccountAdded(AddBankAccountPageViewModel sender, BankInformation e)
+		void OnBankAccountAdded(AddBankAccountPageViewModel sender, BankInformation bankAccount)
 		{
 			NewItemAdded = true;
 			if (IsSaveEnabled)
 			{
 				var accountsList = new List<BankInformation>(accounts);
-				accountsList.Add(e);
+				accountsList.Add(bankAccount);
 
 				accounts = accountsList;
 				Items = accountsList.ToArray();
-				SelectedItem = e;
+				SelectedItem = bankAccount;
 				ButtonSave.IsEnabled = true;
 				paymMethodType = PaymentMethodType.BankAccount;
 			}
