@@ -23,7 +23,7 @@ namespace TelriZa.Views
         {
             InitializeComponent();
             On<iOS>().SetUseSafeArea(true);
-            BindableLayout.SetItemTemplate(FailedPaymentsLayout, new DataTemplate(LoadDataTemplate));
+            BindableLayout.SetItemTemplate(FailedPaymentsLayout, new DataTemplate(CreateFailedPaymentItem));
 
             viewModel.Navigation = Navigation;
             BindingContext = viewModel;
@@ -39,10 +39,8 @@ namespace TelriZa.Views
             base.OnAppearing();
         }
 
-        private object LoadDataTemplate()
+        private object CreateFailedPaymentItem()
         {
-            var itemSpacing = Common.ViewMeasurements.RELATIVE_HEIGHT_SPACING;
-
             var daysToActSpan = new Span();
             daysToActSpan.SetBinding(Span.TextProperty, "DaysToActForFailedpayment");
 
@@ -67,7 +65,7 @@ namespace TelriZa.Views
             return new StackLayout
             {
                 Orientation = StackOrientation.Vertical,
-                Spacing = itemSpacing,
+                Spacing = Common.ViewMeasurements.RELATIVE_HEIGHT_SPACING,
                 Children =
                 {
                     new Label {Style = (Style) Application.Current.Resources["TableHeadingStyle"], FormattedText = new FormattedString
