@@ -34,8 +34,8 @@ namespace TelriZa.Views
         {
             NavigationPage.SetHasNavigationBar(this, false);
 
-            var jalvaraRhino = (Color)Application.Current.Resources["Rhino"];
-            DependencyService.Get<IStatusBarService>().SetStatusBarLightColor(jalvaraRhino);
+            var statusBarColor = (Color)Application.Current.Resources["Rhino"];
+            DependencyService.Get<IStatusBarService>().SetStatusBarLightColor(statusBarColor);
 
             base.OnAppearing();
         }

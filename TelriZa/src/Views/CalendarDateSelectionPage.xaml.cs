@@ -49,8 +49,8 @@ namespace TelriZa.Views
         {
             NavigationPage.SetHasNavigationBar(this, false);
 
-            var whiteRhino = (Color)Application.Current.Resources["Rhino"];
-            DependencyService.Get<IStatusBarService>().SetStatusBarLightColor(whiteRhino);
+            var statusBarColor = (Color)Application.Current.Resources["Rhino"];
+            DependencyService.Get<IStatusBarService>().SetStatusBarLightColor(statusBarColor);
 
             base.OnAppearing();
         }

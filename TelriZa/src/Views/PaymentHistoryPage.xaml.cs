@@ -23,8 +23,8 @@ namespace TelriZa.Views
         {
             Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             
-            Color lgrey = (Color)Xamarin.Forms.Application.Current.Resources["Midnight"];
-            DependencyService.Get<IStatusBarService>().SetStatusBarDarkColor(lgrey);
+            Color statusBarColor = (Color)Xamarin.Forms.Application.Current.Resources["Midnight"];
+            DependencyService.Get<IStatusBarService>().SetStatusBarDarkColor(statusBarColor);
 
             base.OnAppearing();
         }

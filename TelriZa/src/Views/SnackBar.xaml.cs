@@ -28,10 +28,10 @@ namespace TelriZa.Views
             base.OnAppearing();
         }
 
-        public void InitializeSnack(string arg)
+        public void InitializeSnack(string key)
         {
             snackContent.Children.Clear();
-            switch (arg)
+            switch (key)
             {
                 case "CashPayment":
                 case "Welcome":
