@@ -44,7 +44,7 @@ namespace TelriZa.Views
 			base.OnAppearing();
 		}
 
-		private async void Button_Clicked(object sender, EventArgs e)
+		private async void OnContinueClicked(object sender, EventArgs e)
 		{
 			if (webview!=null)
 			{

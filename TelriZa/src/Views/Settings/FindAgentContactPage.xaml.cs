@@ -44,12 +44,12 @@ namespace TelriZa.Views.Settings
                      await Navigation.PopAsync();
               }
 
-              private async void Button_Clicked(object sender, System.EventArgs e)
+              private async void OnMoneyGramAgentClicked(object sender, System.EventArgs e)
               {
                      await Browser.OpenAsync("https://www.moneygram.com/mgo/us/en/locations");     
               }
 
-              private async void Button_Clicked_1(object sender, System.EventArgs e)
+              private async void OnFidelityExpressAgentClicked(object sender, System.EventArgs e)
               {
                      await Browser.OpenAsync("https://www.fidelityexpress.co/find-a-location");
               }
