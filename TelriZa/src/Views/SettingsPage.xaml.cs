@@ -79,7 +79,7 @@ namespace TelriZa.Views
 
         private static void OnItemsChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var c = (SettingsPage)bindable;
+            var page = (SettingsPage)bindable;
 
             if (newValue != null && newValue is MenuData[])
             {
@@ -87,7 +87,7 @@ namespace TelriZa.Views
 
                 if (menus != null && menus.Length > 0)
                 {
-                    c.MenuDataContainer.HeightRequest = menus.Length * ViewMeasurements.SETTINGS_TILE_HEIGHT;
+                    page.MenuDataContainer.HeightRequest = menus.Length * ViewMeasurements.SETTINGS_TILE_HEIGHT;
                 }
             }
         }
