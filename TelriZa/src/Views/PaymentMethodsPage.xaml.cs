@@ -40,9 +40,9 @@ namespace TelriZa.Views
 
         async void OnCFPClicked(object sender, System.EventArgs e)
         {
-            var find = Startup.Instance.Container.Resolve<FindAgentContactPage>();
-            NavigationPage.SetHasNavigationBar(find, false);
-            await Navigation.PushAsync(find);
+            var findAgentPage = Startup.Instance.Container.Resolve<FindAgentContactPage>();
+            NavigationPage.SetHasNavigationBar(findAgentPage, false);
+            await Navigation.PushAsync(findAgentPage);
         }
     }
 }

@@ -47,8 +47,8 @@ namespace TelriZa.Views.AccountSetup
         protected override void OnAppearing()
         {
             // Set the status bar to light color since it's over our white background
-            var thiscolor = (Color)App.Current.Resources["White"];
-            DependencyService.Get<IStatusBarService>().SetStatusBarLightColor(thiscolor);
+            var statusBarColor = (Color)App.Current.Resources["White"];
+            DependencyService.Get<IStatusBarService>().SetStatusBarLightColor(statusBarColor);
 
             base.OnAppearing();
         }
