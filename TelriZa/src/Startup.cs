@@ -475,7 +475,7 @@ namespace TelriZa
             Container.RegisterType<IPaymentGatewayService, PaymentGatewayService>();
 
             //UI
-            Container.RegisterSingleton<IUIPaymentGatewayService, UPaymentGatewayService>();
+            Container.RegisterSingleton<IUIPaymentGatewayService, UIPaymentGatewayService>();
             Container.RegisterType<IUIUserService, UIUserService>();
             Container.RegisterType<IUIContractService, UIContractService>();
             Container.RegisterType<IUIBankService, UIBankService>();

@@ -8,12 +8,12 @@ using System.Threading.Tasks;
 
 namespace TelriZa.Services
 {
-    public class UPaymentGatewayService : IUIPaymentGatewayService
+    public class UIPaymentGatewayService : IUIPaymentGatewayService
     {
         private readonly IPaymentGatewayService paymentGatewayService;
-        public readonly ILogger _logger = LogManager.GetLogger("UPaymentGatewayService");
+        public readonly ILogger _logger = LogManager.GetLogger("UIPaymentGatewayService");
 
-        public UPaymentGatewayService(IPaymentGatewayService paymentGatewayService)
+        public UIPaymentGatewayService(IPaymentGatewayService paymentGatewayService)
         {
             this.paymentGatewayService = paymentGatewayService;
         }
