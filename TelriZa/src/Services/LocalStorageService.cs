@@ -40,8 +40,7 @@ namespace TelriZa.Services
             var json = await SecureStorage.GetAsync("Notifications");
             if (json != null)
             {
-                var restaurent_Local = JsonConvert.DeserializeObject<APIResponse<Notification[]>>(json);
-                return restaurent_Local;
+                return JsonConvert.DeserializeObject<APIResponse<Notification[]>>(json);
             }
             return null;
         }
@@ -52,8 +51,7 @@ namespace TelriZa.Services
             var json = await SecureStorage.GetAsync("LeaseLinked");
             if (json != null)
             {
-                var leaseLocal = JsonConvert.DeserializeObject<LeaseDetails>(json);
-                return leaseLocal;
+                return JsonConvert.DeserializeObject<LeaseDetails>(json);
             }
             return null;
         }
@@ -64,8 +62,7 @@ namespace TelriZa.Services
             var json = await SecureStorage.GetAsync("userContext");
             if (json != null)
             {
-                var userContextLocal = JsonConvert.DeserializeObject<UserContext>(json);
-                return userContextLocal;
+                return JsonConvert.DeserializeObject<UserContext>(json);
             }
             return null;
         }
@@ -125,8 +122,7 @@ namespace TelriZa.Services
             var json = await SecureStorage.GetAsync("residentDashboard");
             if (json != null)
             {
-                var residentDashboardLocal = JsonConvert.DeserializeObject<APIResponse<ResidentDashboardDTO>>(json);
-                return residentDashboardLocal;
+                return JsonConvert.DeserializeObject<APIResponse<ResidentDashboardDTO>>(json);
             }
             return null;
         }
@@ -137,8 +133,7 @@ namespace TelriZa.Services
             var json = await SecureStorage.GetAsync("leases");
             if (json != null)
             {
-                var leaseLocal = JsonConvert.DeserializeObject<APIResponse<LeaseHistory>>(json);
-                return leaseLocal;
+                return JsonConvert.DeserializeObject<APIResponse<LeaseHistory>>(json);
             }
             return null;
         }
@@ -149,8 +144,7 @@ namespace TelriZa.Services
             var json = await SecureStorage.GetAsync("LeaseHistory");
             if (json != null)
             {
-                var leaseLocal = JsonConvert.DeserializeObject<LeaseHistory>(json);
-                return leaseLocal;
+                return JsonConvert.DeserializeObject<LeaseHistory>(json);
             }
             return null;
         }
