@@ -11,7 +11,7 @@ namespace TelriZa.Services
         /// <summary>
         /// The resident id may be null here; the lease is looked up by lease code and pin.
         /// </summary>
-        Task<APIResponse<LeaseDetails>> GetLeaseDetailsByUniqueandPinCode(long? residentIdstring, string leaseCode, string pin);
+        Task<APIResponse<LeaseDetails>> GetLeaseDetailsByUniqueandPinCode(long? residentId, string leaseCode, string pin);
         Task<APIResponse<LeaseDetails>> GetUserContractAsync(long? contractId,long? residentId);
 
         Task<APIResponse<bool>> LinkContractAsync(long userId, long contractId);
