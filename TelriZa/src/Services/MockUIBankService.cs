@@ -1,5 +1,6 @@
 using TelriZa.Library.Common;
 using TelriZa.Library.Services;
+using TelriZa.Common;
 using TelriZa.Models;
 using TelriZa.Resources;
 using System;
@@ -33,7 +34,7 @@ namespace TelriZa.Services
                 RoutingNo = bankInformation.RoutingNo
             };
             accounts.Add(account);
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
             return new APIResponse<BankInformation>(new APIResponse { Status= "success" })
             {
                 Data = account
@@ -43,15 +44,14 @@ namespace TelriZa.Services
         public async Task<APIResponse<CardInformation>> AddDebitCreditCardAsync(CardInformation cardInformation, long userId)
         {
             cards.Add(cardInformation);
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
             return new APIResponse<CardInformation>(new APIResponse { Status = "success" }) { Data = cardInformation };
         }
 
-        public async Task<APIResponse<bool>> CheckFuturePaymentAsync(long accountId, long id)
+        public async Task<APIResponse<bool>> CheckFuturePaymentAsync(long accountId, long residentId)
         {
-            var data = false;
-            await Task.Delay(500);
-            return new APIResponse<bool>(new APIResponse { Status = "success" }) { Data = data };
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<bool>(new APIResponse { Status = "success" }) { Data = false };
         }
 
         public async Task<APIResponse<bool>> DeleteBankAccountAsync(long accountId, long userId)
@@ -61,13 +61,13 @@ namespace TelriZa.Services
             {
                 accounts.Remove(account);
             }
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
             return new APIResponse<bool>(new APIResponse { Status = "success" }) { Data = true };
         }
 
         public async Task<APIResponse<BankInformation>> GetBankAccountAsync(long residentId, long accountId)
         {
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
             var response = new APIResponse<BankInformation>(new APIResponse { Status = "success" });
             BankInformation account = null;
             if (accountId == 1234)
@@ -96,9 +96,9 @@ namespace TelriZa.Services
             return response;
         }
 
-        public async Task<APIResponse<BankInformation[]>> GetBankAccountsAsync(long accountId)
+        public async Task<APIResponse<BankInformation[]>> GetBankAccountsAsync(long residentId)
         {
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
             return new APIResponse<BankInformation[]>(new APIResponse { Status = "success" })
             {
                 Data = accounts.ToArray()
@@ -118,20 +118,18 @@ namespace TelriZa.Services
                 RoutingNo = bankInformation.RoutingNo
             };
             accounts.Add(account);
-            await Task.Delay(500);
-            var ar = new BaseAPIResponse();
-            ar.IsSuccess = true;
-            ar.IsSuccess = true;
-            return ar;
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            var response = new BaseAPIResponse();
+            response.IsSuccess = true;
+            return response;
         }
 
         public async Task<BaseAPIResponse> ReplacePaymentAsync(long oldAccountId, long? newAccountId, long oldCardId, long? newCardId, PaymentMethodType paymentMethodType, long residentId)
         {
-            await Task.Delay(500);
-            var ar= new BaseAPIResponse();
-            ar.IsSuccess = true;
-            ar.IsSuccess = true;
-            return ar;
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            var response = new BaseAPIResponse();
+            response.IsSuccess = true;
+            return response;
         }
     }
 }

@@ -1,4 +1,5 @@
 using TelriZa.Library.DTO;
+using TelriZa.Common;
 using TelriZa.Models;
 using System.Threading.Tasks;
 
@@ -8,73 +9,61 @@ namespace TelriZa.Services
     {
         public async Task<APIResponse<User>> GetUserStoreAsync()
         {
-            var response = await GetUserAsync();
-
-            return response;
+            return await GetUserAsync();
         }
 
         public async Task<APIResponse<ResidentDashboardDTO>> GetDashboardForResidentAsync(long residentId)
         {
-            await Task.Delay(500);
-            var response = new APIResponse<ResidentDashboardDTO>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<ResidentDashboardDTO>(new Library.Common.APIResponse
             {
                 Status = "success"
             })
             {
                 Data = new ResidentDashboardDTO()
             };
-
-            return response;
         }
 
         public async Task<APIResponse<string>> ValidateUserAccount(string email, string password)
         {
-            await Task.Delay(500);
-            var response = new APIResponse<string>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<string>(new Library.Common.APIResponse
             {
                 Status = "success"
             });
-
-            return response;
         }
 
         public async Task<APIResponse<string>> ValidateEmailAsync(string email)
         {
-            await Task.Delay(500);
-            var response = new APIResponse<string>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<string>(new Library.Common.APIResponse
             {
                 Status = "success"
             })
             {
                 Data = email
             };
-
-            return response;
         }
 
         public async Task<APIResponse<string>> VerifyCodeAsync(string email, string pin)
         {
-            await Task.Delay(500);
-            var response = new APIResponse<string>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<string>(new Library.Common.APIResponse
             {
                 Status = "success"
             });
-
-            return response;
         }
 
         public async Task<APIResponse<string>> ValidatePasswordAsync(string password)
         {
-            await Task.Delay(500);
-            var response = new APIResponse<string>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<string>(new Library.Common.APIResponse
             {
                 Status = "success"
             })
             {
                 Data = password
             };
-
-            return response;
         }
     }
 }

@@ -1,5 +1,6 @@
 using TelriZa.Library.Common;
 using TelriZa.Library.DTO;
+using TelriZa.Common;
 using TelriZa.Models;
 using System;
 using System.Collections.Generic;
@@ -25,18 +26,16 @@ namespace TelriZa.Services
 
         public async Task<APIResponse<UserDTO>> AddUserAsync(User user)
         {
-            await Task.Delay(500);
-            var result = new APIResponse<UserDTO>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<UserDTO>(new Library.Common.APIResponse
             {
                 Status = "success"
             });
-
-            return result;
         }
 
         public async Task<APIResponse<User>> GetUserAsync()
         {
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
             var apiResponse = new APIResponse<User>(new Library.Common.APIResponse
             {
                 Status = "success"
@@ -56,7 +55,7 @@ namespace TelriZa.Services
 
         public async Task<APIResponse<Notification[]>> GetUserNotificationsAsync(long userId)
         {
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
             var response = new APIResponse<Notification[]>(new Library.Common.APIResponse
             {
                 Status = "success"
@@ -75,16 +74,14 @@ namespace TelriZa.Services
                 this.notifications.Remove(notification);
             }
 
-            await Task.Delay(500);
-            var result = new APIResponse<bool>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<bool>(new Library.Common.APIResponse
             {
                 Status = "success"
             })
             {
                 Data = true
             };
-
-            return result;
         }
 
         private void LoadNotifications()
@@ -137,8 +134,8 @@ namespace TelriZa.Services
 
         public async Task<APIResponse<NotifPreferences>> GetNotifPreferencesAsync()
         {
-            await Task.Delay(500);
-            var response = new APIResponse<NotifPreferences>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<NotifPreferences>(new Library.Common.APIResponse
             {
                 Status = "success"
             })
@@ -150,59 +147,49 @@ namespace TelriZa.Services
                     Text = true
                 }
             };
-
-            return response;
         }
 
         public async Task<APIResponse<bool>> UpdateNotifPreferencesAsync(long residentId, NotifPreferences notifPreferences)
         {
-            await Task.Delay(500);
-            var response = new APIResponse<bool>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<bool>(new Library.Common.APIResponse
             {
                 Status = "success"
             })
             {
                 Data = true
             };
-
-            return response;
         }
 
         public async Task<APIResponse<bool>> UpdateUserAsync(User user)
         {
-            await Task.Delay(500);
-            var response = new APIResponse<bool>(new Library.Common.APIResponse
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
+            return new APIResponse<bool>(new Library.Common.APIResponse
             {
                 Status = "success"
             })
             {
                 Data = true
             };
-
-            return response;
         }
 
         public async Task<AppUpdateDetailsDto> GetAppUpdateDetailsAsync(GetAppUpdateDetailsRequest request)
         {
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
 
-            var appUpdateDetails = new AppUpdateDetailsDto()
+            return new AppUpdateDetailsDto()
             {
                 Code = 0,
                 Message = "App Update Details",
                 Date = null
             };
-
-            return appUpdateDetails;
         }
 
         public async Task<APIResponse<CalendarPreviewDTO>> GetCalendarLeasePreviewDetailsAsync(GetCalendarPreviewRequest calendarPreviewRequest)
         {
-            await Task.Delay(500);
+            await Task.Delay(Constants.MOCK_SERVICE_WAIT_TIME);
 
-            var response = new APIResponse<CalendarPreviewDTO>(new Library.Common.APIResponse { Status = "success"});
-
-            return response;
+            return new APIResponse<CalendarPreviewDTO>(new Library.Common.APIResponse { Status = "success"});
         }
     }
 }
