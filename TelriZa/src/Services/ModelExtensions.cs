@@ -11,15 +11,13 @@ namespace TelriZa.Services
     {
         public static LeaseDetails GetResidentLeaseDetails(this ResidentLeaseDTO contract, LeaseState leaseState)
         {
-            var leaseDetail = new LeaseDetails
+            return new LeaseDetails
             {
                 DisplayName = contract.UnitDisplayName,
                 MainDisplayName = contract.UnitPrimaryDisplayName,
                 LeaseState = leaseState,
                 Id = contract.LeaseId,
             };
-
-            return leaseDetail;
         }
 
         public static List<LeaseDetails> GetLeases(this ResidentLeaseDTO[] contracts, LeaseState leaseState)
@@ -78,7 +76,7 @@ namespace TelriZa.Services
 
         public static PlanType GetPlanType(this TelrizaPlanTypeDto epPlanType)
         {
-            var planType = new PlanType
+            return new PlanType
             {
                 Id = long.Parse(epPlanType.PlanTypeId),
                 Title = epPlanType.PlanTypeName,
@@ -87,7 +85,6 @@ namespace TelriZa.Services
                 IsSelected = epPlanType.IsSelected,
                 IsApplicable = epPlanType.IsApplicable
             };
-            return planType;
         }
 
         public static Plan GetPlan(this TelriZa.Library.DTO.TelrizaPlan epPlan)
@@ -273,7 +270,7 @@ namespace TelriZa.Services
 
         public static PaymentHistories GetPaymentHistories(this PaymentHistoryDTO[] history)
         {
-            var dto = new PaymentHistories();
+            var paymentHistories = new PaymentHistories();
             foreach (var item in history)
             {
                 var paymentHistory = new PaymentHistory
@@ -303,33 +300,29 @@ namespace TelriZa.Services
                     }
                 }
 
-                dto.Add(paymentHistory);
+                paymentHistories.Add(paymentHistory);
             }
-            return dto;
+            return paymentHistories;
         }
 
         public static NotifPreferences GetNotifPreferences(this NotificationPreferencesDTO dto)
         {
-            var notifPreferences = new NotifPreferences()
+            return new NotifPreferences()
             {
                 Email = dto.EmailPref,
                 Push = dto.PushPref,
                 Text = dto.TextPref,
             };
-
-            return notifPreferences;
         }
 
         public static NotificationPreferencesDTO GetNotifPreferences(this NotifPreferences dto)
         {
-            var notifPreferences = new NotificationPreferencesDTO
+            return new NotificationPreferencesDTO
             {
                 EmailPref = dto.Email,
                 PushPref = dto.Push,
                 TextPref = dto.Text,
             };
-
-            return notifPreferences;
         }
     }
 }
