@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text;
 using System.Threading.Tasks;
 using TelriZa.Authentication;
+using TelriZa.Common;
 using TelriZa.Library.Common;
 using TelriZa.Library.DTO;
 using TelriZa.Library.Services;
@@ -57,10 +58,10 @@ namespace TelriZa
             LocalStore = Container.Resolve<ILocalStorageService>();
             var authService = Container.Resolve<IAuthenticaitonService>();
 
-            var c = authService.GetUserContext();
-            if (LocalStore.GetStoreItem("RegisterCompleted").Result == "true" || c != null)
+            var userContext = authService.GetUserContext();
+            if (LocalStore.GetStoreItem("RegisterCompleted").Result == "true" || userContext != null)
             {
-                LoadUserSettings(c).Wait();
+                LoadUserSettings(userContext).Wait();
             }
             else
             {
@@ -378,17 +379,17 @@ namespace TelriZa
 
             if (Device.Idiom == TargetIdiom.Phone)
             {
-                DeviceDpWidth = (double)(displayInfo.Width / displayInfo.Density);
-                DeviceWidthScaleFactor = (double)DeviceDpWidth / 375;
+                DeviceDpWidth = displayInfo.Width / displayInfo.Density;
+                DeviceWidthScaleFactor = DeviceDpWidth / Constants.RES_BENCHMAR_WIDTH;
 
-                DeviceDpHeight = (double)(displayInfo.Height / displayInfo.Density);
-                DeviceHeightScaleFactor = (double)DeviceDpHeight / 812;
+                DeviceDpHeight = displayInfo.Height / displayInfo.Density;
+                DeviceHeightScaleFactor = DeviceDpHeight / Constants.RES_BENCHMAR_HEIGHT;
             }
             else if (Device.Idiom == TargetIdiom.Tablet)
             {
-                DeviceDpWidth = (double)(displayInfo.Width / displayInfo.Density);
-                DeviceWidthScaleFactor = (double)DeviceDpWidth / 375;
-                DeviceWidthScaleFactor = (double)DeviceWidthScaleFactor / 2;
+                DeviceDpWidth = displayInfo.Width / displayInfo.Density;
+                DeviceWidthScaleFactor = DeviceDpWidth / Constants.RES_BENCHMAR_WIDTH;
+                DeviceWidthScaleFactor = DeviceWidthScaleFactor / 2;
             }
         }
 
@@ -499,12 +500,12 @@ namespace TelriZa
             var result = false;
             var service = Container.Resolve<IUserService>();
             var displayService = Container.Resolve<IDisplayService>();
-            var app = new GetAppUpdateDetailsRequest()
+            var request = new GetAppUpdateDetailsRequest()
             {
                 AppType = Device.RuntimePlatform,
                 AppVersion = AppInfo.VersionString
             };
-            var info = await service.GetAppUpdateDetailsAsync(app);
+            var info = await service.GetAppUpdateDetailsAsync(request);
             if (info != null && info.IsSuccess)
             {
                 /*
@@ -585,14 +586,14 @@ namespace TelriZa
         async Task<string> GetToken()
         {
             AuthenticaitonService = Container.Resolve<IAuthenticaitonService>();
-            var uc = AuthenticaitonService.GetUserContext();
-            if (DateTime.Now >= uc.TokenExpiresOn)
+            var userContext = AuthenticaitonService.GetUserContext();
+            if (DateTime.Now >= userContext.TokenExpiresOn)
             {
                 logger.Info("Id Token is expired");
                 NavigateToSignInPage();
-                logger.Debug("Azure AD User Context:{0}", uc.ToString());
+                logger.Debug("Azure AD User Context:{0}", userContext.ToString());
             }
-            return uc.IdToken;
+            return userContext.IdToken;
         }
 
        
