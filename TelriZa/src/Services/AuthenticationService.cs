@@ -115,12 +115,12 @@ namespace TelriZa.Services
             try
             {
 
-                var secureuserGlobalId = userContext.UserGlobalId;
+                var userGlobalId = userContext.UserGlobalId;
 
-                var usersecureGlobalId = await SecureStorage.GetAsync("userGlobalId");
+                var storedUserGlobalId = await SecureStorage.GetAsync("userGlobalId");
 
 
-                if (secureuserGlobalId != usersecureGlobalId)
+                if (userGlobalId != storedUserGlobalId)
                 {
                     SecureStorage.Remove("leases");
                     SecureStorage.Remove("LeaseHistory");
