@@ -168,8 +168,7 @@ namespace TelriZa.ViewModels
                </body>
             </html>";
 
-            string _html = html + cardELement + cardIntent;
-            return new HtmlWebViewSource { Html = _html };
+            return new HtmlWebViewSource { Html = html + cardELement + cardIntent };
         }
 
         private static string EscapeJsString(string value)
@@ -222,12 +221,12 @@ namespace TelriZa.ViewModels
                 {
                     if (response.Data != null)
                     {
-                        List<CardInformation> list = @response.Data.ToList();
+                        List<CardInformation> list = response.Data.ToList();
                         CardInformation last = list.OrderBy(x => x.Id).ToList().LastOrDefault();
                         if (last != null)
                         {
                             last.IsSelected = true;
-                            MessagingCenter.Send<AddDebitCreditCardPageViewModel, CardInformation>((AddDebitCreditCardPageViewModel)this, "CardAdded", last);
+                            MessagingCenter.Send<AddDebitCreditCardPageViewModel, CardInformation>(this, "CardAdded", last);
                         }
                     }
                 }

@@ -32,7 +32,7 @@ namespace TelriZa.ViewModels
 
         private async void ExecuteCFPClicked(object e)
         {
-            Xamarin.Forms.MessagingCenter.Send<AddPaymentMethodPageViewModel>((AddPaymentMethodPageViewModel)this, "CFPSelected");
+            Xamarin.Forms.MessagingCenter.Send<AddPaymentMethodPageViewModel>(this, "CFPSelected");
             _ = await Mediator.Instance.RootNavigation.PopAsync();
         }
         private async void ExecuteAddBankClicked(object e)
