@@ -152,13 +152,13 @@ namespace TelriZa.ViewModels
                 // Check if add bank account in SelectPaymentMethodPage from PanicFlowPage
                 else if (Navigation.NavigationStack.Count == 4)
                 {
-                    Page paymentDetailsPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
-                    Page paymentSelectionPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 3];
+                    Page paymentMethodSelectionPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
+                    Page paymentDetailsPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 3];
 
                     // Don't delete the page if it came from PanicFlowPage
-                    if (paymentDetailsPage is PaymentMethodSelectionPage && !(paymentSelectionPage is PanicFlowPage))
+                    if (paymentMethodSelectionPage is PaymentMethodSelectionPage && !(paymentDetailsPage is PanicFlowPage))
                     {
-                        Mediator.Instance.RootNavigation.RemovePage(paymentDetailsPage);
+                        Mediator.Instance.RootNavigation.RemovePage(paymentMethodSelectionPage);
                     }
 
                     await (Startup.Instance.Container.Resolve<PaymentMethodSelectionPage>().BindingContext as ViewModelBase).InitializeAsync();
@@ -168,18 +168,18 @@ namespace TelriZa.ViewModels
                 // Check if add bank account in PaymentMethodSelectionPage
                 else if (Navigation.NavigationStack.Count >= 5)
                 {
-                    Page paymentDetailsPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
-                    Page paymentSelectionPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 3];
-                    Page panicFlowPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 4];
+                    Page paymentMethodSelectionPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
+                    Page paymentDetailsPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 3];
+                    Page anticipatedPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 4];
 
-                    if (panicFlowPage is PaymentDetailsPage || paymentDetailsPage is PaymentMethodSelectionPage)
+                    if (anticipatedPage is PaymentDetailsPage || paymentMethodSelectionPage is PaymentMethodSelectionPage)
                     {
-                        Mediator.Instance.RootNavigation.RemovePage(paymentDetailsPage);
+                        Mediator.Instance.RootNavigation.RemovePage(paymentMethodSelectionPage);
                     }
                     else
                     {
+                        Mediator.Instance.RootNavigation.RemovePage(paymentMethodSelectionPage);
                         Mediator.Instance.RootNavigation.RemovePage(paymentDetailsPage);
-                        Mediator.Instance.RootNavigation.RemovePage(paymentSelectionPage);
                     }
 
                     // Pop to AddBankAccountModalPage (Refresh should come from subscriber)
