@@ -169,11 +169,11 @@ namespace TelriZa.ViewModels
 
             if (this.PaymentMethodType == PaymentMethodType.BankAccount)
             {
-                latePaymentOption.BankAccountId = (long)this.BankInformation.Id;
+                latePaymentOption.BankAccountId = this.BankInformation.Id;
             }
             else if (this.PaymentMethodType == PaymentMethodType.Card)
             {
-                latePaymentOption.CardId = (long)this.BankInformation.Id;
+                latePaymentOption.CardId = this.BankInformation.Id;
             }
 
             DisplayService.ShowProgress();
@@ -256,15 +256,15 @@ namespace TelriZa.ViewModels
             this.LatePaymentDetails.DueDate = e;
         }
 
-        private void UpdateCardMethod(CardInformation c)
+        private void UpdateCardMethod(CardInformation card)
         {
             this.BankInformation = new BankInformation
             {
-                Id = c.Id,
-                NickName = c.NickName,
+                Id = card.Id,
+                NickName = card.NickName,
                 PaymentType = "Card"
             };
-            this.PaymentMethod = c.NickName;
+            this.PaymentMethod = card.NickName;
             this.PaymentMethodType = PaymentMethodType.Card;
         }
 
