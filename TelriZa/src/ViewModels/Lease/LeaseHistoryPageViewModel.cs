@@ -209,10 +209,10 @@ namespace TelriZa.ViewModels.Lease
                 if (leaseDetailsResult.IsSuccess && leaseDetailsResult.Data != null)
                 {
                     var leaseDetailsPage = Startup.Instance.Container.Resolve<LeaseDetailsPage>();
-                    LeaseDetails local_LeaseDetails = leaseDetailsResult.Data;
-                    local_LeaseDetails.LeaseState = leaseDetails.LeaseState;
+                    LeaseDetails lease = leaseDetailsResult.Data;
+                    lease.LeaseState = leaseDetails.LeaseState;
                     if ((leaseDetailsPage.BindingContext as ViewModelBase) is var viewModel && viewModel != null)
-                        viewModel.Initialize(local_LeaseDetails);
+                        viewModel.Initialize(lease);
                     NavigationPage.SetHasNavigationBar(leaseDetailsPage, false);
                     await Mediator.Instance.RootNavigation.PushAsync(leaseDetailsPage);
                 }
@@ -232,12 +232,12 @@ namespace TelriZa.ViewModels.Lease
 
         private async Task ViewPaymentHistory(LeaseDetails leaseDetails)
         {
-            var paymentDetailsPage = Startup.Instance.Container.Resolve<PaymentHistoryPage>();
-            if ((paymentDetailsPage.BindingContext as ViewModelBase) is var viewModel
+            var paymentHistoryPage = Startup.Instance.Container.Resolve<PaymentHistoryPage>();
+            if ((paymentHistoryPage.BindingContext as ViewModelBase) is var viewModel
                     && await viewModel.InitializeAsync(leaseDetails))
             {
-                NavigationPage.SetHasNavigationBar(paymentDetailsPage, false);
-                await Mediator.Instance.RootNavigation.PushAsync(paymentDetailsPage);
+                NavigationPage.SetHasNavigationBar(paymentHistoryPage, false);
+                await Mediator.Instance.RootNavigation.PushAsync(paymentHistoryPage);
             }
         }
     }
