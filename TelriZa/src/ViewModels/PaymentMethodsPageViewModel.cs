@@ -86,7 +86,6 @@ namespace TelriZa.ViewModels
             var keyResp = await PaymentsGatewayService.GetPublicKeyAsync();
             if (keyResp.IsSuccess && keyResp.Data != null)
             {
-                var pKey = keyResp;
                 var sKey = await PaymentsGatewayService.GetClientSecretAsync();
 
                 if (sKey.IsSuccess && sKey.Data != null)
@@ -96,7 +95,7 @@ namespace TelriZa.ViewModels
                     if (vmAddCredit != null)
                     {
                         var cardholderName = Mediator.Instance.User.FirstName + " " + Mediator.Instance.User.LastName;
-                        vmAddCredit.Initialize(cardholderName, sKey.Data, pKey.Data);
+                        vmAddCredit.Initialize(cardholderName, sKey.Data, keyResp.Data);
                     }
                     NavigationPage.SetHasNavigationBar(addCreditPage, false);
                     await Mediator.Instance.RootNavigation.PushAsync(addCreditPage);
