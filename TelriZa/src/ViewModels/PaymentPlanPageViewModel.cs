@@ -852,7 +852,7 @@ namespace TelriZa.ViewModels
                 contractId = this.contractId;
             }
 
-            var tp = this.GetUserPaymentOption();
+            var paymentOption = this.GetUserPaymentOption();
             var calendarPreview = new CalendarPreviewView(new CalenderPreviewDetails()
                 {
                     getCalendarPreview = new GetCalendarPreviewRequest() {
@@ -862,10 +862,10 @@ namespace TelriZa.ViewModels
                         AdjustmyPaymentPlan = true,
                         Plan = JsonConvert.SerializeObject(new CustomerPreferredPlan()
                         {
-                            Date1 = tp.Date1,
-                            Date2 = tp.Date2,
-                            DayOfWeek = tp.Dayofweek,
-                            PaymentStartDate = tp.Date.Date
+                            Date1 = paymentOption.Date1,
+                            Date2 = paymentOption.Date2,
+                            DayOfWeek = paymentOption.Dayofweek,
+                            PaymentStartDate = paymentOption.Date.Date
                         }),
                         PlanId = this.PlanViewModel.PlanId
                     }
