@@ -131,7 +131,7 @@ namespace TelriZa.ViewModels
         {
             try
             {
-                var num = Regex.Replace((e.ToString()), "[^0-9]", "").ToString();
+                var num = Regex.Replace((e.ToString()), "[^0-9]", "");
                 PhoneDialer.Open(num);
             }
             catch (Exception ex)
@@ -197,7 +197,7 @@ namespace TelriZa.ViewModels
                     await Email.ComposeAsync(message);
                 }
             }
-            catch (Exception exc1)
+            catch (Exception ex)
             {
                 await this.DisplayService.ShowError("Incorrect Email Eddress");
             }
