@@ -46,8 +46,7 @@ namespace TelriZa.Services
                 {
                     foreach (var plan in planDto.TelrizaPlans)
                     {
-                        var plandata = plan.GetPlan();
-                        planlist.Add(plandata);
+                        planlist.Add(plan.GetPlan());
                     }
                 }
 

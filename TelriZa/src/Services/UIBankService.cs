@@ -31,8 +31,7 @@ namespace TelriZa.Services
                 {
                     foreach (var item in response.Data)
                     {
-                        var bankInformation = item.GetBankInformation();
-                        data.Add(bankInformation);
+                        data.Add(item.GetBankInformation());
                     }
                 }
 
@@ -59,8 +58,7 @@ namespace TelriZa.Services
                 result = new APIResponse<BankInformation>(response);
                 if (response.IsSuccess && response.Data != null)
                 {
-                    var bankInformation = response.Data.GetBankInformation();
-                    result.Data = bankInformation;
+                    result.Data = response.Data.GetBankInformation();
                 }
             }
             catch (Exception ex)
@@ -92,8 +90,7 @@ namespace TelriZa.Services
                 if (response.IsSuccess)
                 {
                     result.IsSuccess = true;
-                    var information = response.GetBankInformation();
-                    result.Data = information;
+                    result.Data = response.GetBankInformation();
                 }
                 else
                 {

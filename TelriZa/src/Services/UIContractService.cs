@@ -43,8 +43,7 @@ namespace TelriZa.Services
                 result = new APIResponse<LeaseDetails>(apirResponse);
                 if (apirResponse.IsSuccess && apirResponse.Data != null)
                 {
-                    var lease = apirResponse.Data.GetLeaseDetails(LeaseState.New);
-                    result.Data = lease;
+                    result.Data = apirResponse.Data.GetLeaseDetails(LeaseState.New);
                 }
             }
             catch (Exception ex)
@@ -74,8 +73,7 @@ namespace TelriZa.Services
                 result = new APIResponse<LeaseDetails>(apirResponse);
                 if (apirResponse.IsSuccess && apirResponse.Data != null)
                 {
-                    var lease = apirResponse.Data.GetLeaseDetails(LeaseState.New);
-                    result.Data = lease;
+                    result.Data = apirResponse.Data.GetLeaseDetails(LeaseState.New);
                 }
             }
             catch (Exception ex)
@@ -142,8 +140,7 @@ namespace TelriZa.Services
                 result = new APIResponse<PlanTypes>(getPlansResponse);
                 if (getPlansResponse.IsSuccess && getPlansResponse.Data != null && getPlansResponse.Data.Length > 0)
                 {
-                    var plansTypeList = getPlansResponse.Data;
-                    result.Data = plansTypeList.GetPlanTypes();
+                    result.Data = getPlansResponse.Data.GetPlanTypes();
                 }
             }
             catch (Exception ex)
@@ -162,8 +159,7 @@ namespace TelriZa.Services
                 result = new APIResponse<PlanTypes>(getPlansResponse);
                 if (getPlansResponse.IsSuccess && getPlansResponse.Data != null && getPlansResponse.Data.Length > 0)
                 {
-                    var plansTypeList = getPlansResponse.Data;
-                    result.Data = plansTypeList.GetPlanTypes();
+                    result.Data = getPlansResponse.Data.GetPlanTypes();
                 }
             }
             catch (Exception ex)
@@ -182,8 +178,7 @@ namespace TelriZa.Services
                 result = new APIResponse<PlanTypes>(getPlansResponse);
                 if (getPlansResponse.IsSuccess && getPlansResponse.Data != null && getPlansResponse.Data.Length > 0)
                 {
-                    var plansTypeList = getPlansResponse.Data;
-                    result.Data = plansTypeList.GetPlanTypes();
+                    result.Data = getPlansResponse.Data.GetPlanTypes();
                 }
             }
             catch (Exception ex)

@@ -83,8 +83,7 @@ namespace TelriZa.Services
 
                 if (response.IsSuccess && response.Data != null)
                 {
-                    var cardInformation = response.Data.GetCardInformation();
-                    result.Data = cardInformation;
+                    result.Data = response.Data.GetCardInformation();
                 }
             }
             catch (Exception ex)
@@ -111,8 +110,7 @@ namespace TelriZa.Services
                 {
                     foreach (var item in response.Data)
                     {
-                        var cardInformation = item.GetCardInformation();
-                        cards.Add(cardInformation);
+                        cards.Add(item.GetCardInformation());
                     }
                 }
 

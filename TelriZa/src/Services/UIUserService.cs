@@ -466,8 +466,7 @@ namespace TelriZa.Services
                 result = new APIResponse<dto.CalendarPreviewDTO>(response);
                 if (response.IsSuccess)
                 {
-                    dto.CalendarPreviewDTO data = response.Data;
-                    result.Data = data;
+                    result.Data = response.Data;
                 }
             }
             catch (Exception ex)
