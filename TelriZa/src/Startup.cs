@@ -250,8 +250,7 @@ namespace TelriZa
                     displayService.HideProgress();
                 }
 
-                var user = localUserData;
-                if (user == null)
+                if (localUserData == null)
                 {
                     SetUserProfile(new User()
                     {
@@ -261,7 +260,7 @@ namespace TelriZa
                 }
                 else
                 {
-                    Mediator.Instance.User = user;
+                    Mediator.Instance.User = localUserData;
                     await LoadHomePage();
                 }
             }
