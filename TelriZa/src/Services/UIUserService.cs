@@ -337,25 +337,25 @@ namespace TelriZa.Services
                 {
                     result = new APIResponse<Notification[]>(inAppResponse);
 
-                    foreach (dto.InAppNotificationResponse residentIn in inAppResponse.Data)
+                    foreach (dto.InAppNotificationResponse inAppNotification in inAppResponse.Data)
                     {
                         Notification inApp = null;
 
                         // Icon names map to statuses. Any icon not listed, including null, becomes
                         // Welcome.
-                        NotificationStatus? status = residentIn.NotificationIcon == "hourglass" ? NotificationStatus.Paused : residentIn.NotificationIcon == "exclamationpoint" ? NotificationStatus.FirstTimeLate :
-                                residentIn.NotificationIcon == "exclamationpointfilled" ? NotificationStatus.Late : residentIn.NotificationIcon == "pendingconfirmation" ? NotificationStatus.PendingConfirmation :
-                                residentIn.NotificationIcon == "timer" ? NotificationStatus.Failed : NotificationStatus.Welcome;
+                        NotificationStatus? status = inAppNotification.NotificationIcon == "hourglass" ? NotificationStatus.Paused : inAppNotification.NotificationIcon == "exclamationpoint" ? NotificationStatus.FirstTimeLate :
+                                inAppNotification.NotificationIcon == "exclamationpointfilled" ? NotificationStatus.Late : inAppNotification.NotificationIcon == "pendingconfirmation" ? NotificationStatus.PendingConfirmation :
+                                inAppNotification.NotificationIcon == "timer" ? NotificationStatus.Failed : NotificationStatus.Welcome;
 
                         inApp = new Notification()
                         {
-                            Id = residentIn.NotificationLogId,
-                            Title = residentIn.NotificationTitle,
-                            Description = residentIn.NotificationContent,
-                            Details = residentIn.NotificationShortDesc,
-                            ReceivedDateTime = Convert.ToDateTime(residentIn.DeliveryDateTime.Substring(0, 10)),
+                            Id = inAppNotification.NotificationLogId,
+                            Title = inAppNotification.NotificationTitle,
+                            Description = inAppNotification.NotificationContent,
+                            Details = inAppNotification.NotificationShortDesc,
+                            ReceivedDateTime = Convert.ToDateTime(inAppNotification.DeliveryDateTime.Substring(0, 10)),
                             NotificationStatus = (status == null ? NotificationStatus.Welcome : (NotificationStatus)status),
-                            Timeline = residentIn.DateStringFormat
+                            Timeline = inAppNotification.DateStringFormat
                         };
 
                         notifications.Add(inApp);
