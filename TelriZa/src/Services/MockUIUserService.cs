@@ -41,7 +41,7 @@ namespace TelriZa.Services
                 Status = "success"
             });
             
-            var userId = authenticaitonService.GetUserContext();
+            var userContext = authenticaitonService.GetUserContext();
             apiResponse.Data = new User
             {
                 Id = 1,
