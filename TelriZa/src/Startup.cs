@@ -150,25 +150,25 @@ namespace TelriZa
 
         public void ExecuteLinkLeaseDetails(LeaseDetails details)
         {
-            var homePage = Instance.Container.Resolve<LeaseDetailsPage>();
-            var vm = homePage.BindingContext as ViewModelBase;
+            var leaseDetailsPage = Instance.Container.Resolve<LeaseDetailsPage>();
+            var vm = leaseDetailsPage.BindingContext as ViewModelBase;
             if (vm != null)
             {
                 vm.Initialize(details);
             }
 
-            NavigationPage.SetHasNavigationBar(homePage, false);
-            var mainNav = new NavigationPage(homePage);
-            Mediator.Instance.RootNavigation = homePage.Navigation;
+            NavigationPage.SetHasNavigationBar(leaseDetailsPage, false);
+            var mainNav = new NavigationPage(leaseDetailsPage);
+            Mediator.Instance.RootNavigation = leaseDetailsPage.Navigation;
             Mediator.Instance.RootNaivgationPage = mainNav;
             Application.Current.MainPage = mainNav;
         }
         public void ExecuteLinkLeasePage()
         {
-            var homePage = Instance.Container.Resolve<LinkLeasePage>();
-            NavigationPage.SetHasNavigationBar(homePage, false);
-            var mainNav = new NavigationPage(homePage);
-            Mediator.Instance.RootNavigation = homePage.Navigation;
+            var linkLeasePage = Instance.Container.Resolve<LinkLeasePage>();
+            NavigationPage.SetHasNavigationBar(linkLeasePage, false);
+            var mainNav = new NavigationPage(linkLeasePage);
+            Mediator.Instance.RootNavigation = linkLeasePage.Navigation;
             Mediator.Instance.RootNaivgationPage = mainNav;
             Application.Current.MainPage = mainNav;
         }
