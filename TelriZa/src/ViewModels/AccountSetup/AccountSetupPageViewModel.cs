@@ -270,9 +270,9 @@ namespace TelriZa.ViewModels.AccountSetup
         public async void ExecuteAccountCreate()
         {
             LocalStore.ClearStore();
-            var accountSetupPage = Startup.Instance.Container.Resolve<CreateAccountPage>();
-            NavigationPage.SetHasNavigationBar(accountSetupPage, false);
-            await this.Navigation.PushAsync(accountSetupPage);
+            var createAccountPage = Startup.Instance.Container.Resolve<CreateAccountPage>();
+            NavigationPage.SetHasNavigationBar(createAccountPage, false);
+            await this.Navigation.PushAsync(createAccountPage);
         }
 
         private async void ExecuteForgotPassword()
