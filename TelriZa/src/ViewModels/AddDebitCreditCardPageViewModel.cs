@@ -232,8 +232,8 @@ namespace TelriZa.ViewModels
                 }
                 if (Navigation.NavigationStack.Count == 3)
                 {
-                    var paymentHistoryPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
-                    Mediator.Instance.RootNavigation.RemovePage(paymentHistoryPage);
+                    var addPaymentMethodPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
+                    Mediator.Instance.RootNavigation.RemovePage(addPaymentMethodPage);
                     await Mediator.Instance.RootNavigation.PopAsync();
                     _ = await (Mediator.Instance.PaymentMethodsPage.BindingContext as ViewModelBase).InitializeAsync();
                 }
