@@ -168,8 +168,7 @@ namespace TelriZa.ViewModels
                </body>
             </html>";
 
-            string _html = html + cardELement + cardIntent;
-            return new HtmlWebViewSource { Html = _html };
+            return new HtmlWebViewSource { Html = html + cardELement + cardIntent };
         }
 
         private static string EscapeJsString(string value)
@@ -222,19 +221,19 @@ namespace TelriZa.ViewModels
                 {
                     if (response.Data != null)
                     {
-                        List<CardInformation> list = @response.Data.ToList();
+                        List<CardInformation> list = response.Data.ToList();
                         CardInformation last = list.OrderBy(x => x.Id).ToList().LastOrDefault();
                         if (last != null)
                         {
                             last.IsSelected = true;
-                            MessagingCenter.Send<AddDebitCreditCardPageViewModel, CardInformation>((AddDebitCreditCardPageViewModel)this, "CardAdded", last);
+                            MessagingCenter.Send<AddDebitCreditCardPageViewModel, CardInformation>(this, "CardAdded", last);
                         }
                     }
                 }
                 if (Navigation.NavigationStack.Count == 3)
                 {
-                    var paymentHistoryPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
-                    Mediator.Instance.RootNavigation.RemovePage(paymentHistoryPage);
+                    var addPaymentMethodPage = Mediator.Instance.RootNavigation.NavigationStack[Navigation.NavigationStack.Count - 2];
+                    Mediator.Instance.RootNavigation.RemovePage(addPaymentMethodPage);
                     await Mediator.Instance.RootNavigation.PopAsync();
                     _ = await (Mediator.Instance.PaymentMethodsPage.BindingContext as ViewModelBase).InitializeAsync();
                 }

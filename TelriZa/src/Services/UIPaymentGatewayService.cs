@@ -8,12 +8,12 @@ using System.Threading.Tasks;
 
 namespace TelriZa.Services
 {
-    public class UPaymentGatewayService : IUIPaymentGatewayService
+    public class UIPaymentGatewayService : IUIPaymentGatewayService
     {
         private readonly IPaymentGatewayService paymentGatewayService;
-        public readonly ILogger _logger = LogManager.GetLogger("UPaymentGatewayService");
+        public readonly ILogger _logger = LogManager.GetLogger("UIPaymentGatewayService");
 
-        public UPaymentGatewayService(IPaymentGatewayService paymentGatewayService)
+        public UIPaymentGatewayService(IPaymentGatewayService paymentGatewayService)
         {
             this.paymentGatewayService = paymentGatewayService;
         }
@@ -83,8 +83,7 @@ namespace TelriZa.Services
 
                 if (response.IsSuccess && response.Data != null)
                 {
-                    var cardInformation = response.Data.GetCardInformation();
-                    result.Data = cardInformation;
+                    result.Data = response.Data.GetCardInformation();
                 }
             }
             catch (Exception ex)
@@ -111,8 +110,7 @@ namespace TelriZa.Services
                 {
                     foreach (var item in response.Data)
                     {
-                        var cardInformation = item.GetCardInformation();
-                        cards.Add(cardInformation);
+                        cards.Add(item.GetCardInformation());
                     }
                 }
 
