@@ -1,5 +1,6 @@
 #region Using Directives
 using Xamarin.Forms;
+using TelriZa.Common;
 using TelriZa.Services;
 using TelriZa.ViewModels;
 using System.Threading.Tasks;
@@ -50,7 +51,7 @@ namespace TelriZa.Views
         private async Task Close()
         {
             await Task.WhenAll(
-                ImageIndicator.RotateTo(0, 250),
+                ImageIndicator.RotateTo(0, Constants.AnimationDuration),
                 LabelComment.FadeTo(0, 50)
             );
             LabelComment.IsVisible = false;
@@ -60,7 +61,7 @@ namespace TelriZa.Views
         {
             LabelComment.IsVisible = true;
             await Task.WhenAll(
-                ImageIndicator.RotateTo(90, 250),
+                ImageIndicator.RotateTo(90, Constants.AnimationDuration),
                 LabelComment.FadeTo(30, 50, Easing.SinIn)
             );
         }
